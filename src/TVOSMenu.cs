@@ -1,0 +1,206 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Moves between shop (1), play (2) and options (3) with keys or swipes, starting on play.
+/// </summary>
+public class TVOSMenu : MonoBehaviour 
+{
+    int column = 2;
+    Vector2 startTouchPos;
+    Vector2 endTouchPos;
+    public Image shopSelection;
+    public Image playSelection;
+    public Image optionsSelection;
+    public GameObject menuManager;
+    public AudioClip beepSound;
+    bool usingPad;
+
+	public virtual void Start()
+	{
+        // Destroy takes effect at the end of the frame, so updateSelection still runs once.
+        Destroy(this.gameObject);
+        updateSelection();
+	}
+
+	public virtual void Update()
+	{
+        if (Input.GetKeyDown(KeyCode.A))
+        {
+            doLeft();
+        }
+        if (Input.GetKeyDown(KeyCode.D))
+        {
+            doRight();
+        }
+
+        if (Input.touchCount > 0)
+        {
+            // Only one start and end pair is kept. With several touches, the last one to report
+            // overwrites the others.
+            foreach (Touch touches in Input.touches)
+            {
+                if (touches.phase == TouchPhase.Began)
+                {
+                    usingPad = true;
+                    startTouchPos = touches.position;
+                    startTouch();
+                }
+
+                if (usingPad)
+                {
+                    endTouchPos = touches.position;
+                }
+
+                if (touches.phase == TouchPhase.Ended)
+                {
+                    usingPad = false;
+                    endTouch();
+                }
+            }
+        }
+
+        // Confirm sends the action that matches the current column to menuManager.
+        if (Input.GetButtonDown("Play") || Input.GetButtonDown("Touchpad") || Input.GetKeyDown(KeyCode.Space))
+        {
+            if (column == 1)
+            {
+                this.menuManager.SendMessage("loadShop", SendMessageOptions.DontRequireReceiver);
+            }
+            if (column == 2)
+            {
+                this.menuManager.SendMessage("doAnimation", SendMessageOptions.DontRequireReceiver);
+            }
+            if (column == 3)
+            {
+                this.menuManager.SendMessage("loadOptions", SendMessageOptions.DontRequireReceiver);
+            }
+        }
+	}
+
+    public virtual void startTouch()
+    {
+    }
+
+    public virtual void endTouch()
+    {
+        float Horizontal;
+        float Vertical;
+        // A positive delta means the finger moved left or down, since the start minus the end is
+        // taken.
+        float directionDelta = startTouchPos.x - endTouchPos.x;
+        float directionDelta2 = startTouchPos.y - endTouchPos.y;
+        if (directionDelta < 0)
+        {
+            Horizontal = directionDelta * -1;
+        }
+        else
+        {
+            Horizontal = directionDelta;
+        }
+        if (directionDelta2 < 0)
+        {
+            Vertical = directionDelta2 * -1;
+        }
+        else
+        {
+            Vertical = directionDelta2;
+        }
+        // Swipes of 25 pixels or less are ignored. The larger axis decides the direction, and an
+        // exact tie does nothing.
+        var dist = Vector2.Distance(startTouchPos, endTouchPos);
+        if (dist > 25)
+        {
+            if (directionDelta > 0 && (Horizontal > Vertical))
+            {
+                doLeft();
+            }
+
+            if (directionDelta < 0 && (Horizontal > Vertical))
+            {
+                doRight();
+            }
+
+            if (directionDelta2 > 0 && (Vertical > Horizontal))
+            {
+                doDown();
+            }
+
+            if (directionDelta2 < 0 && (Vertical > Horizontal))
+            {
+                doUp();
+            }
+        }
+    }
+
+    public virtual void doLeft()
+    {
+        // The column is clamped to the range 1 to 3. The beep plays only when the selection
+        // actually moves.
+        if (column > 1)
+        {
+            column--;
+            doSound();
+        }
+        updateSelection();
+    }
+
+    public virtual void doRight()
+    {
+        if (column < 3)
+        {
+            column++;
+            doSound();
+        }
+        updateSelection();
+    }
+
+    public virtual void doUp()
+    {
+    }
+
+    public virtual void doDown()
+    {
+    }
+
+    public virtual void doSound()
+    {
+        GetComponent<AudioSource>().PlayOneShot(beepSound);
+    }
+
+    /// <summary>
+    /// Exactly one of the three highlight images is shown.
+    /// </summary>
+    public virtual void updateSelection()
+    {
+        if (column == 1)
+        {
+            shopSelection.enabled = true;
+        }
+
+        else
+        {
+            shopSelection.enabled = false;
+        }
+
+        if (column == 2)
+        {
+            playSelection.enabled = true;
+        }
+
+        else
+        {
+            playSelection.enabled = false;
+        }
+
+        if (column == 3)
+        {
+            optionsSelection.enabled = true;
+        }
+
+        else
+        {
+            optionsSelection.enabled = false;
+        }
+    }
+}

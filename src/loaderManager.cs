@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class loaderManager : MonoBehaviour
+{
+    public loaderManager()
+    {
+    }
+
+    public void Start()
+    {
+        // The frame rate is capped at 60 before the menu scene loads.
+        float targetRate = 60f;
+        Application.targetFrameRate = (int) targetRate;
+        Debug.Log("System Language: " + Application.systemLanguage);
+        loadGame();
+    }
+
+    public void loadGame()
+    {
+        Application.LoadLevel("menu");
+    }
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Floating text that rises, grows and fades, then destroys itself once its alpha reaches zero.
+/// </summary>
+[System.Serializable]
+public class uiXpPopup : MonoBehaviour
+{
+	public float travelSpeed = 150f;
+	public float sizeSpeed = 60f;
+	public float fadeSpeed = 1.5f;
+	private Text txt;
+	private RectTransform rect;
+	private float counter;
+	private bool canUse;
+	
+	public virtual void  Start()
+	{
+		txt = this.GetComponent<Text>();
+		rect = this.GetComponent<RectTransform>();
+		rect.localPosition = new Vector3(0, 0, 0);
+	}
+	
+	public virtual void  Update()
+	{
+		if (!canUse)
+		{
+			return;
+		}
+		float desiredPos;
+		desiredPos = rect.localPosition.y + Time.deltaTime * travelSpeed;
+		Vector3 _localPosition1749 = rect.localPosition;
+		_localPosition1749.y = desiredPos;
+		rect.localPosition = _localPosition1749;
+		// The cast drops fractions each frame, so at high frame rates the per-frame growth can
+		// round to zero.
+		txt.fontSize = (int)(txt.fontSize + Time.deltaTime * sizeSpeed);
+		float desiredFade;
+		desiredFade = txt.color.a - Time.deltaTime * fadeSpeed;
+		Color _color1750 = txt.color;
+		_color1750.a = desiredFade;
+		txt.color = _color1750;
+		counter += Time.deltaTime;
+		// At fadeSpeed 1.5 from full alpha this takes about two thirds of a second.
+		if (txt.color.a <= 0)
+		{
+			Destroy(this.gameObject);
+		}
+	}
+	
+	/// <summary>
+	/// Gets the components again here because this can run before Start.
+	/// </summary>
+	public virtual void  getAmount(int amount)
+	{
+		txt = this.GetComponent<Text>();
+		rect = this.GetComponent<RectTransform>();
+		rect.localPosition = new Vector3(0, 0, 0);
+		txt.text = "+" + amount;
+		canUse = true;
+	}
+	
+	public virtual void  getString(string nme)
+	{
+		txt = this.GetComponent<Text>();
+		rect = this.GetComponent<RectTransform>();
+		rect.localPosition = new Vector3(0, 0, 0);
+		txt.text = nme;
+		canUse = true;
+	}
+}
