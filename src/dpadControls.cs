@@ -696,7 +696,7 @@ public class dpadControls : MonoBehaviour {
 	 	calledRight = false;
 	}
 	
-	void moveForward()
+	public void moveForward()
 	{
 		if(canMove == true && frontDist >= 1.5f)
 		{
@@ -760,7 +760,7 @@ public class dpadControls : MonoBehaviour {
 		}
 	}
 	
-	void moveBackward()
+	public void moveBackward()
 	{
 		// Needs more than one unit of space behind and no turn in progress.
 		if(backDist > 1 && isTurning == false)
@@ -827,7 +827,7 @@ public class dpadControls : MonoBehaviour {
 		}
 	}
 	
-	void moveLeft()
+	public void moveLeft()
 	{
 		if(canMove == true)
 		{
@@ -874,7 +874,7 @@ public class dpadControls : MonoBehaviour {
 		}
 	}
 	
-	void moveRight()
+	public void moveRight()
 	{
 		if(canMove == true)
 		{

@@ -426,7 +426,7 @@ public class uiManager : MonoBehaviour {
 		
 		yield return typeof(WaitForEndOfFrame);
 		
-		GameObject.Find("Player").GetComponent<playerControls>().addHealth(amount);
+		GameObject.Find("Player").SendMessage("addHealth", amount);
 		
 		//also give some exp
 		if(amount>0){
