@@ -38,6 +38,7 @@ namespace UnityHost
 		{
 			GameObject go = new GameObject(name);
 			go.asset = true;
+			go.transform.Changed();
 			return go;
 		}
 

@@ -67,9 +67,18 @@ namespace UnityEngine
 		public Transform transform { get { return transformValue; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfValue; } }
+		[NonSerialized] internal bool activeKnown, activeCached;
 		public bool activeInHierarchy
 		{
-			get { return activeSelfValue && !asset && (transformValue.parent == null || transformValue.parent.gameObject.activeInHierarchy); }
+			get
+			{
+				if (!activeKnown)
+				{
+					activeCached = activeSelfValue && !asset && (transformValue.parentValue == null || transformValue.parentValue.gameObjectValue.activeInHierarchy);
+					activeKnown = true;
+				}
+				return activeCached;
+			}
 		}
 
 		public void SetActive(bool value) { Runtime.SetActive(this, value); }
@@ -170,34 +179,57 @@ namespace UnityEngine
 		internal Quaternion localRotationValue = Quaternion.identity;
 		internal Vector3 localScaleValue = Vector3.one;
 
-		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
-		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; } }
-		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
-		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotationValue = Quaternion.Euler(value); } }
+		// The world position, rotation and scale, kept until this or a parent's transform changes.
+		[NonSerialized] bool worldKnown;
+		[NonSerialized] Vector3 worldPosition, worldScale;
+		[NonSerialized] Quaternion worldRotation;
+
+		/// <summary>Forgets the kept world values and active state of this object and all below it.</summary>
+		internal void Changed()
+		{
+			worldKnown = false;
+			if (gameObjectValue != null) gameObjectValue.activeKnown = false;
+			foreach (Transform c in children) c.Changed();
+		}
+
+		void Know()
+		{
+			if (worldKnown) return;
+			if (parentValue == null) { worldPosition = localPositionValue; worldRotation = localRotationValue; worldScale = localScaleValue; }
+			else
+			{
+				worldPosition = parentValue.TransformPoint(localPositionValue);
+				worldRotation = parentValue.rotation * localRotationValue;
+				worldScale = Vector3.Scale(parentValue.lossyScale, localScaleValue);
+			}
+			worldKnown = true;
+		}
+
+		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; Changed(); } }
+		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; Changed(); } }
+		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; Changed(); } }
+		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
-			get { return parentValue == null ? localPositionValue : parentValue.TransformPoint(localPositionValue); }
-			set { localPositionValue = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
+			get { Know(); return worldPosition; }
+			set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation
 		{
-			get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
-			set { localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+			get { Know(); return worldRotation; }
+			set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale
-		{
-			get { return parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue); }
-		}
+		public Vector3 lossyScale { get { Know(); return worldScale; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
-			Vector3 local = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, p);
-			return parentValue == null ? local : parentValue.TransformPoint(local);
+			Know();
+			return worldPosition + worldRotation * Vector3.Scale(worldScale, p);
 		}
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{

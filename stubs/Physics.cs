@@ -26,7 +26,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
+		internal bool Live { get { return enabled && !destroyed && !gameObjectValue.asset && gameObjectValue.activeInHierarchy; } }
 
 		/// <summary>Distance along the unit ray to the surface, or -1 for no hit or a start inside.</summary>
 		internal virtual float Cast(Vector3 origin, Vector3 dir) { return -1; }
@@ -87,7 +87,10 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity;
+		Vector3 velocityValue;
+		/// <summary>Set when the body was stopped by a solid collider; any push wakes it.</summary>
+		[NonSerialized] internal bool resting;
+		public Vector3 velocity { get { return velocityValue; } set { velocityValue = value; resting = false; } }
 		public Vector3 angularVelocity;
 		public bool isKinematic;
 		public bool useGravity = true;
@@ -147,34 +150,85 @@ namespace UnityEngine
 
 		/// <summary>One physics step: bodies move and stop against solid colliders; then trigger pairs
 		/// get OnTriggerEnter, OnTriggerStay and OnTriggerExit.</summary>
+		/// <summary>A live collider as it stands in this step, with its body and its bounding sphere.</summary>
+		class Entry
+		{
+			public Collider c; public Rigidbody body; public Vector3 center; public float bound;
+			public bool Near(Entry o) { return (center - o.center).magnitude <= bound + o.bound; }
+		}
+
+		const float Cell = 4;
+
+		/// <summary>Live colliders bucketed by a 4-unit grid on x and z; large ones go in every lookup.</summary>
+		class Grid
+		{
+			readonly Dictionary<(int, int), List<Entry>> cells = new Dictionary<(int, int), List<Entry>>();
+			readonly List<Entry> large = new List<Entry>();
+			public Grid(IEnumerable<Entry> entries) { foreach (Entry e in entries) Add(e); }
+			public void Add(Entry e)
+			{
+				if (e.bound > Cell) { large.Add(e); return; }
+				var key = ((int)Math.Floor(e.center.x / Cell), (int)Math.Floor(e.center.z / Cell));
+				if (!cells.TryGetValue(key, out List<Entry> list)) cells[key] = list = new List<Entry>();
+				list.Add(e);
+			}
+			public IEnumerable<Entry> Around(Entry e)
+			{
+				int x0 = (int)Math.Floor((e.center.x - e.bound) / Cell) - 1, x1 = (int)Math.Floor((e.center.x + e.bound) / Cell) + 1;
+				int z0 = (int)Math.Floor((e.center.z - e.bound) / Cell) - 1, z1 = (int)Math.Floor((e.center.z + e.bound) / Cell) + 1;
+				foreach (Entry l in large) yield return l;
+				for (int x = x0; x <= x1; x++)
+					for (int z = z0; z <= z1; z++)
+						if (cells.TryGetValue((x, z), out List<Entry> list))
+							foreach (Entry o in list) yield return o;
+			}
+		}
+
+		static Entry Measure(Collider c, Rigidbody body) { return new Entry { c = c, body = body, center = c.Center, bound = c.Bound }; }
+
+		/// <summary>One physics step: bodies move and stop against solid colliders; then trigger pairs
+		/// get OnTriggerEnter, OnTriggerStay and OnTriggerExit.</summary>
 		internal static void Step(float dt)
 		{
-			Collider[] live = Runtime.colliders.Where(c => c.Live).ToArray();
-			Dictionary<Collider, Rigidbody> body = live.ToDictionary(c => c, c => c.attachedRigidbody);
+			List<Entry> live = new List<Entry>();
+			foreach (Collider c in Runtime.colliders) if (c.Live) live.Add(Measure(c, c.attachedRigidbody));
+			Grid solids = new Grid(live.Where(e => !e.c.isTrigger && e.body == null));
 			foreach (Rigidbody rb in Runtime.bodies.ToArray())
 			{
-				if (rb.isKinematic || rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
+				if (rb.isKinematic || rb.resting || rb.destroyed || rb.gameObject.asset || !rb.gameObject.activeInHierarchy) continue;
+				List<Entry> own = live.Where(e => !e.c.isTrigger && e.body == rb).ToList();
+				Func<HashSet<Collider>> touched = () =>
+				{
+					HashSet<Collider> found = new HashSet<Collider>();
+					foreach (Entry a in own)
+					{
+						Entry now = Measure(a.c, rb);
+						foreach (Entry b in solids.Around(now))
+							if (now.Near(b) && !ignored.Contains((a.c, b.c)) && Overlap(a.c, b.c)) found.Add(b.c);
+					}
+					return found;
+				};
+				HashSet<Collider> inside = touched();
 				if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f, 0) * dt;
-				Collider[] own = live.Where(c => !c.isTrigger && body[c] == rb).ToArray();
-				Func<HashSet<Collider>> solid = () => new HashSet<Collider>(live.Where(b => !b.isTrigger && body[b] != rb && own.Any(a => !ignored.Contains((a, b)) && Overlap(a, b))));
-				HashSet<Collider> inside = solid();
 				Vector3 before = rb.transform.position;
 				rb.transform.position = before + rb.velocity * dt;
-				if (!solid().IsSubsetOf(inside))
+				if (!touched().IsSubsetOf(inside))
 				{
 					rb.transform.position = before;
 					rb.velocity = Vector3.zero;
+					rb.resting = true;
 				}
 			}
 
+			foreach (Entry e in live) if (e.body != null) { e.center = e.c.Center; }
+			Grid all = new Grid(live);
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-			Collider[] moving = live.Where(c => body[c] != null).ToArray();
-			foreach (Collider a in moving)
-				foreach (Collider b in live)
+			foreach (Entry a in live.Where(e => e.body != null))
+				foreach (Entry b in all.Around(a))
 				{
-					if (a == b || (!a.isTrigger && !b.isTrigger) || body[a] == body[b] || ignored.Contains((a, b))) continue;
-					if (body[b] != null && now.Contains((b, a))) continue;
-					if (Overlap(a, b)) now.Add((a, b));
+					if (a == b || (!a.c.isTrigger && !b.c.isTrigger) || a.body == b.body || ignored.Contains((a.c, b.c))) continue;
+					if (b.body != null && now.Contains((b.c, a.c))) continue;
+					if (a.Near(b) && Overlap(a.c, b.c)) now.Add((a.c, b.c));
 				}
 			foreach (var pair in now)
 			{

@@ -101,6 +101,7 @@ namespace UnityEngine
 			if (go.activeSelfValue == value) return;
 			bool was = go.activeInHierarchy;
 			go.activeSelfValue = value;
+			go.transformValue.Changed();
 			if (was == go.activeInHierarchy) return;
 			if (building == 0) Toggle(go, value);
 		}
@@ -134,6 +135,7 @@ namespace UnityEngine
 			if (p != null) p.children.Add(t); else roots.Add(t.gameObjectValue);
 			bool asset = p != null && p.gameObjectValue.asset;
 			Walk(t.gameObjectValue, false, o => o.asset = asset);
+			t.Changed();
 			if (stay)
 			{
 				t.position = pos; t.rotation = rot;
@@ -467,9 +469,11 @@ namespace UnityEngine
 			clone.name = source.name + "(Clone)";
 			foreach (var pair in map)
 				if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+			clone.transformValue.Changed();
 			if (position.HasValue) clone.transformValue.localPositionValue = position.Value;
 			if (rotation.HasValue) clone.transformValue.localRotationValue = rotation.Value;
 			if (!position.HasValue) { clone.transformValue.localPositionValue = source.transformValue.position; clone.transformValue.localRotationValue = source.transformValue.rotation; }
+			clone.transformValue.Changed();
 			if (building > 0) pendingAwake.AddRange(made);
 			else Walk(clone, true, o => { foreach (Component c in o.components.ToArray()) Wake(c); });
 			return map[original];
