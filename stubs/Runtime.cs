@@ -448,6 +448,7 @@ namespace UnityEngine
 				if (!Serialized(f) || f.GetValue(o) != null || f.FieldType.IsValueType) continue;
 				if (f.FieldType == typeof(string)) f.SetValue(o, "");
 				else if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				else if (f.FieldType.IsGenericType) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 				else if (!typeof(Object).IsAssignableFrom(f.FieldType))
 				{
 					object inner = Activator.CreateInstance(f.FieldType);
