@@ -41,6 +41,7 @@ public static partial class Scenes
 			w.layer = 2;
 			weapons[i] = new weapon { name = name, @object = w, sound = Clip(name + "Sound"), playerPrefs = name == "Hammer" ? "" : name.ToLower() + "Quantity" };
 		}
+		foreach (int i in new[] { 0, 1, 5 }) EpicSkin(weapons[i].@object);
 		MeleeWeapon(weapons[0], player, "Dagger", 1);
 		MeleeWeapon(weapons[5], player, "Mace", 2);
 		weapons[1].projectile = Arrow();

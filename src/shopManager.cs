@@ -398,19 +398,18 @@ public class shopManager:MonoBehaviour
 	
 	public void clickedItem(int num)
 	{
-		// Item index is the button slot plus scrollPos*6, which is a different page width from the
-		// three-card stride used for scrolling. Keep both in step with the card layout when
-		// changing either.
-		showItemInfo(shopItems[num+(scrollPos*6)].id);		
+		// Item index is the button slot plus scrollPos*itemLength, the same three-card stride used
+		// for scrolling.
+		showItemInfo(shopItems[num+(scrollPos*(int)itemLength)].id);		
 	}
 	
 	public void clickedPurchase(int num)
 	{
 		// All three must hold: enough saved coins, level reached, and not yet owned (a stored
 		// value of 0).
-		if(checkPurchase(shopItems[num+(scrollPos*6)].price)&&shopItems[num+(scrollPos*6)].requiredLevel<=playerLevel&&PlayerPrefs.GetInt(shopItems[num+(scrollPos*6)].id)==0)
+		if(checkPurchase(shopItems[num+(scrollPos*(int)itemLength)].price)&&shopItems[num+(scrollPos*(int)itemLength)].requiredLevel<=playerLevel&&PlayerPrefs.GetInt(shopItems[num+(scrollPos*(int)itemLength)].id)==0)
 		{	
-			purchaseItem(shopItems[num+(scrollPos*6)].id);	
+			purchaseItem(shopItems[num+(scrollPos*(int)itemLength)].id);	
 		}
 	}
 	
