@@ -56,12 +56,18 @@ public static partial class Scenes
 		GameObject panel = UI("revivePanel", canvas);
 		Image adIcon = Image("adIcon", panel), coinIcon = Image("coinIcon", panel), buyIcon = Image("buyIcon", panel);
 		Text adText = Text("adText", panel);
-		UI("reviveManager", canvas).Add<reviveManager>(r =>
+		GameObject manager = UI("reviveManager", canvas);
+		manager.Add<reviveManager>(r =>
 		{
 			r.bossRevive = boss; r.title = Text("title", panel); r.priceText = Text("priceText", panel);
 			r.coinIcon = coinIcon; r.buyIcon = buyIcon; r.adText = adText; r.adIcon = adIcon;
 			r.adTextRect = (RectTransform)adText.transform; r.adIconRect = (RectTransform)adIcon.transform;
 			r.heartIcon = Sprite("heart"); r.cancelIcon = Sprite("cancel"); r.revivePanel = panel;
 		});
+		// The Apple TV selection frame over the buy and cancel buttons removes itself on this build.
+		GameObject tvos = UI("TVOSRevive", panel);
+		tvos.Add<Image>();
+		tvos.Sound();
+		tvos.Add<TVOSRevive>(t => { t.reviveManager = manager; t.beepSound = Clip("beep"); });
 	}
 }

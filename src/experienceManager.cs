@@ -591,6 +591,7 @@ public class experienceManager : MonoBehaviour
 		// On a game over the shop is reached later through doLoad, after the score panel is
 		// closed.
 		loadShop = true;
+		PlayerPrefs.SetString("shopLoadScene", "game");
 		if(isGameOver == 0) {
 			fader.SendMessage("doFadeOut");
 			yield return new WaitForSeconds(1);

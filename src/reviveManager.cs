@@ -255,7 +255,7 @@ public class reviveManager : MonoBehaviour
 				var coins = PlayerPrefs.GetInt("coins");
 
 				// check if player can afford
-				if (coins <= purchaseCost)
+				if (coins < purchaseCost)
 				{
 					priceText.color = Color.red;
 					Color priceColor = priceText.color;
@@ -348,7 +348,7 @@ public class reviveManager : MonoBehaviour
 					// get current coins
 					var coins = PlayerPrefs.GetInt("coins");
 					// Ad used and too few coins: no revive is possible, so the game ends.
-					if (coins <= purchaseCost)
+					if (coins < purchaseCost)
 					{
 						canShow = false;
 						cancelRevive();
