@@ -14,6 +14,7 @@ public static partial class Scenes
 		Host.Register("menu", Menu);
 		Host.Register("game", Game);
 		Host.Register("shop", Shop);
+		Host.Register("experience", Experience);
 	}
 
 	/// <summary>A fresh start of the app: empty save, the boot scene loaded.</summary>
