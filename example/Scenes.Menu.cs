@@ -17,6 +17,25 @@ public static partial class Scenes
 		Image fader = Fader(canvas);
 		Text ready = Text("readyButton", canvas, "PLAY");
 		ready.enabled = false;
+		ready.gameObject.Add<localizeText>(l =>
+		{
+			l.allCaps = true;
+			l.languageText = new[]
+			{
+				new localizedText { language = "Chinese", text = "开始" }, new localizedText { language = "French", text = "Jouer" },
+				new localizedText { language = "German", text = "Spielen" }, new localizedText { language = "Spanish", text = "Jugar" },
+				new localizedText { language = "Italian", text = "Gioca" },
+			};
+		});
+		// The title, drawn in each language's own lettering; English keeps the default.
+		Image title = Image("title", canvas);
+		title.sprite = Sprite("title");
+		title.gameObject.Add<localizeSprite>(l => l.languageSprite = new[]
+		{
+			new localizedSprite { language = "Chinese", sprite = Sprite("titleChinese") }, new localizedSprite { language = "French", sprite = Sprite("titleFrench") },
+			new localizedSprite { language = "German", sprite = Sprite("titleGerman") }, new localizedSprite { language = "Spanish", sprite = Sprite("titleSpanish") },
+			new localizedSprite { language = "Italian", sprite = Sprite("titleItalian") },
+		});
 		GameObject play = UI("playButton", canvas);
 		GameObject cont = UI("continueButton", canvas).Inactive();
 		GameObject newRun = UI("newRunButton", canvas).Inactive();
@@ -36,7 +55,7 @@ public static partial class Scenes
 		GameObject shake = Obj("introShake", intro);
 		shake.Add<introShake>(s => s.delay = 1);
 		Obj("introCamera", shake, new Vector3(0, 1, -5)).Add<cameraManager>();
-		GameObject hero = Obj("character", intro);
+		GameObject hero = Obj("character", intro, new Vector3(-4, 0, 0));
 		hero.Add<Animator>();
 		hero.Add<characterAnimator>(c =>
 		{

@@ -319,7 +319,7 @@ public class menuManager : MonoBehaviour
     public void doIntro()
     {
         StartCoroutine_Auto(moveIcons());
-        intro.SendMessage("startIntroScene", SendMessageOptions.DontRequireReceiver);
+        intro.BroadcastMessage("startScene", SendMessageOptions.DontRequireReceiver);
         // Recorded immediately so the intro never replays, even if the app closes before the
         // tutorial.
         PlayerPrefs.SetInt("firstTimePlaying", 1);

@@ -253,8 +253,8 @@ public class uiManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// getTypes stays null for a type not listed, so a French, German, Spanish or Italian system
-	/// language would then fail when indexing it.
+	/// Each row holds the French, German, Spanish and Italian names of a biome name that
+	/// mazeManager.showLevel sends.
 	/// </summary>
 	public void showLevel ( string type  ){
 		
@@ -269,20 +269,23 @@ public class uiManager : MonoBehaviour {
 		if (type == "迷宫"){
 			getTypes = new string[]{"Labyrinthe","Labyrinth","Laberinto","Labirinto"};
 		}
-		if (type == "Corridor"){
+		if (type == "Corridor Z"){
 			getTypes = new string[]{"Corridor","Korridor","Pasillo","Corridoio"};
 		}
 		if (type == "墓穴"){
 			getTypes = new string[]{"墓穴","Katakomben","Catacumbas","墓穴"};
 		}
-		if (type == "Cellar"){
+		if (type == "地窖"){
 			getTypes = new string[]{"洞","Keller","Bodega","Cantina"};
 		}
-		if (type == "Caves"){
+		if (type == "洞"){
 			getTypes = new string[]{"La Grotte","Höhlen","Cuevas","Grotte"};
 		}
 		if (type == "废墟"){
 			getTypes = new string[]{"Ruines","Ruinen","Restos","Rovine"};
+		}
+		if (type == "冻原"){
+			getTypes = new string[]{"Toundra","Tundra","Tundra","Tundra"};
 		}
 		
 		
