@@ -15,6 +15,7 @@ public static partial class Scenes
 		Host.Register("game", Game);
 		Host.Register("shop", Shop);
 		Host.Register("experience", Experience);
+		Host.Register("options", Options);
 	}
 
 	/// <summary>A fresh start of the app: empty save, the boot scene loaded.</summary>
