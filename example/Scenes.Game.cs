@@ -78,6 +78,7 @@ public static partial class Scenes
 		GameObject chest = Chest(cell);
 		GameObject crystal = Obj("crystal", cell, new Vector3(0, 1, 0)).Inactive();
 		crystal.Box(new Vector3(0.5f, 1, 0.5f), true);
+		crystal.Add<pickupItem>(p => p.type = "crystal");
 		GameObject trap = Trap(cell);
 		GameObject saved = Prisoner(cell);
 		GameObject jail = Obj("jailCell", cell, new Vector3(0, 1, 0)).Inactive().Tagged("Door");
@@ -110,7 +111,7 @@ public static partial class Scenes
 			c.isForMenu = forMenu; c.savePeople = saved; c.brokenWalls = broken;
 			c.coinPrefab = Coin();
 			c.questItems = new[] { new questItem { id = "hunt", @object = Enemy("thief", "thief") } };
-			c.grillChest = Chest(null);
+			c.grillChest = Grill();
 			c.corridor = biome == "corridor";
 		});
 		return cell;

@@ -9,7 +9,7 @@ public static partial class Scenes
 	/// <summary>A chest with its lid, its weapon offers (in the player's weapon order) and a quest book.</summary>
 	static GameObject Chest(GameObject cell)
 	{
-		GameObject chest = cell == null ? Host.Prefab("grillChest") : Obj("chest", cell, new Vector3(0, 1, 0)).Inactive();
+		GameObject chest = Obj("chest", cell, new Vector3(0, 1, 0)).Inactive();
 		chest.tag = "Event";
 		chest.Box(new Vector3(0.8f, 0.8f, 0.6f)).enabled = false;
 		chest.Sound();
@@ -39,6 +39,21 @@ public static partial class Scenes
 		return chest;
 	}
 
+	/// <summary>The grill that a breakable wall may hide in place of a gold chest: a fish to flip and take.</summary>
+	static GameObject Grill()
+	{
+		GameObject grill = Host.Prefab("grillChest").Tagged("Event");
+		grill.Box(new Vector3(0.8f, 0.8f, 0.6f)).enabled = false;
+		grill.Sound();
+		GameObject hinge = Obj("hinge", grill, new Vector3(0, 0.3f, -0.3f));
+		Obj("top", hinge).Add<MeshRenderer>();
+		GameObject fish = Obj("fish", grill, new Vector3(0, 0.3f, 0));
+		fish.Add<MeshRenderer>();
+		ParticleSystem fire = Obj("grillFire", grill).Add<ParticleSystem>();
+		grill.Add<grillManager>(g => { g.chestHinge = hinge.transform; g.fish = fish; g.openSound = Clip("grillOpen"); g.sizzleSound = Clip("sizzle"); g.grillFire = fire; });
+		return grill;
+	}
+
 	/// <summary>A prisoner behind bars, freed by a tap.</summary>
 	static GameObject Prisoner(GameObject cell)
 	{
@@ -57,8 +72,9 @@ public static partial class Scenes
 	}
 
 	/// <summary>A coin: a small body that falls to the floor, with a trigger for the player.</summary>
-	static GameObject Coin() { return Pickup("coin"); }
+	public static GameObject Coin() { return Pickup("coin"); }
 
+	/// <summary>A coin, key or heart that the player picks up by touching it.</summary>
 	static GameObject Pickup(string name)
 	{
 		GameObject p = Host.Prefab(name);
@@ -67,6 +83,7 @@ public static partial class Scenes
 		p.Add<SphereCollider>(s => { s.radius = 0.4f; s.isTrigger = true; });
 		p.Body(false);
 		p.Add<MeshRenderer>();
+		p.Add<pickupItem>(i => i.type = name == "heart" ? "health" : name);
 		return p;
 	}
 

@@ -281,12 +281,10 @@ public class chestManager : MonoBehaviour
 			yield break;
 		}
 
-		int experience = PlayerPrefs.GetInt("experience");
-		PlayerPrefs.SetInt("experience", experience + 20);
 		GameObject uiManager = GameObject.Find("uiManager");
 		if ((bool)uiManager)
 		{
-			uiManager.SendMessage("updateExpUI", SendMessageOptions.DontRequireReceiver);
+			uiManager.SendMessage("addExperience", 20, SendMessageOptions.DontRequireReceiver);
 		}
 
 		// Each looter level adds 5 coins to both bounds. With all three levels set to 1, a normal

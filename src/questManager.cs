@@ -116,12 +116,10 @@ public class questManager : MonoBehaviour {
 		PlayerPrefs.SetInt("completedQuest", getComQuest + 1);
 		yield return new WaitForSeconds(1);
 		GetComponent<AudioSource>().PlayOneShot(completedSound);
-		int getExp = PlayerPrefs.GetInt("experience");
-		// Each finished quest adds a fixed 30 experience, e.g. 120 becomes 150.
-		PlayerPrefs.SetInt("experience", getExp + 30);
+		// Each finished quest adds a fixed 30 experience to the HUD's total, which saveContent keeps.
 		GameObject getUI = GameObject.Find("uiManager");
 		if(getUI) {
-			getUI.SendMessage("updateExpUI",SendMessageOptions.DontRequireReceiver);
+			getUI.SendMessage("addExperience",30,SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -387,6 +387,8 @@ namespace UnityEngine
 			if (building > 0) return;
 			Component[] wake = pendingAwake.ToArray();
 			pendingAwake.Clear();
+			// again once the builder has set the fields, as inspector values hold no null strings
+			foreach (Component c in wake) FillDefaults(c);
 			foreach (Component c in wake) if (!c.gameObjectValue.asset) Wake(c);
 		}
 
@@ -440,12 +442,16 @@ namespace UnityEngine
 					yield return f;
 		}
 
-		static void FillDefaults(object o)
+		static void FillDefaults(object o, int depth = 0)
 		{
-			if (o.GetType().Namespace != null) return;
+			if (o.GetType().Namespace != null || depth > 10) return;
 			foreach (FieldInfo f in Fields(o.GetType()))
 			{
-				if (!Serialized(f) || f.GetValue(o) != null || f.FieldType.IsValueType) continue;
+				if (!Serialized(f) || f.FieldType.IsValueType) continue;
+				object v = f.GetValue(o);
+				if (v is IList set) { foreach (object e in set) if (e != null && !(e is Object)) FillDefaults(e, depth + 1); }
+				else if (v != null && !(v is Object)) FillDefaults(v, depth + 1);
+				if (v != null) continue;
 				if (f.FieldType == typeof(string)) f.SetValue(o, "");
 				else if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 				else if (f.FieldType.IsGenericType) f.SetValue(o, Activator.CreateInstance(f.FieldType));
