@@ -54,8 +54,9 @@ public static partial class Scenes
 		player.Add<weaponsManager>(m => { m.weapons = weapons; m.equipSound = Clip("equip"); });
 
 		GameObject frozen = Image("frozenSprite", canvas).gameObject.Inactive();
-		GameObject cracks = Image("crackSprite", canvas).gameObject.Inactive();
-		cracks.Add<crackedScreen>();
+		GameObject cracks = Obj("crackSprite", cam, new Vector3(0, 0, 0.3f)).Inactive();
+		cracks.Add<SpriteRenderer>();
+		cracks.Add<crackedScreen>(c => c.cracks = new[] { Sprite("crack1"), Sprite("crack2"), Sprite("crack3"), Sprite("crack4"), Sprite("crack5") });
 		Text frozenText = Text("frozenText", canvas, "TAP!");
 		frozenText.enabled = false;
 		GameObject mapIcon = Obj("mapIcon", player, new Vector3(0, 5, 0)).Inactive();

@@ -34,10 +34,10 @@ public class moveUI : MonoBehaviour
 
     public void moveByRatio()
     {
-        float scaledWidth = Screen.width*16f;
-        float scaledHeight = Screen.height*9f;
-        // Equals 1 on a 16:9 screen. On a 4:3 screen, 3*9/(4*16) = 0.42, so x is pushed out by
-        // about 2.4 times strength.
+        float scaledWidth = Screen.width*9f;
+        float scaledHeight = Screen.height*16f;
+        // Equals 1 on a 16:9 screen. On a 4:3 screen, 3*16/(4*9) = 1.33, so x is pulled in to
+        // 0.75 times strength.
         float ratio = scaledHeight/scaledWidth;
         if (ratio == 1f)
         {

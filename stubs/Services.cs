@@ -17,6 +17,8 @@ public class GameServices : MonoBehaviour
 	public void submitEvent(string id) { Record("event:" + id); }
 	public void submitScore(int score) { Record("score:" + score); }
 	public void loadAchievements() { Record("loadAchievements"); }
+	/// <summary>The connect request of JSUseExample's button; nothing connects here.</summary>
+	public void ConnectToPlaySertivce() { Record("connect"); }
 }
 
 public class Billing : MonoBehaviour

@@ -9,7 +9,7 @@ public class TutorialTests
 	static readonly string[] hints = { "tap", "leftArrow", "rightArrow", "upArrow", "downArrow", "mapArrow" };
 
 	/// <summary>The menu's first-session path into the tutorial.</summary>
-	static void StartTutorial(int dpad = 0)
+	internal static void StartTutorial(int dpad = 0)
 	{
 		Scenes.StartApp();
 		PlayerPrefs.SetInt("dpadOption", dpad);
@@ -28,7 +28,7 @@ public class TutorialTests
 		Assert.True(Host.RunUntil(() => Hint() == hint && Said() == text, within), "wanted " + hint + " '" + text + "', got " + Hint() + " '" + Said() + "'");
 	}
 
-	static void Tap() { Host.Mouse(true, new Vector2(960, 500)); Host.Mouse(false, new Vector2(960, 500)); }
+	internal static void Tap() { Host.Mouse(true, new Vector2(960, 500)); Host.Mouse(false, new Vector2(960, 500)); }
 
 	static void Swipe(float dx, float dy)
 	{
@@ -85,7 +85,7 @@ public class TutorialTests
 		manager.SendMessage("startTutorial", "trap");
 		Shows("", "", 2);
 		manager.SendMessage("startTutorial", "grabComplete");
-		Host.Frame();
+		Host.Run(3);
 		Assert.Null(GameObject.Find("backTrigger"));
 		Assert.Empty(Host.Errors);
 	}
