@@ -16,6 +16,7 @@ public static partial class Scenes
 		Host.Register("shop", Shop);
 		Host.Register("experience", Experience);
 		Host.Register("options", Options);
+		Host.Register("tutorial", Tutorial);
 	}
 
 	/// <summary>A fresh start of the app: empty save, the boot scene loaded.</summary>
