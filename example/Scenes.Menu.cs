@@ -94,12 +94,6 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>A coin that only flies and falls, as the cat and the shop throw them.</summary>
-	static GameObject CoinShower()
-	{
-		GameObject coin = Host.Prefab("coinShower");
-		coin.Box(new Vector3(0.3f, 0.3f, 0.05f));
-		coin.Body(false);
-		return coin;
-	}
+	/// <summary>The coin the cat and the shop throw: the game's coin pickup, with no HUD to reach.</summary>
+	static GameObject CoinShower() { return Coin(); }
 }

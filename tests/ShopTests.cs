@@ -76,7 +76,7 @@ public class ShopTests
 		Assert.Equal(1, PlayerPrefs.GetInt("endure1"));
 		Assert.Equal(50, PlayerPrefs.GetInt("coins"));
 		Host.Frame();
-		Assert.NotNull(GameObject.Find("coinShower(Clone)"));
+		Assert.NotNull(GameObject.Find("coin(Clone)"));
 		Host.Run(1.5f);
 		Assert.Equal("50", Txt("playerCoins").text);
 		Assert.True(Card("endure1").Find("purchased").GetComponent<Text>().enabled);
@@ -264,7 +264,7 @@ public class ShopTests
 		cat.SendMessage("catPressed");
 		Assert.Equal(105, PlayerPrefs.GetInt("coins"));
 		Assert.Equal("zSign", z.mainTexture.name);
-		Assert.NotNull(GameObject.Find("coinShower(Clone)"));
+		Assert.NotNull(GameObject.Find("coin(Clone)"));
 		cat.SendMessage("catPressed");
 		Assert.Equal(105, PlayerPrefs.GetInt("coins"));
 		Assert.Equal("dontTouch", cat.GetComponent<AudioSource>().played.Last().name);
