@@ -9,8 +9,9 @@ using static Kit;
 
 public static partial class Scenes
 {
-	/// <summary>The biome cell prefabs, in mazeManager's biome order (the last one needs scifi1).</summary>
-	public static readonly string[] Biomes = { "dungeon", "cellar", "labyrinth", "temple", "catacombs", "caves", "ruins", "tundra", "corridor" };
+	/// <summary>The biome cell prefabs, in mazeManager's biome order (the last one needs scifi1), named as
+	/// bossWallManager reads lastBiomeType.</summary>
+	public static readonly string[] Biomes = { "dungeonCell", "cellarCell", "hedgeCell", "templeCell", "catacombsCell", "caveCell", "ruinsCell", "snowCell", "corridorCell" };
 
 	/// <summary>The player's weapons; chests offer the same list by index (2 must be the hammer).</summary>
 	public static readonly string[] Weapons = { "Dagger", "Bow", "Hammer", "Bomb", "Torch", "Mace" };
@@ -21,7 +22,7 @@ public static partial class Scenes
 		GameObject canvas = Canvas();
 		GameObject light = null;
 		GameObject player = Player(canvas, out light);
-		Maze(false);
+		BonusRooms(Maze(false), canvas);
 		Obj("mapCamera", null, new Vector3(12, 20, 12)).Add<Camera>().gameObject.Add<mapManager>();
 		Revive(canvas, false);
 	}
@@ -111,7 +112,7 @@ public static partial class Scenes
 			c.coinPrefab = Coin();
 			c.questItems = new[] { new questItem { id = "hunt", @object = Enemy("thief", "thief") } };
 			c.grillChest = Chest(null);
-			c.corridor = biome == "corridor";
+			c.corridor = biome == "corridorCell";
 		});
 		return cell;
 	}

@@ -13,6 +13,7 @@ public static partial class Scenes
 		Host.Register("boot", Boot);
 		Host.Register("menu", Menu);
 		Host.Register("game", Game);
+		Host.Register("boss", Boss);
 	}
 
 	/// <summary>A fresh start of the app: empty save, the boot scene loaded.</summary>

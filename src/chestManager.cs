@@ -461,14 +461,14 @@ public class chestManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Destroys the weapon objects, so a later setReward or grab on this chest would touch
-	/// destroyed objects.
+	/// Destroys the weapon objects and closes the grab, so a later tap on this chest gives nothing.
 	/// </summary>
 	public virtual void beatBoss()
 	{
 		if (bossChest)
 		{
 			showReward = false;
+			canGrabReward = false;
 			for (int i = 0; i < weapons.Length; i++)
 			{
 				UnityEngine.Object.Destroy(weapons[i].@object);

@@ -834,6 +834,9 @@ public class enemyBehaviour : MonoBehaviour {
 		}
 		yield return new WaitForSeconds(deathSound.length+0.05f);
 		PlayerPrefs.SetInt("enemyId"+enemyNum, 2);
+		if (returnTarget){
+			returnTarget.SendMessage("enemyDefeated", SendMessageOptions.DontRequireReceiver);
+		}
 		Destroy(gameObject);
 	}
 	
@@ -953,7 +956,7 @@ public class enemyBehaviour : MonoBehaviour {
 	
 	public virtual void sendDeathMessage(GameObject other){
 		// Marking the enemy as a boss spawn skips the experience and kill count, and lets it be
-		// controlled from Start. doDeath then reports enemyDefeated to other.
+		// controlled from Start. doDeath and doFrozenDeath then report enemyDefeated to other.
 		forBoss = true;
 		returnTarget = other;
 		

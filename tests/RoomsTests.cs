@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHost;
+using Xunit;
+
+public class RoomsTests
+{
+	/// <summary>Level 2 replayed from a saved seed whose maze places the wanted bonus pipe: the given
+	/// seed does in this scene, and the ones after it are tried should the scene change.</summary>
+	static GameObject LevelWithPipe(string pipe, int seed, int coins = 0)
+	{
+		Scenes.StartApp();
+		Host.Frame();
+		PlayerPrefs.SetInt("coins", coins);
+		for (int tries = 0; tries < 100; tries++, seed++)
+		{
+			PlayerPrefs.SetInt("currentLevel", 1);
+			PlayerPrefs.SetInt("lastSeed", seed);
+			GameObject.Find("seedManager").SendMessage("setSavedSeed");
+			Host.Load("game");
+			Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("currentLevel") == 2, 5));
+			Host.Run(0.5f);
+			GameObject found = GameObject.Find(pipe + "(Clone)");
+			if (found != null) return found;
+		}
+		throw new Xunit.Sdk.XunitException("no seed places a " + pipe);
+	}
+
+	static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
+
+	[Fact]
+	public void J22_the_toad_pipe_takes_the_player_to_the_toad_room_and_its_pipe_back()
+	{
+		GameObject pipe = LevelWithPipe("portalPipe", 15);
+		Vector3 at = pipe.transform.position;
+		Assert.Equal("toad", GameObject.Find("mazeManager").GetComponent<mazeManager>().getPortalType());
+		GameObject player = GameObject.Find("Player");
+		GameObject square = pipe.transform.parent.Find("mapSquare").gameObject;
+
+		pipe.SendMessage("callEvent");
+		Host.Run(2.5f);
+		Assert.Equal(new Vector3(200, 0, 0), Flat(player));
+		Assert.NotNull(GameObject.Find("toadRoom/toad"));
+		Assert.Null(GameObject.Find("portalPipe(Clone)"));
+		Assert.True(square.activeSelf);
+		Assert.Equal(new Color(0, 0.6f, 0.4f, 1), square.GetComponent<Renderer>().material.color);
+
+		GameObject.Find("toadRoom/exitPipe").SendMessage("callEvent");
+		Host.Run(2.5f);
+		Assert.Equal(new Vector3(at.x, 0, at.z), Flat(player));
+		Assert.Equal(0, player.transform.eulerAngles.y, 2);
+		Assert.Empty(Host.Errors);
+	}
+
+	static Vector3 Flat(GameObject o) { return new Vector3(o.transform.position.x, 0, o.transform.position.z); }
+
+	[Fact]
+	public void J22_the_survival_pipe_charges_50_coins_and_the_room_ends_after_three_waves_killed_in_any_way()
+	{
+		GameObject pipe = LevelWithPipe("survivalPortal", 5, 49);
+		GameObject player = GameObject.Find("Player");
+		GameObject banner = GameObject.Find("Canvas/survivalBanner");
+		Vector3 at = pipe.transform.position;
+
+		pipe.SendMessage("callEvent");
+		Host.Frame();
+		Assert.Equal("花费50金币进入", Text("Canvas/survivalBanner/title"));
+		Assert.True(banner.GetComponent<Image>().enabled);
+		banner.SendMessage("accepted");
+		Host.Run(2);
+		Assert.Equal("金币不足!", Text("Canvas/survivalBanner/title"));
+		Assert.True(banner.GetComponent<Image>().enabled);
+		Assert.NotEqual(-200, player.transform.position.x);
+
+		// One coin more, and the banner lets the player in.
+		GameObject.Find("uiManager").SendMessage("addItem", "coin");
+		Host.Run(0.1f);
+		Assert.Equal("50", Text("coinQuantity"));
+		banner.SendMessage("accepted");
+		Host.Run(2.5f);
+		Assert.False(banner.GetComponent<Image>().enabled);
+		Assert.Equal("0", Text("coinQuantity"));
+		Assert.Equal(new Vector3(-200, 0, 0), Flat(player));
+
+		// The first tap walks the player into the trigger. Each wave's enemies die soon after they
+		// come: the first by the weapon, the second by ice, the third bumped into.
+		Text waveText = GameObject.Find("survivalRoom/roomCanvas/waveText").GetComponent<Text>();
+		Collider[] doors = { GameObject.Find("survivalRoom/jailDoorLeft").GetComponent<Collider>(), GameObject.Find("survivalRoom/jailDoorRight").GetComponent<Collider>() };
+		string[] waves = { "survivalGoblin(Clone)", "survivalSkeleton(Clone)", "survivalOgre(Clone)" };
+		HashSet<GameObject> seen = new HashSet<GameObject>(), killed = new HashSet<GameObject>();
+		List<string> shown = new List<string>();
+		Host.Mouse(true, new Vector2(960, 500));
+		Host.Mouse(false, new Vector2(960, 500));
+		for (float t = 0; t < 60 && (doors[0].enabled || doors[1].enabled); t += 0.25f)
+		{
+			Host.Run(0.25f);
+			if (waveText.enabled && (shown.Count == 0 || shown[shown.Count - 1] != waveText.text)) shown.Add(waveText.text);
+			for (int w = 0; w < waves.Length; w++)
+			{
+				GameObject enemy = GameObject.Find(waves[w]);
+				if (enemy == null || seen.Add(enemy) || !killed.Add(enemy)) continue;
+				if (w == 0) enemy.SendMessage("gotHit", 1);
+				if (w == 1) { enemy.SendMessage("gotFrozen"); enemy.SendMessage("gotFrozen"); }
+				if (w == 2) enemy.SendMessage("noXpGotHit", 10);
+			}
+		}
+		Assert.False(doors[0].enabled || doors[1].enabled);
+		Assert.Equal(new[] { "波浪 1/3", "Wave 1 完成", "波浪 2/3", "Wave 2 完成", "波浪 3/3", "所有波浪完成" }, shown);
+		Assert.Equal(9, killed.Count);
+		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
+
+		// The way to the exit pipe is open: the player walks up to it, and a tap goes back.
+		Host.Run(1);
+		Host.Press(KeyCode.Space);
+		Host.Run(2.5f);
+		Assert.Equal(new Vector3(at.x, 0, at.z), Flat(player));
+		Assert.Empty(Host.Errors);
+	}
+}
