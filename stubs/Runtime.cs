@@ -387,6 +387,7 @@ namespace UnityEngine
 			if (building > 0) return;
 			Component[] wake = pendingAwake.ToArray();
 			pendingAwake.Clear();
+			foreach (Component c in wake) FillDefaults(c);
 			foreach (Component c in wake) if (!c.gameObjectValue.asset) Wake(c);
 		}
 
@@ -445,7 +446,12 @@ namespace UnityEngine
 			if (o.GetType().Namespace != null) return;
 			foreach (FieldInfo f in Fields(o.GetType()))
 			{
-				if (!Serialized(f) || f.GetValue(o) != null || f.FieldType.IsValueType) continue;
+				if (!Serialized(f) || f.FieldType.IsValueType) continue;
+				object v = f.GetValue(o);
+				// What the builder set is filled inside too: a nested class and the elements of an array.
+				if (v is Array items) { foreach (object item in items) if (item != null && !(item is Object)) FillDefaults(item); }
+				else if (v != null && !(v is Object)) FillDefaults(v);
+				if (v != null) continue;
 				if (f.FieldType == typeof(string)) f.SetValue(o, "");
 				else if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 				else if (!typeof(Object).IsAssignableFrom(f.FieldType))

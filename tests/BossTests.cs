@@ -114,7 +114,13 @@ public class BossTests
 		GameObject fresh = GameObject.Find("chest");
 		Assert.Equal(chest.transform.position, fresh.transform.position);
 
+		// The fresh chest offers a weapon, and a second tap hands it over.
 		fresh.SendMessage("callEvent");
+		Host.Run(0.5f);
+		int offered = System.Array.FindIndex(fresh.GetComponent<chestManager>().weapons, w => w.@object.activeSelf);
+		fresh.SendMessage("callEvent");
+		Assert.Equal(Scenes.Weapons[offered] + "Icon", GameObject.Find("weaponIcon").GetComponent<Image>().sprite.name);
+
 		GameObject.Find("slime").SendMessage("gotHit", 1000);
 		Host.Run(15);
 		Assert.Equal(fresh, GameObject.Find("chest"));

@@ -10,11 +10,11 @@ public class RoomsTests
 	/// seed does in this scene, and the ones after it are tried should the scene change.</summary>
 	static GameObject LevelWithPipe(string pipe, int seed, int coins = 0)
 	{
-		Scenes.StartApp();
-		Host.Frame();
-		PlayerPrefs.SetInt("coins", coins);
 		for (int tries = 0; tries < 100; tries++, seed++)
 		{
+			Scenes.StartApp();
+			Host.Frame();
+			PlayerPrefs.SetInt("coins", coins);
 			PlayerPrefs.SetInt("currentLevel", 1);
 			PlayerPrefs.SetInt("lastSeed", seed);
 			GameObject.Find("seedManager").SendMessage("setSavedSeed");
