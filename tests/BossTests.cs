@@ -128,7 +128,7 @@ public class BossTests
 	}
 
 	[Fact]
-	public void The_victory_takes_the_weapon_offered_by_the_open_arena_chest_and_it_is_not_handed_out()
+	public void After_the_victory_the_open_arena_chest_hands_out_nothing_of_its_destroyed_weapon()
 	{
 		Arena("cellarCell");
 		GameObject chest = GameObject.Find("chest");

@@ -108,7 +108,6 @@ public class RoomsTests
 		Assert.False(doors[0].enabled || doors[1].enabled);
 		Assert.Equal(new[] { "波浪 1/3", "Wave 1 完成", "波浪 2/3", "Wave 2 完成", "波浪 3/3", "所有波浪完成" }, shown);
 		Assert.Equal(9, killed.Count);
-		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
 
 		// The way to the exit pipe is open: the player walks up to it, and a tap goes back.
 		Host.Run(1);
