@@ -96,10 +96,11 @@ public class EffectsTests
 		Host.Run(0.6f);
 		Assert.Equal(0, Alpha("bloodFader"));
 
+		// At a frame time that sums to exactly one second the fade-out ends before the fade-in starts.
 		player.SendMessage("moveToPosition", new Vector3(2, 2, 1));
-		Host.Run(1.05f);
+		Host.Run(1.05f, 1 / 64f);
 		Assert.True(Alpha("fader") > 0.9f);
-		Host.Run(1.1f);
+		Host.Run(1.1f, 1 / 64f);
 		Assert.Equal(0, Alpha("fader"));
 		Assert.Equal(new Vector2(2, 2), new Vector2(player.transform.position.x, player.transform.position.z));
 

@@ -193,7 +193,6 @@ public class ShopTests
 		Assert.True(Host.RunUntil(() => Host.Scene == "menu", 2));
 
 		// The boss arena is another part's scene; here only the way there counts.
-		Host.Register("boss", () => { });
 		PlayerPrefs.SetInt("bossNext", 1);
 		OpenFromResults("game", 0);
 		Send("sceneLevelLoad");
