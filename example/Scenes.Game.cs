@@ -13,7 +13,7 @@ public static partial class Scenes
 	public static readonly string[] Biomes = { "dungeon", "cellar", "labyrinth", "temple", "catacombs", "caves", "ruins", "tundra", "corridor" };
 
 	/// <summary>The player's weapons; chests offer the same list by index (2 must be the hammer).</summary>
-	public static readonly string[] Weapons = { "Dagger", "Bow", "Hammer", "Bomb", "Torch", "Mace" };
+	public static readonly string[] Weapons = { "Dagger", "Bow", "Hammer", "Bomb", "Torch", "Mace", "Crossbow", "FireStaff", "IceStaff" };
 
 	public static void Game()
 	{
@@ -102,9 +102,9 @@ public static partial class Scenes
 			c.upCollider = Side("up", new Vector3(0, 1, 1), new Vector3(2, 2, 0.1f));
 			c.downCollider = Side("down", new Vector3(0, 1, -1), new Vector3(2, 2, 0.1f));
 			c.enemies = new[] { Enemy("goblin") };
-			c.enemies2 = new[] { Enemy("skeletonGuard") };
-			c.enemies3 = new[] { Enemy("ogre") };
-			c.trapEnemies = new GameObject[0];
+			c.enemies2 = new[] { Enemy("skeletonGuard", null, 2), Enemy("skeletonArcher", null, 2, EnemyShot("bone", false)) };
+			c.enemies3 = new[] { Enemy("ogre", null, 3), Enemy("iceMage", null, 2, EnemyShot("frost", true)) };
+			c.trapEnemies = new[] { SpikePlate(), Saw(), CoinPot() };
 			c.exit = exit; c.floor = floor; c.trap = trap; c.crystal = crystal; c.chest = chest;
 			c.mapWalls = map; c.mapCrystal = mapCrystal; c.jailCell = jail; c.checkConn = conn;
 			c.isForMenu = forMenu; c.savePeople = saved; c.brokenWalls = broken;

@@ -823,11 +823,7 @@ public class enemyBehaviour : MonoBehaviour {
 		spawnRewards();
 		BroadcastMessage("turnOffShadow", SendMessageOptions.DontRequireReceiver);
 		GetComponent<Collider>().enabled = false;
-		// The kill count goes up here as well as inside addExperience when forBoss is false, so a
-		// frozen kill adds 2.
 		int enemyTotal = PlayerPrefs.GetInt("enemiesKilled");
-		enemyTotal+=1;
-		PlayerPrefs.SetInt("enemiesKilled", enemyTotal);
 		if (enemyTotal >= 10){
 			GameObject getAch = GameObject.Find("AndroidLeaderboard");
 			getAch.SendMessage("submitAchievement", "10enemies");

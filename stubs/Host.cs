@@ -33,10 +33,11 @@ namespace UnityHost
 		/// <summary>Builds objects as a scene file would hold them: Awake and OnEnable come after.</summary>
 		public static void Build(Action build) { Runtime.Build(build); }
 
-		/// <summary>A prefab: an object outside the scene, which only Instantiate brings in.</summary>
-		public static GameObject Prefab(string name)
+		/// <summary>A prefab: an object outside the scene, which only Instantiate brings in; ui gives
+		/// it a RectTransform.</summary>
+		public static GameObject Prefab(string name, bool ui = false)
 		{
-			GameObject go = new GameObject(name);
+			GameObject go = new GameObject(name, ui);
 			go.asset = true;
 			go.transform.Changed();
 			return go;

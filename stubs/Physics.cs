@@ -248,7 +248,9 @@ namespace UnityEngine
 
 		static void Tell(Collider self, Collider other, string message)
 		{
-			if (!self.Live || !other.Live) return;
+			// Both sides of a pair found in this step hear of it, even when the first one's callback
+			// switched a collider off (an enemy killed by the touch still hurts the player).
+			if (self.destroyed || other.destroyed || !self.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy) return;
 			foreach (Component c in self.gameObject.components.ToArray())
 				if (c is MonoBehaviour mb && mb.enabledValue && mb.started && !mb.destroyed)
 					Runtime.Call(mb, message, other);

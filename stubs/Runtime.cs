@@ -387,6 +387,8 @@ namespace UnityEngine
 			if (building > 0) return;
 			Component[] wake = pendingAwake.ToArray();
 			pendingAwake.Clear();
+			// Again once the builder has set the fields: classes it put in arrays get their defaults too.
+			foreach (Component c in wake) FillDefaults(c);
 			foreach (Component c in wake) if (!c.gameObjectValue.asset) Wake(c);
 		}
 
@@ -445,7 +447,10 @@ namespace UnityEngine
 			if (o.GetType().Namespace != null) return;
 			foreach (FieldInfo f in Fields(o.GetType()))
 			{
-				if (!Serialized(f) || f.GetValue(o) != null || f.FieldType.IsValueType) continue;
+				if (!Serialized(f) || f.FieldType.IsValueType) continue;
+				object v = f.GetValue(o);
+				if (v is Array items) { foreach (object item in items) if (item != null && !(item is Object)) FillDefaults(item); continue; }
+				if (v != null) { if (!(v is Object)) FillDefaults(v); continue; }
 				if (f.FieldType == typeof(string)) f.SetValue(o, "");
 				else if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 				else if (!typeof(Object).IsAssignableFrom(f.FieldType))
