@@ -9,7 +9,7 @@ using Xunit;
 public class CombatTests
 {
 	[Fact]
-	public void J12_a_tap_swings_the_weapon_and_hits_the_enemy_ahead()
+	public void J12_a_tap_swings_the_weapon_at_the_enemy_ahead_which_dies_for_xp_and_drops()
 	{
 		GameObject player = Level(1, true, ("daggerQuantity", 3));
 		Assert.Equal("3", Hud("weaponQuantity"));
@@ -155,6 +155,7 @@ public class CombatTests
 		player.SendMessage("trapHit");
 		Host.Run(1.5f);
 		Assert.False(goblin);
+		Assert.Equal("15", Hud("xpQuantity"));
 		Assert.False(wall);
 		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
 		Renderer hammer = player.transform.Find("weaponsPos/Hammer/hammerModel").GetComponent<Renderer>();
