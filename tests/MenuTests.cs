@@ -68,7 +68,7 @@ public class MenuTests
 		PlayerPrefs.SetInt("currentLevel", 3);
 		PlayerPrefs.SetInt("lastSeed", 12345);
 		PlayerPrefs.SetInt("keys", 2);
-		PlayerPrefs.SetInt("bowQuantity", 4);
+		PlayerPrefs.SetInt("arrowQuantity", 4);
 		PlayerPrefs.SetString("slot1Id", "Dagger");
 		PlayerPrefs.SetInt("slot1Quantity", 1);
 	}
