@@ -39,6 +39,8 @@ namespace UnityHost
 		{
 			GameObject go = new GameObject(name, ui);
 			go.asset = true;
+			// A scene's prefabs go with the scene; those the host makes outside a scene stay.
+			go.keepOnLoad = Runtime.building == 0;
 			go.transform.Changed();
 			return go;
 		}
@@ -51,6 +53,8 @@ namespace UnityHost
 		{
 			GameObject go = new GameObject(name, true);
 			go.asset = true;
+			// A scene's prefabs go with the scene; those the host makes outside a scene stay.
+			go.keepOnLoad = Runtime.building == 0;
 			go.transform.Changed();
 			return go;
 		}

@@ -32,6 +32,12 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
+		/// <summary>As in the engine, using a destroyed object throws.</summary>
+		internal void Alive()
+		{
+			if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+		}
+
 		/// <summary>Destroys at the end of the frame (or after t seconds).</summary>
 		public static void Destroy(Object obj, float t) { Runtime.Destroy(obj, t); }
 		public static void Destroy(Object obj) { Runtime.Destroy(obj, 0f); }
@@ -41,6 +47,11 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Runtime.Instantiate(original, position, rotation, null); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Instantiate(original, null, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Runtime.Instantiate(original, position, rotation, null); }
+	}
+
+	internal sealed class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
 	}
 
 	public sealed class GameObject : Object
@@ -64,7 +75,7 @@ namespace UnityEngine
 			Runtime.AddRoot(this);
 		}
 
-		public Transform transform { get { return transformValue; } }
+		public Transform transform { get { Alive(); return transformValue; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfValue; } }
 		[NonSerialized] internal bool activeKnown, activeCached;
@@ -81,14 +92,15 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetActive(bool value) { Runtime.SetActive(this, value); }
+		public void SetActive(bool value) { Alive(); Runtime.SetActive(this, value); }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type) { return Runtime.AddComponent(this, type); }
+		public Component AddComponent(Type type) { Alive(); return Runtime.AddComponent(this, type); }
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type)
 		{
+			Alive();
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
@@ -123,8 +135,8 @@ namespace UnityEngine
 		[NonSerialized] internal GameObject gameObjectValue;
 		[NonSerialized] internal bool awoken;
 
-		public GameObject gameObject { get { return gameObjectValue; } }
-		public Transform transform { get { return gameObjectValue == null ? null : gameObjectValue.transformValue; } }
+		public GameObject gameObject { get { Alive(); return gameObjectValue; } }
+		public Transform transform { get { Alive(); return gameObjectValue == null ? null : gameObjectValue.transformValue; } }
 		public override string name { get { return gameObjectValue.name; } set { gameObjectValue.name = value; } }
 		public string tag { get { return gameObjectValue.tag; } set { gameObjectValue.tag = value; } }
 

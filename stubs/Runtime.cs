@@ -394,7 +394,7 @@ namespace UnityEngine
 
 		internal static void LoadNow(string scene)
 		{
-			foreach (GameObject r in roots.ToArray()) if (!r.keepOnLoad && !r.asset) DestroyNow(r);
+			foreach (GameObject r in roots.ToArray()) if (!r.keepOnLoad) DestroyNow(r);
 			foreach (Object o in toDestroy.ToArray()) if (o.destroyed) toDestroy.Remove(o);
 			Application.loadedLevelName = scene;
 			int index = sceneOrder.IndexOf(scene);

@@ -107,12 +107,13 @@ public class BossTests
 	{
 		Arena("cellarCell");
 		GameObject chest = GameObject.Find("chest");
+		Vector3 at = chest.transform.position;
 		Tap();
 		Host.Run(0.5f);
 		chest.SendMessage("callEvent");
 		Assert.True(Host.RunUntil(() => GameObject.Find("chest") != chest, 12));
 		GameObject fresh = GameObject.Find("chest");
-		Assert.Equal(chest.transform.position, fresh.transform.position);
+		Assert.Equal(at, fresh.transform.position);
 
 		// The fresh chest offers a weapon, and a second tap hands it over.
 		fresh.SendMessage("callEvent");
