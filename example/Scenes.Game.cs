@@ -13,8 +13,12 @@ public static partial class Scenes
 	/// bossWallManager reads lastBiomeType.</summary>
 	public static readonly string[] Biomes = { "dungeonCell", "cellarCell", "hedgeCell", "templeCell", "catacombsCell", "caveCell", "ruinsCell", "snowCell", "corridorCell" };
 
-	/// <summary>The player's weapons; chests offer the same list by index (2 must be the hammer).</summary>
-	public static readonly string[] Weapons = { "Dagger", "Bow", "Hammer", "Bomb", "Torch", "Mace", "Crossbow", "FireStaff", "IceStaff" };
+	/// <summary>The player's weapons; chests offer the first ChestWeapons of them by the same index (2 must be
+	/// the hammer). weaponsManager times the swings of a Shortsword and a Longsword, and the grill hands
+	/// out weapon 11, its fish, so the list reaches that far.</summary>
+	public static readonly string[] Weapons = { "Dagger", "Bow", "Hammer", "Bomb", "Torch", "Mace", "Crossbow", "FireStaff", "IceStaff", "Shortsword", "Longsword", "Fish" };
+
+	public const int ChestWeapons = 9;
 
 	public static void Game()
 	{

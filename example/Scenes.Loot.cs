@@ -19,8 +19,8 @@ public static partial class Scenes
 		GameObject hinge = Obj("hinge", chest, new Vector3(0, 0.3f, -0.3f));
 		GameObject top = Obj("top", hinge);
 		top.Add<MeshFilter>(); top.Add<MeshRenderer>();
-		chestWeapon[] offers = new chestWeapon[Weapons.Length];
-		for (int i = 0; i < Weapons.Length; i++)
+		chestWeapon[] offers = new chestWeapon[ChestWeapons];
+		for (int i = 0; i < ChestWeapons; i++)
 			offers[i] = new chestWeapon { playerPref = Weapons[i] == "Torch" ? "vision1" : "", @object = Obj(Weapons[i] + "Offer", chest, new Vector3(0, 0.5f, 0)).Inactive() };
 		GameObject book = Obj("questBook", chest, new Vector3(0, -0.2f, 0)).Inactive();
 		Transform left = Obj("leftHinge", book).transform, right = Obj("rightHinge", book).transform;

@@ -53,6 +53,9 @@ public static partial class Scenes
 		weapons[6].@object.Add<bow>(b => b.arrow = Obj("boltModel", weapons[6].@object));
 		Shooter(weapons[7], Shot("fireShot", false), 400);
 		Shooter(weapons[8], Shot("iceShot", true), 500);
+		MeleeWeapon(weapons[9], player, "Shortsword", 1);
+		MeleeWeapon(weapons[10], player, "Longsword", 2);
+		MeleeWeapon(weapons[11], player, "Fish", 1);
 		player.Add<weaponsManager>(m => { m.weapons = weapons; m.equipSound = Clip("equip"); });
 
 		GameObject frozen = Image("frozenSprite", canvas).gameObject.Inactive();
@@ -92,7 +95,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>Where each weapon's count is saved, by the index of Weapons (the hammer's is not saved).</summary>
-	static readonly string[] WeaponPrefs = { "daggerQuantity", "arrowQuantity", "", "bombQuantity", "torchQuantity", "maceQuantity", "crossbowQuantity", "fireQuantity", "iceQuantity" };
+	static readonly string[] WeaponPrefs = { "daggerQuantity", "arrowQuantity", "", "bombQuantity", "torchQuantity", "maceQuantity", "crossbowQuantity", "fireQuantity", "iceQuantity", "shortswordQuantity", "longswordQuantity", "fishQuantity" };
 
 	static void MeleeWeapon(weapon w, GameObject player, string id, int damage)
 	{

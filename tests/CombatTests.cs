@@ -29,11 +29,13 @@ public class CombatTests
 		Host.Run(1);
 		Assert.True(guard && !goblin);
 		Assert.Equal("1", Hud("weaponQuantity"));
-		Assert.Equal("15", Hud("xpQuantity"));
 		Assert.Equal(1, PlayerPrefs.GetInt("enemiesKilled"));
 		Assert.Equal(1, Enumerable.Range(1, 20).Count(i => PlayerPrefs.GetInt("enemyId" + i) == 2));
+		// The player walks over the drops: 5 coins (a coin and an XP each) and a heart (5 XP; health is full).
 		Assert.Equal(5, Coins());
-		Assert.NotNull(GameObject.Find("heart(Clone)"));
+		Assert.Equal("5", Hud("coinQuantity"));
+		Assert.Null(GameObject.Find("heart(Clone)"));
+		Assert.Equal("25", Hud("xpQuantity"));
 		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
 		Assert.Empty(Host.Errors);
 	}
@@ -62,6 +64,17 @@ public class CombatTests
 		Assert.Equal("DaggerIcon", Icon("weaponIcon"));
 		Assert.Equal("3", Hud("weaponQuantity"));
 		Assert.Null(GameObject.Find("Canvas/hud/slot1"));
+		// A grill's fish, flipped five times and then taken, is weapon 11 with 20 uses.
+		GameObject grill = (GameObject)Object.Instantiate(Cells()[0].grillChest, new Vector3(-10, 0, -10), Quaternion.Euler(0, 0, 0));
+		Host.Run(0.3f);
+		for (int i = 0; i < 7; i++)
+		{
+			grill.SendMessage("callEvent");
+			Host.Run(1.05f);
+		}
+		Assert.Equal("FishIcon", Icon("weaponIcon"));
+		Assert.Equal("20", Hud("weaponQuantity"));
+		Assert.Equal("DaggerIcon", Icon("Canvas/hud/slot1/slotIcon"));
 		Assert.Empty(Host.Errors);
 	}
 
@@ -78,7 +91,7 @@ public class CombatTests
 			Tap();
 			Assert.Equal("1", Hud("weaponQuantity"));
 			Assert.Equal(archer3 > 0, Host.RunUntil(() => Hud("weaponQuantity") == "2", 2));
-			Assert.Equal(archer3 > 0, GameObject.Find("Canvas/arrowPopup(Clone)") != null);
+			Assert.Equal(archer3 > 0 ? "+1 Arrow" : null, GameObject.Find("Canvas/arrowPopup(Clone)")?.GetComponent<Text>().text);
 			Assert.False(goblin);
 			Assert.Empty(Host.Errors);
 		}
@@ -99,7 +112,7 @@ public class CombatTests
 		Host.Run(2.5f);
 		Assert.False(ogre);
 		Assert.False(flames);
-		Assert.Equal("30", Hud("xpQuantity"));
+		Assert.Equal((30 + int.Parse(Hud("coinQuantity"))).ToString(), Hud("xpQuantity"));
 		Assert.Equal(2, PlayerPrefs.GetInt("enemiesKilled"));
 		Assert.Empty(Host.Errors);
 	}
@@ -155,7 +168,8 @@ public class CombatTests
 		player.SendMessage("trapHit");
 		Host.Run(1.5f);
 		Assert.False(goblin);
-		Assert.Equal("15", Hud("xpQuantity"));
+		// The kill's 15 XP and one for each coin it dropped that the rush ran over.
+		Assert.Equal((15 + int.Parse(Hud("coinQuantity"))).ToString(), Hud("xpQuantity"));
 		Assert.False(wall);
 		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
 		Renderer hammer = player.transform.Find("weaponsPos/Hammer/hammerModel").GetComponent<Renderer>();
@@ -423,13 +437,16 @@ public class CombatTests
 	/// <summary>The player, standing still, is put at a cell's middle (still facing +z).</summary>
 	static void Stand(GameObject player, cellManager cell) { player.transform.position = new Vector3(cell.transform.position.x, 0, cell.transform.position.z); }
 
-	/// <summary>A chest tapped open and tapped again to take its weapon; the seed makes it offer that one.</summary>
+	/// <summary>A copy of a cell's unused chest, tapped open and tapped again to take its weapon; the
+	/// seed makes it offer that one.</summary>
 	static void OpenChest(int weapon)
 	{
+		GameObject unused = Cells().First(c => !c.chest.activeSelf).chest;
 		int seed = 0;
-		do Random.seed = ++seed; while (Random.Range(0, Scenes.Weapons.Length) != weapon);
-		GameObject chest = (GameObject)Object.Instantiate(Cells()[0].grillChest, new Vector3(-10, 0, -10), Quaternion.Euler(0, 0, 0));
+		do Random.seed = ++seed; while (Random.Range(0, unused.GetComponent<chestManager>().weapons.Length) != weapon);
+		GameObject chest = (GameObject)Object.Instantiate(unused, new Vector3(-10, 0, -10), Quaternion.Euler(0, 0, 0));
 		Random.seed = seed;
+		chest.SetActive(true);
 		Host.Frame();
 		chest.SendMessage("forceWeaponSpawn");
 		chest.SendMessage("callEvent");
@@ -448,10 +465,14 @@ public class CombatTests
 		return !from.leftCollider.enabled && !to.rightCollider.enabled;
 	}
 
-	/// <summary>Coins thrown since the last call (each counted one is renamed).</summary>
+	static int hudCoins;
+
+	/// <summary>Coins thrown since the last call: those lying (each counted one is renamed) and
+	/// those the player picked up onto the HUD.</summary>
 	static int Coins()
 	{
-		int n = 0;
+		int hud = int.Parse(Hud("coinQuantity")), n = hud - hudCoins;
+		hudCoins = hud;
 		for (GameObject c; (c = GameObject.Find("coin(Clone)")) != null; n++) c.name = "counted coin";
 		return n;
 	}
