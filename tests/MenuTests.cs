@@ -166,7 +166,7 @@ public class MenuTests
 	// ---- J4 music ----
 
 	[Fact]
-	public void J4_the_menu_song_fades_and_the_first_tap_in_a_level_starts_a_game_song()
+	public void J4_the_menu_song_fades_the_first_tap_in_a_level_starts_a_game_song_and_the_shop_has_its_own()
 	{
 		GameObject menu = Menu();
 		AudioSource music = GameObject.Find("musicManager").GetComponent<AudioSource>();
@@ -184,6 +184,12 @@ public class MenuTests
 		Assert.True(music.isPlaying);
 		Assert.False(music.loop);
 		Assert.StartsWith("gameSong", music.played.Last(c => c != null).name);
+
+		Host.Load("shop");
+		Assert.Equal("shopSong", music.clip.name);
+		Assert.True(music.isPlaying && music.loop);
+		Host.Load("boss");
+		Assert.False(music.isPlaying);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -221,11 +227,13 @@ public class MenuTests
 	static readonly SystemLanguage[] Languages = { SystemLanguage.Chinese, SystemLanguage.English, SystemLanguage.French, SystemLanguage.German, SystemLanguage.Italian, SystemLanguage.Spanish };
 
 	[Fact]
-	public void J5_menu_and_options_texts_sprites_and_credits_follow_the_system_language()
+	public void J5_menu_options_shop_and_results_texts_sprites_and_credits_follow_the_system_language()
 	{
 		string[] ready = { "开始", "PLAY", "JOUER", "SPIELEN", "GIOCA", "JUGAR" };
 		string[] music = { "音乐", "MUSIC", "MUSIQUE", "MUSIK", "MUSICA", "MÚSICA" };
 		string[] credits = { "Design", "Design", "翻译", "Künstler", "翻译", "Artistas" };
+		string[] play = { "开始", "开始", "JOUER >", "LOS >", "GIOCA >", "JUGAR >" };
+		string[] complete = { " 完成", " 完成", " Achevé", " komplett", " completare", " completar" };
 		for (int i = 0; i < Languages.Length; i++)
 		{
 			Scenes.StartApp();
@@ -240,6 +248,15 @@ public class MenuTests
 			Host.Frame();
 			Assert.Equal(music[i], GameObject.Find("musicButton").GetComponent<Text>().text);
 			Assert.Contains(credits[i], GameObject.Find("credits").GetComponent<Text>().text);
+
+			PlayerPrefs.SetString("shopLoadScene", "game");
+			Host.Load("shop");
+			Host.Frame();
+			Assert.Equal(play[i], GameObject.Find("continueButton").GetComponent<Text>().text);
+			PlayerPrefs.SetString("lastLevelName", "L");
+			Host.Load("experience");
+			Host.Frame();
+			Assert.Equal("L" + complete[i], GameObject.Find("levelComplete").GetComponent<Text>().text);
 		}
 		Assert.Empty(Host.Errors);
 	}
