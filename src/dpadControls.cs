@@ -112,6 +112,8 @@ public class dpadControls : MonoBehaviour {
 	int freezeCount;
 	
 	bool canTap = true;
+	
+	bool holding;
 
 	void Start ()
 	{
@@ -428,7 +430,7 @@ public class dpadControls : MonoBehaviour {
 			// After slowPlayer sets slowGoTime to 0, speed ramps from half to full over 0.5 s.
 			slowSpeed = Mathf.Lerp(0.5f,1,slowGoTime);
 			
-			if(canMove == false && bombStop == false)
+			if(canMove == false && bombStop == false && holding == false)
 			{
 				goTime += Time.deltaTime * speed * slowSpeed * hammerSpeed;
 				
@@ -1100,6 +1102,8 @@ public class dpadControls : MonoBehaviour {
 			
 			GameObject.Find("Canvas").BroadcastMessage("doDeathFade",SendMessageOptions.DontRequireReceiver);
 			
+			GameObject.Find("uiManager").SendMessage("saveContent",SendMessageOptions.DontRequireReceiver);
+			
 			yield return new WaitForSeconds(1);
 			
 			GameObject getRevive = GameObject.Find("reviveManager");
@@ -1157,6 +1161,16 @@ public class dpadControls : MonoBehaviour {
 	{
 	}
 	
+	void stopPlayer()
+	{
+		holding = true;
+	}
+	
+	void resumePlayer()
+	{
+		holding = false;
+	}
+	
 	IEnumerator gameOver()
 	{
 		//remove items
@@ -1166,7 +1180,6 @@ public class dpadControls : MonoBehaviour {
 		PlayerPrefs.SetInt ("bombQuantity",0);
 		PlayerPrefs.SetInt ("currentLevel",0);
 		PlayerPrefs.SetInt ("keys",0);
-		PlayerPrefs.SetInt ("experience",0);
 	
 		GameObject.Find("Canvas").BroadcastMessage("doFadeOut",SendMessageOptions.DontRequireReceiver);
 		
@@ -1238,7 +1251,12 @@ public class dpadControls : MonoBehaviour {
 			startAngle = new Vector3(0,360,0);
 		}
 		
-		GameObject.Find("toadRoom").BroadcastMessage("getPlayerDir",dir,SendMessageOptions.DontRequireReceiver);
+		string type = GameObject.Find("mazeManager").GetComponent<mazeManager>().getPortalType();
+		
+		if(type != null)
+		{
+			GameObject.Find(type + "Room").BroadcastMessage("getPlayerDir",dir,SendMessageOptions.DontRequireReceiver);
+		}
 		
 		transform.eulerAngles = startAngle;
 	

@@ -387,6 +387,7 @@ namespace UnityEngine
 			if (building > 0) return;
 			Component[] wake = pendingAwake.ToArray();
 			pendingAwake.Clear();
+			foreach (Component c in wake) FillNested(c);
 			foreach (Component c in wake) if (!c.gameObjectValue.asset) Wake(c);
 		}
 
@@ -438,6 +439,19 @@ namespace UnityEngine
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					yield return f;
+		}
+
+		/// <summary>Fills the defaults of the [Serializable] class objects that a builder put into a
+		/// component's fields or arrays, as the scene file would hold them.</summary>
+		static void FillNested(object o)
+		{
+			foreach (FieldInfo f in Fields(o.GetType()))
+			{
+				if (!Serialized(f)) continue;
+				object v = f.GetValue(o);
+				foreach (object e in v is Array a ? a : new[] { v })
+					if (e != null && e.GetType().Namespace == null && !e.GetType().IsValueType && !(e is Object)) { FillDefaults(e); FillNested(e); }
+			}
 		}
 
 		static void FillDefaults(object o)
