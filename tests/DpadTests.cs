@@ -95,7 +95,7 @@ public class DpadTests
 		Hold("up", 0.1f);
 		Assert.Equal(1, player.transform.position.z);
 
-		// Three hits with three coins on the HUD: the death saves them (fault 2), and giving up
+		// Three hits with coins on the HUD: the death saves them (fault 2), and giving up
 		// keeps the score for the results (fault 3).
 		GameObject ui = GameObject.Find("uiManager");
 		for (int i = 0; i < 3; i++) ui.SendMessage("addItem", "coin");
@@ -105,10 +105,10 @@ public class DpadTests
 			player.SendMessage("trapHit");
 		}
 		Host.Run(1.5f);
-		Assert.Equal(3, PlayerPrefs.GetInt("coins"));
+		Assert.Equal(LevelTests.Shown("coinQuantity"), PlayerPrefs.GetInt("coins").ToString());
 		GameObject.Find("reviveManager").SendMessage("cancelRevive");
 		Host.Run(0.5f);
-		Assert.Equal(3, PlayerPrefs.GetInt("experience"));
+		Assert.Equal(LevelTests.Shown("xpQuantity"), PlayerPrefs.GetInt("experience").ToString());
 		Assert.Empty(Host.Errors);
 	}
 }

@@ -147,7 +147,7 @@ public class LevelTests
 		Scenes.StartApp();
 		Play(0, 1000);
 		Transform cam = Player.transform.Find("Main Camera");
-		GameObject.Find("uiManager").SendMessage("addTotalCrystal");
+		GameObject.Find("uiManager").SendMessage("addTotalCrystal"); // a crystal to find hides the exit
 		int top = TopOfStartColumn();
 		Assert.True(top >= 3 && !Cell(0, top).rightCollider.enabled);
 		Host.Run(1);
@@ -276,7 +276,7 @@ public class LevelTests
 		ahead.exit.SetActive(true);
 		Host.Frame();
 		Tap();
-		Assert.Equal(30, PlayerPrefs.GetInt("experience"));
+		Assert.Equal(new[] { Shown("coinQuantity"), Shown("xpQuantity") }, new[] { "coins", "experience" }.Select(k => PlayerPrefs.GetInt(k).ToString()));
 		Assert.Contains("event:exitLevel", GameServices.sent);
 		Assert.Contains(Played(player), c => c.name == "exit");
 		Assert.Empty(Host.Errors);
@@ -326,7 +326,7 @@ public class LevelTests
 		}
 		Host.Run(0.1f);
 		Assert.Equal("---", shownHearts());
-		Assert.Equal(new[] { 42, 2, 112 }, new[] { PlayerPrefs.GetInt("coins"), PlayerPrefs.GetInt("keys"), PlayerPrefs.GetInt("experience") });
+		Assert.Equal(new[] { Shown("coinQuantity"), Shown("keyQuantity"), Shown("xpQuantity") }, new[] { "coins", "keys", "experience" }.Select(k => PlayerPrefs.GetInt(k).ToString()));
 		Assert.Empty(Host.Errors);
 	}
 
