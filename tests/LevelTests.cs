@@ -131,6 +131,45 @@ public class LevelTests
 		Assert.Empty(Host.Errors);
 	}
 
+	/// <summary>The maze as the player meets it: cells, walls, loot and enemies.</summary>
+	static string Layout()
+	{
+		return string.Join(" ", Cells().OrderBy(c => c.name).Select(c => c.name
+			+ string.Concat(new[] { c.leftCollider, c.rightCollider, c.upCollider, c.downCollider }.Select(w => w.enabled ? "|" : "-"))
+			+ string.Concat(new[] { "exit", "chest", "crystal", "savePeople", "trap", "coin(Clone)", "goblin(Clone)", "skeletonGuard(Clone)" }.Select(o => c.transform.Find(o) != null ? o[0] : '.'))));
+	}
+
+	[Fact]
+	public void J7_a_saved_seed_rebuilds_the_same_level_with_its_opened_chest_and_killed_enemy()
+	{
+		Scenes.StartApp();
+		Play(1, 4000);
+		string layout = Layout();
+		string chestCell = Cells().First(c => On(c, "chest")).name;
+		string enemyCell = Cells().First(c => c.GetComponentInChildren<enemyBehaviour>() != null).name;
+		Cell(chestCell).chest.SendMessage("callEvent");
+		Cell(enemyCell).GetComponentInChildren<enemyBehaviour>().SendMessage("gotHit", 1);
+		Host.Run(2);
+		Assert.Null(Cell(enemyCell).GetComponentInChildren<enemyBehaviour>());
+
+		// Leave to the menu and continue: lastSeed and the level were kept.
+		Host.Press(KeyCode.Escape);
+		Assert.True(Host.RunUntil(() => Host.Scene == "menu", 2));
+		Assert.Equal(4000, PlayerPrefs.GetInt("lastSeed"));
+		Continue();
+		Assert.Equal(layout, Layout());
+		Assert.Equal("关卡2", Shown("levelUI").Substring(0, 3));
+
+		// The chest comes back open, marked yellow on the map; the enemy stays dead.
+		Host.Run(1);
+		cellManager chest = Cell(chestCell);
+		Assert.True(chest.chest.GetComponent<chestManager>().chestHinge.eulerAngles.x > 70);
+		Assert.True(chest.mapCrystal.activeSelf);
+		Assert.Equal(Color.yellow, chest.mapCrystal.GetComponent<Renderer>().material.color);
+		Assert.False(Cell(enemyCell).GetComponentInChildren<enemyBehaviour>().gameObject.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
 	/// <summary>Runs frames and gives the player's highest point meanwhile.</summary>
 	internal static float Highest(float seconds)
 	{
@@ -148,7 +187,7 @@ public class LevelTests
 		Play(0, 1000);
 		Transform cam = Player.transform.Find("Main Camera");
 		GameObject.Find("uiManager").SendMessage("addTotalCrystal"); // a crystal to find hides the exit
-		int top = TopOfStartColumn();
+		int top = TopOfStartColumn(); // the seed's start column is long and opens right at its top
 		Assert.True(top >= 3 && !Cell(0, top).rightCollider.enabled);
 		Host.Run(1);
 		Assert.Equal(Vector3.zero, Player.transform.position);
@@ -194,12 +233,19 @@ public class LevelTests
 		Assert.True(exit.mapCrystal.activeSelf);
 		Assert.Equal(Color.green, exit.mapCrystal.GetComponent<Renderer>().material.color);
 
-		// With head bob off the view stays level while walking.
+		// With head bob off the view stays level while walking. Asked to turn right early, the
+		// player cuts the corner into the first opening on its right (cornerCheck sees it a step
+		// ahead): it comes into that cell already turned.
 		PlayerPrefs.SetInt("headbobOption", 1);
 		Play(0, 1000);
+		Assert.True(Cell(0, 1).checkHallway() && !Cell(0, 2).rightCollider.enabled);
 		Tap();
-		Assert.Equal(0, Highest(1));
-		Assert.True(Player.transform.position.z > 2);
+		Host.Run(0.1f);
+		Host.Press(KeyCode.D);
+		Assert.True(Host.RunUntil(() => Player.transform.position.z >= 4, 2));
+		Assert.Equal(90, Yaw);
+		Assert.Equal(0, Highest(0.5f));
+		Assert.True(Player.transform.position.x > 1);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -363,45 +409,6 @@ public class LevelTests
 		Assert.Subset(seen, new HashSet<Color>(lights.hammerColors));
 		Host.Run(16);
 		biomeLight();
-		Assert.Empty(Host.Errors);
-	}
-
-	/// <summary>The maze as the player meets it: cells, walls, loot and enemies.</summary>
-	static string Layout()
-	{
-		return string.Join(" ", Cells().OrderBy(c => c.name).Select(c => c.name
-			+ string.Concat(new[] { c.leftCollider, c.rightCollider, c.upCollider, c.downCollider }.Select(w => w.enabled ? "|" : "-"))
-			+ string.Concat(new[] { "exit", "chest", "crystal", "savePeople", "trap", "coin(Clone)", "goblin(Clone)", "skeletonGuard(Clone)" }.Select(o => c.transform.Find(o) != null ? o[0] : '.'))));
-	}
-
-	[Fact]
-	public void J7_a_saved_seed_rebuilds_the_same_level_with_its_opened_chest_and_killed_enemy()
-	{
-		Scenes.StartApp();
-		Play(1, 4000);
-		string layout = Layout();
-		string chestCell = Cells().First(c => On(c, "chest")).name;
-		string enemyCell = Cells().First(c => c.GetComponentInChildren<enemyBehaviour>() != null).name;
-		Cell(chestCell).chest.SendMessage("callEvent");
-		Cell(enemyCell).GetComponentInChildren<enemyBehaviour>().SendMessage("gotHit", 1);
-		Host.Run(2);
-		Assert.Null(Cell(enemyCell).GetComponentInChildren<enemyBehaviour>());
-
-		// Leave to the menu and continue: lastSeed and the level were kept.
-		Host.Press(KeyCode.Escape);
-		Assert.True(Host.RunUntil(() => Host.Scene == "menu", 2));
-		Assert.Equal(4000, PlayerPrefs.GetInt("lastSeed"));
-		Continue();
-		Assert.Equal(layout, Layout());
-		Assert.Equal("关卡2", Shown("levelUI").Substring(0, 3));
-
-		// The chest comes back open, marked yellow on the map; the enemy stays dead.
-		Host.Run(1);
-		cellManager chest = Cell(chestCell);
-		Assert.True(chest.chest.GetComponent<chestManager>().chestHinge.eulerAngles.x > 70);
-		Assert.True(chest.mapCrystal.activeSelf);
-		Assert.Equal(Color.yellow, chest.mapCrystal.GetComponent<Renderer>().material.color);
-		Assert.False(Cell(enemyCell).GetComponentInChildren<enemyBehaviour>().gameObject.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
 }
