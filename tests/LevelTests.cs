@@ -229,7 +229,7 @@ public class LevelTests
 		var (dx, dz, dir) = new[] { (exit.leftCollider, -1, 0, 1), (exit.rightCollider, 1, 0, 3), (exit.upCollider, 0, 1, 2), (exit.downCollider, 0, -1, 4) }
 			.Where(s => !s.Item1.enabled).Select(s => (s.Item2, s.Item3, s.Item4)).Single();
 		Player.SendMessage("moveToPosition", new Vector3(exit.transform.position.x + dx * 2, exit.transform.position.z + dz * 2, dir));
-		Host.Run(2.5f);
+		Host.Run(3.5f); // the trip, then the square's blinking
 		Assert.True(exit.mapCrystal.activeSelf);
 		Assert.Equal(Color.green, exit.mapCrystal.GetComponent<Renderer>().material.color);
 
