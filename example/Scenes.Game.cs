@@ -9,11 +9,12 @@ using static Kit;
 
 public static partial class Scenes
 {
-	/// <summary>The biome cell prefabs, in mazeManager's biome order (the last one needs scifi1).</summary>
-	public static readonly string[] Biomes = { "dungeon", "cellar", "labyrinth", "temple", "catacombs", "caves", "ruins", "tundra", "corridor" };
+	/// <summary>The biome cell prefabs, in mazeManager's biome order (the last one needs scifi1), named as
+	/// bossWallManager reads lastBiomeType.</summary>
+	public static readonly string[] Biomes = { "dungeonCell", "cellarCell", "hedgeCell", "templeCell", "catacombsCell", "caveCell", "ruinsCell", "snowCell", "corridorCell" };
 
 	/// <summary>The player's weapons; chests offer the same list by index (2 must be the hammer).</summary>
-	public static readonly string[] Weapons = { "Dagger", "Bow", "Hammer", "Bomb", "Torch", "Mace" };
+	public static readonly string[] Weapons = { "Dagger", "Bow", "Hammer", "Bomb", "Torch", "Mace", "Crossbow", "FireStaff", "IceStaff" };
 
 	public static void Game()
 	{
@@ -21,7 +22,7 @@ public static partial class Scenes
 		GameObject canvas = Canvas();
 		GameObject light = null;
 		GameObject player = Player(canvas, out light);
-		Maze(false);
+		BonusRooms(Maze(false), canvas);
 		Obj("mapCamera", null, new Vector3(12, 20, 12)).Add<Camera>().gameObject.Add<mapManager>();
 		Revive(canvas, false);
 	}
@@ -103,16 +104,16 @@ public static partial class Scenes
 			c.upCollider = Side("up", new Vector3(0, 1, 1), new Vector3(2, 2, 0.1f));
 			c.downCollider = Side("down", new Vector3(0, 1, -1), new Vector3(2, 2, 0.1f));
 			c.enemies = new[] { Enemy("goblin") };
-			c.enemies2 = new[] { Enemy("skeletonGuard") };
-			c.enemies3 = new[] { Enemy("ogre") };
-			c.trapEnemies = new GameObject[0];
+			c.enemies2 = new[] { Enemy("skeletonGuard", null, 2), Enemy("skeletonArcher", null, 2, EnemyShot("bone", false)) };
+			c.enemies3 = new[] { Enemy("ogre", null, 3), Enemy("iceMage", null, 2, EnemyShot("frost", true)) };
+			c.trapEnemies = new[] { SpikePlate(), Saw(), CoinPot() };
 			c.exit = exit; c.floor = floor; c.trap = trap; c.crystal = crystal; c.chest = chest;
 			c.mapWalls = map; c.mapCrystal = mapCrystal; c.jailCell = jail; c.checkConn = conn;
 			c.isForMenu = forMenu; c.savePeople = saved; c.brokenWalls = broken;
 			c.coinPrefab = Coin();
 			c.questItems = new[] { new questItem { id = "hunt", @object = Enemy("thief", "thief") } };
 			c.grillChest = Grill();
-			c.corridor = biome == "corridor";
+			c.corridor = biome == "corridorCell";
 		});
 		return cell;
 	}

@@ -6,10 +6,11 @@ using static Kit;
 
 public static partial class Scenes
 {
-	/// <summary>A chest with its lid, its weapon offers (in the player's weapon order) and a quest book.</summary>
+	/// <summary>A chest with its lid, its weapon offers (in the player's weapon order) and a quest book;
+	/// with no cell, a chest prefab.</summary>
 	static GameObject Chest(GameObject cell)
 	{
-		GameObject chest = Obj("chest", cell, new Vector3(0, 1, 0)).Inactive();
+		GameObject chest = cell == null ? Host.Prefab("chest") : Obj("chest", cell, new Vector3(0, 1, 0)).Inactive();
 		chest.tag = "Event";
 		chest.Box(new Vector3(0.8f, 0.8f, 0.6f)).enabled = false;
 		chest.Sound();

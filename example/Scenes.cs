@@ -16,6 +16,8 @@ public static partial class Scenes
 		Host.Register("shop", Shop);
 		Host.Register("experience", Experience);
 		Host.Register("options", Options);
+		Host.Register("tutorial", Tutorial);
+		Host.Register("boss", Boss);
 	}
 
 	/// <summary>A fresh start of the app: empty save, the boot scene loaded.</summary>

@@ -823,17 +823,16 @@ public class enemyBehaviour : MonoBehaviour {
 		spawnRewards();
 		BroadcastMessage("turnOffShadow", SendMessageOptions.DontRequireReceiver);
 		GetComponent<Collider>().enabled = false;
-		// The kill count goes up here as well as inside addExperience when forBoss is false, so a
-		// frozen kill adds 2.
 		int enemyTotal = PlayerPrefs.GetInt("enemiesKilled");
-		enemyTotal+=1;
-		PlayerPrefs.SetInt("enemiesKilled", enemyTotal);
 		if (enemyTotal >= 10){
 			GameObject getAch = GameObject.Find("AndroidLeaderboard");
 			getAch.SendMessage("submitAchievement", "10enemies");
 		}
 		yield return new WaitForSeconds(deathSound.length+0.05f);
 		PlayerPrefs.SetInt("enemyId"+enemyNum, 2);
+		if (returnTarget){
+			returnTarget.SendMessage("enemyDefeated", SendMessageOptions.DontRequireReceiver);
+		}
 		Destroy(gameObject);
 	}
 	
@@ -953,7 +952,7 @@ public class enemyBehaviour : MonoBehaviour {
 	
 	public virtual void sendDeathMessage(GameObject other){
 		// Marking the enemy as a boss spawn skips the experience and kill count, and lets it be
-		// controlled from Start. doDeath then reports enemyDefeated to other.
+		// controlled from Start. doDeath and doFrozenDeath then report enemyDefeated to other.
 		forBoss = true;
 		returnTarget = other;
 		

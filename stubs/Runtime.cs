@@ -23,7 +23,7 @@ namespace UnityEngine
 		internal static string pendingLoad;
 		internal static int building;
 		internal static int frame;
-		internal static float time;
+		internal static double time;
 		internal static readonly List<string> log = new List<string>();
 		internal static readonly List<string> errors = new List<string>();
 
@@ -33,7 +33,7 @@ namespace UnityEngine
 			public IEnumerator body;
 			public Coroutine handle;
 			public int resumeFrame;
-			public float resumeTime;
+			public double resumeTime;
 			public bool endOfFrame;
 			public Coroutine waitFor;
 		}
@@ -410,6 +410,7 @@ namespace UnityEngine
 			foreach (GameObject r in roots.ToArray()) DestroyNow(r);
 			roots.Clear(); behaviours.Clear(); colliders.Clear(); bodies.Clear(); routines.Clear();
 			toDestroy.Clear(); pendingAwake.Clear(); pendingLoad = null;
+			time = 0;
 			log.Clear(); errors.Clear();
 			Physics.Reset();
 			Time.timeScale = 1;

@@ -31,16 +31,12 @@ public class MenuTests
 		return GameObject.Find("menuManager");
 	}
 
-	/// <summary>An empty scene under a name whose scene another part of the work builds.</summary>
-	static void Blank(string scene) { Host.Register(scene, () => { }); }
-
 	static Text Banner() { return GameObject.Find("levelUI").GetComponent<Text>(); }
 
 	[Fact]
 	public void J2_first_launch_plays_the_intro_then_the_skip_leads_to_the_tutorial()
 	{
 		GameObject menu = Menu();
-		Blank("tutorial");
 		Random.seed = 1;
 		Transform intro = GameObject.Find("intro").transform;
 		GameObject bubble = intro.Find("dialogue/speechBubble").gameObject;
@@ -72,7 +68,7 @@ public class MenuTests
 		PlayerPrefs.SetInt("currentLevel", 3);
 		PlayerPrefs.SetInt("lastSeed", 12345);
 		PlayerPrefs.SetInt("keys", 2);
-		PlayerPrefs.SetInt("bowQuantity", 4);
+		PlayerPrefs.SetInt("arrowQuantity", 4);
 		PlayerPrefs.SetString("slot1Id", "Dagger");
 		PlayerPrefs.SetInt("slot1Quantity", 1);
 	}

@@ -8,12 +8,9 @@ public class ResultsTests
 {
 	// ---- helpers ----
 
-	/// <summary>A fresh app. Scenes that other parts of the game build load empty until
-	/// Scenes.RegisterAll registers them, which then replaces these.</summary>
+	/// <summary>A fresh app, its boot frame run.</summary>
 	static void StartApp()
 	{
-		Host.Register("shop", () => { });
-		Host.Register("boss", () => { });
 		Scenes.StartApp();
 		Host.Frame();
 	}
