@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityHost;
 using Xunit;
-using static Kit;
 
 public class DpadTests
 {
@@ -68,37 +67,41 @@ public class DpadTests
 	[Fact]
 	public void Dpad_player_comes_back_from_the_survival_room_and_keeps_coins_and_score_when_it_dies()
 	{
-		GameObject player = PlayWithDpad();
-
-		// The survival panel holds the player while it is open (fault 4).
-		Host.Build(() =>
+		// Level 2 from a saved seed whose maze places the survival pipe (the seeds after it are
+		// tried should the scene change), with 60 coins to pay for the room.
+		GameObject pipe = null;
+		for (int seed = 5; pipe == null; seed++)
 		{
-			Obj("toadRoom").SetActive(false);
-			Obj("survivalRoom");
-			GameObject banner = UI("survivalBanner", GameObject.Find("Canvas"));
-			banner.Sound();
-			banner.Add<survivalBanner>(b => b.title = Text("title", banner));
-		});
-		Host.Frame();
-		GameObject.Find("survivalBanner").SendMessage("openPanel");
+			Assert.True(seed < 105);
+			Scenes.StartApp();
+			PlayerPrefs.SetInt("dpadOption", 1);
+			PlayerPrefs.SetInt("coins", 60);
+			LevelTests.Play(1, seed);
+			pipe = GameObject.Find("survivalPortal(Clone)");
+		}
+		LevelTests.Tap();
+		GameObject player = LevelTests.Player;
+
+		// A tap on the pipe opens the banner, which holds the player while it is open (fault 4).
+		pipe.SendMessage("callEvent");
 		Hold("up", 0.5f);
 		Assert.Equal(Vector3.zero, player.transform.position);
-		GameObject.Find("survivalBanner").SendMessage("rejected");
 
-		// To the survival room and back, as its pipes send the player; then it walks again
-		// (fault 1: the toad room, inactive, was told).
-		player.SendMessage("moveToPosition", new Vector3(-200, 0, 4));
+		// Paying takes the player to the survival room, and its exit pipe brings it back to the
+		// entry pipe, facing on and able to turn (fault 1: the inactive toad room was told).
+		GameObject.Find("Canvas/survivalBanner").SendMessage("accepted");
 		Host.Run(2.5f);
 		Assert.Equal(-200, player.transform.position.x);
-		player.SendMessage("moveToPosition", new Vector3(0, 0, 4));
+		GameObject.Find("survivalRoom/exitPipe").SendMessage("callEvent");
 		Host.Run(2.5f);
-		Hold("up", 0.1f);
-		Assert.Equal(1, player.transform.position.z);
+		Assert.Equal(new Vector2(pipe.transform.position.x, pipe.transform.position.z), new Vector2(player.transform.position.x, player.transform.position.z));
+		Assert.Equal(0, Yaw(player));
+		Hold("right", 0.05f);
+		Assert.Equal(90, Yaw(player));
 
-		// Three hits with coins on the HUD: the death saves them (fault 2), and giving up
-		// keeps the score for the results (fault 3).
-		GameObject ui = GameObject.Find("uiManager");
-		for (int i = 0; i < 3; i++) ui.SendMessage("addItem", "coin");
+		// Three coins picked up, then three hits: the death saves the HUD's coins and XP (fault
+		// 2), and giving up keeps that score for the results (fault 3).
+		for (int i = 0; i < 3; i++) GameObject.Find("uiManager").SendMessage("addItem", "coin");
 		for (int i = 0; i < 3; i++)
 		{
 			Host.Run(0.6f);

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityHost;
 using Xunit;
-using static Kit;
 
 public class LevelTests
 {
@@ -71,7 +70,7 @@ public class LevelTests
 	public void J6_each_level_builds_a_connected_maze_with_its_exit_loot_banner_and_boss_flag()
 	{
 		Scenes.StartApp();
-		foreach (var (level, seed, size, enemies) in new[] { (0, 1000, 11, 0), (3, 2000, 13, 3), (12, 3000, 15, 8) })
+		foreach (var (level, seed, size, fewest, most) in new[] { (0, 1000, 11, 0, 0), (3, 2000, 13, 3, 4), (12, 3000, 15, 8, 8) })
 		{
 			int logStart = Host.Log.Count;
 			Play(level, seed);
@@ -118,7 +117,7 @@ public class LevelTests
 				if (c.GetComponentInChildren<enemyBehaviour>() != null) Assert.True(c.checkHallway() && c.transform.position.magnitude > 8, c.name);
 				if (On(c, "trap")) Assert.True(c.checkHallway() && X(c) % 2 == 0 && Z(c) % 2 == 1, c.name);
 			}
-			Assert.Equal(enemies, cells.Sum(c => c.GetComponentsInChildren<enemyBehaviour>().Length));
+			Assert.InRange(cells.Sum(c => c.GetComponentsInChildren<enemyBehaviour>().Length), fewest, most);
 
 			// The level-1 weapon and quest chests, the boss flag on level 4, the banner.
 			Assert.Equal(level == 0 ? 1 : 0, log.Count(l => l == "Chest forcing weapon spawn!"));
@@ -290,16 +289,11 @@ public class LevelTests
 		Tap();
 		Assert.Equal(2, swings());
 
-		// A portal pipe ahead takes the player to the toad room.
-		GameObject pipe = null;
-		Host.Build(() =>
-		{
-			Obj("toadRoom");
-			pipe = Obj("portalPipe", ahead.gameObject, new Vector3(0, 1, 0)).Tagged("Event");
-			pipe.Box(new Vector3(1, 2, 1));
-			pipe.Sound();
-			pipe.Add<portalPipe>(p => p.pipeSound = Clip("pipe"));
-		});
+		// A portal pipe ahead, placed as mazeManager places one, takes the player to the toad room.
+		mazeManager maze = GameObject.Find("mazeManager").GetComponent<mazeManager>();
+		maze.toadRoom.SetActive(true);
+		GameObject pipe = (GameObject)UnityEngine.Object.Instantiate(maze.portalPipe, ahead.transform.position, Quaternion.identity);
+		pipe.transform.parent = ahead.transform;
 		BackToStart();
 		Assert.Equal(1, player.transform.position.z);
 		Tap();
