@@ -83,6 +83,7 @@ public class DpadTests
 		GameObject player = LevelTests.Player;
 
 		// A tap on the pipe opens the banner, which holds the player while it is open (fault 4).
+		Vector2 entry = new Vector2(pipe.transform.position.x, pipe.transform.position.z);
 		pipe.SendMessage("callEvent");
 		Hold("up", 0.5f);
 		Assert.Equal(Vector3.zero, player.transform.position);
@@ -94,7 +95,7 @@ public class DpadTests
 		Assert.Equal(-200, player.transform.position.x);
 		GameObject.Find("survivalRoom/exitPipe").SendMessage("callEvent");
 		Host.Run(2.5f);
-		Assert.Equal(new Vector2(pipe.transform.position.x, pipe.transform.position.z), new Vector2(player.transform.position.x, player.transform.position.z));
+		Assert.Equal(entry, new Vector2(player.transform.position.x, player.transform.position.z));
 		Assert.Equal(0, Yaw(player));
 		Hold("right", 0.05f);
 		Assert.Equal(90, Yaw(player));
