@@ -67,7 +67,7 @@ public static partial class Scenes
 		RoomBlock(room, "leftWall", new Vector3(-3, 0, 2), new Vector3(0.1f, 2, 6));
 		RoomBlock(room, "rightWall", new Vector3(3, 0, 2), new Vector3(0.1f, 2, 6));
 		ExitPipe(room, new Vector3(0, -1, 4), true);
-		GameObject toad = (GameObject)Object.Instantiate(Enemy("toad"), Vector3.zero, Quaternion.identity);
+		GameObject toad = (GameObject)Object.Instantiate(Enemy("toad"), Vector3.zero, Quaternion.Euler(0, 0, 0));
 		toad.name = "toad";
 		toad.transform.SetParent(room.transform, false);
 		toad.transform.localPosition = new Vector3(2, 0, 2);

@@ -137,7 +137,7 @@ public static partial class Scenes
 	/// <summary>The card prefab: the parts updateShoppingList and updateConnection look up by name.</summary>
 	static RectTransform ShopCard()
 	{
-		GameObject card = Host.UIPrefab("shopCard");
+		GameObject card = Host.Prefab("shopCard", true);
 		card.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
 		Image("background", card);
 		Image("sign", card);

@@ -18,7 +18,7 @@ namespace UnityEngine
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { return offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero; }
 		public Material() { }
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			name = source.name; color = source.color; mainTexture = source.mainTexture;
 			foreach (var o in source.offsets) offsets[o.Key] = o.Value;

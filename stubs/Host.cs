@@ -48,17 +48,6 @@ namespace UnityHost
 		/// <summary>A UI object, whose transform is a RectTransform.</summary>
 		public static GameObject UIObject(string name) { return new GameObject(name, true); }
 
-		/// <summary>A UI prefab (as a shop card): a RectTransform object outside the scene.</summary>
-		public static GameObject UIPrefab(string name)
-		{
-			GameObject go = new GameObject(name, true);
-			go.asset = true;
-			// A scene's prefabs go with the scene; those the host makes outside a scene stay.
-			go.keepOnLoad = Runtime.building == 0;
-			go.transform.Changed();
-			return go;
-		}
-
 		public static void Frame(float dt = 1f / 60f) { Runtime.Frame(dt); }
 
 		/// <summary>Runs frames for the given seconds of real time.</summary>

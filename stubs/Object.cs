@@ -43,9 +43,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Runtime.Destroy(obj, 0f); }
 		public static void DontDestroyOnLoad(Object target) { Runtime.DontDestroyOnLoad(target); }
 
-		public static Object Instantiate(Object original) { return Runtime.Instantiate(original, null, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Runtime.Instantiate(original, position, rotation, null); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Instantiate(original, null, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Runtime.Instantiate(original, position, rotation, null); }
 	}
 
@@ -218,7 +216,7 @@ namespace UnityEngine
 		}
 
 		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; Changed(); } }
-		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; Changed(); } }
+		internal Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; Changed(); } }
 		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; Changed(); } }
 		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
@@ -233,17 +231,17 @@ namespace UnityEngine
 			set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { Know(); return worldScale; } }
+		internal Vector3 lossyScale { get { Know(); return worldScale; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Know();
 			return worldPosition + worldRotation * Vector3.Scale(worldScale, p);
 		}
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (parentValue != null) p = parentValue.InverseTransformPoint(p);
 			Vector3 d = Quaternion.Inverse(localRotationValue) * (p - localPositionValue);
@@ -258,7 +256,6 @@ namespace UnityEngine
 
 		public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		/// <summary>A child by name, or by a path such as "a/b".</summary>
 		public Transform Find(string path)

@@ -94,7 +94,7 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public bool isKinematic;
 		public bool useGravity = true;
-		public float mass = 1;
+		internal float mass = 1;
 
 		/// <summary>A force over one physics step of 0.02 s.</summary>
 		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * 0.02f; }

@@ -67,10 +67,8 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static string GetString(string key) { return values.TryGetValue(key, out object v) && v is string s ? s : ""; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
+		internal static void DeleteAll() { values.Clear(); }
 	}
 
 	public enum KeyCode { None, A, D, S, W, Space, Escape }

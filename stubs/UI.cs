@@ -17,7 +17,6 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
 	}
 
 	public class CanvasScaler : Behaviour { }

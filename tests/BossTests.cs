@@ -58,7 +58,7 @@ public class BossTests
 
 		// A dagger stab at the boss in front takes 1 of its 30 health (50 at level 4) off the bar.
 		Host.Press(KeyCode.Space);
-		Assert.True(Host.RunUntil(() => Mathf.Abs(fill.sizeDelta.x - 384 * 29 / 30f) < 0.01f, 2));
+		Assert.True(Host.RunUntil(() => System.Math.Abs(fill.sizeDelta.x - 384 * 29 / 30f) < 0.01f, 2));
 
 		string xp = Text("xpQuantity");
 		Host.Run(0.2f);

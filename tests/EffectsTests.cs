@@ -262,7 +262,7 @@ public class EffectsTests
 			bar = (RectTransform)UI("bar", canvas, new Vector3(590, 0, 0)).Add<barScroll>().transform;
 			title = (RectTransform)UI("title", canvas).Add<animateRect>(a => { a.start = -300; a.end = 0; }).transform;
 			shine = Text("shine", canvas);
-			shine.gameObject.Add<textColor>(t => t.textColors = new[] { Color.red, Color.blue });
+			shine.gameObject.Add<textColor>(t => t.textColors = new[] { Color.red, Color.green });
 			corner = UI("corner", canvas, new Vector3(400, 0, 0)).Add<moveUI>(m => m.strength = 2);
 		});
 		Host.Frame();
@@ -271,7 +271,7 @@ public class EffectsTests
 		Assert.True(title.localPosition.y < -250);
 		Host.Run(0.2f);
 		Assert.True(bar.localPosition.x < 0, "the bar wraps from max back by the span");
-		Assert.True(shine.color.g < 0.01f && shine.color.b > 0.9f, "the text went through red toward blue");
+		Assert.True(shine.color.r < 0.1f && shine.color.g > 0.9f, "the text went through red toward green");
 		Host.Run(0.5f);
 		Assert.Equal(0, eye.speed);
 		Assert.Equal(0, title.localPosition.y, 3);

@@ -109,12 +109,12 @@ public class LevelTests
 			// One exit, at a dead end more than five cells from the start; loot at dead ends,
 			// coins elsewhere, enemies and traps in straight halls, traps on their grid.
 			cellManager exit = Assert.Single(cells, c => On(c, "exit"));
-			Assert.True(exit.checkCorner() && exit.transform.position.magnitude > 10);
+			Assert.True(exit.checkCorner() && Vector3.Distance(exit.transform.position, Vector3.zero) > 10);
 			foreach (cellManager c in cells)
 			{
 				if (On(c, "chest") || On(c, "crystal") || On(c, "savePeople") || c.transform.Find("grillChest(Clone)") != null) Assert.True(c.checkCorner(), c.name);
 				if (c.transform.Find("coin(Clone)") != null) Assert.False(c.checkCorner(), c.name);
-				if (c.GetComponentInChildren<enemyBehaviour>() != null) Assert.True(c.checkHallway() && c.transform.position.magnitude > 8, c.name);
+				if (c.GetComponentInChildren<enemyBehaviour>() != null) Assert.True(c.checkHallway() && Vector3.Distance(c.transform.position, Vector3.zero) > 8, c.name);
 				if (On(c, "trap")) Assert.True(c.checkHallway() && X(c) % 2 == 0 && Z(c) % 2 == 1, c.name);
 			}
 			Assert.InRange(cells.Sum(c => c.GetComponentsInChildren<enemyBehaviour>().Length), fewest, most);
@@ -292,7 +292,7 @@ public class LevelTests
 		// A portal pipe ahead, placed as mazeManager places one, takes the player to the toad room.
 		mazeManager maze = GameObject.Find("mazeManager").GetComponent<mazeManager>();
 		maze.toadRoom.SetActive(true);
-		GameObject pipe = (GameObject)UnityEngine.Object.Instantiate(maze.portalPipe, ahead.transform.position, Quaternion.identity);
+		GameObject pipe = (GameObject)UnityEngine.Object.Instantiate(maze.portalPipe, ahead.transform.position, Quaternion.Euler(0, 0, 0));
 		pipe.transform.parent = ahead.transform;
 		BackToStart();
 		Assert.Equal(1, player.transform.position.z);

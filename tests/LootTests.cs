@@ -169,7 +169,7 @@ public class LootTests
 			player.Box(new Vector3(1, 1, 1));
 			player.Body(true, false);
 		});
-		GameObject coin = (GameObject)Object.Instantiate(Scenes.Coin(), new Vector3(0, 5, 0), Quaternion.identity);
+		GameObject coin = (GameObject)Object.Instantiate(Scenes.Coin(), new Vector3(0, 5, 0), Quaternion.Euler(0, 0, 0));
 		Host.Run(0.1f);
 		Assert.True(coin == null);
 		Assert.Empty(Host.Errors);
