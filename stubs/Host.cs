@@ -24,6 +24,7 @@ namespace UnityHost
 			Input.queued.Clear(); Input.held.Clear(); Input.nextTouches.Clear(); GUI.clicked.Clear();
 			Application.openedURLs.Clear(); Application.quit = false;
 			Application.systemLanguage = SystemLanguage.English;
+			Application.targetFrameRate = -1;
 			GameServices.sent.Clear();
 		}
 
