@@ -34,7 +34,7 @@ public static partial class Scenes
 		GameObject chest = UI("levelUpChest", canvas).Inactive();
 		chest.Add<Image>();
 		chest.Add<experienceChest>(c => c.manager = manager);
-		GameObject hero = Obj("sirHammerBomb", null, new Vector3(0, 0, -5)).Inactive();
+		GameObject hero = Obj("gameOverCharacter", null, new Vector3(0, 0, -5)).Inactive();
 		hero.Add<Animator>();
 
 		GameObject post = UI("postPanel", canvas).Inactive();

@@ -109,7 +109,7 @@ public class ResultsTests
 		Assert.Equal(1, PlayerPrefs.GetInt("isGameOver"));
 		Assert.Equal("死亡 " + level, Text("levelComplete"));
 		Assert.True(GameObject.Find("gameOverText").GetComponent<Text>().enabled);
-		Assert.NotNull(GameObject.Find("sirHammerBomb"));
+		Assert.NotNull(GameObject.Find("gameOverCharacter"));
 		Assert.Empty(Host.Errors);
 	}
 
