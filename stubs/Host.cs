@@ -42,7 +42,6 @@ namespace UnityHost
 			go.asset = true;
 			// A scene's prefabs go with the scene; those the host makes outside a scene stay.
 			go.keepOnLoad = Runtime.building == 0;
-			go.transform.Changed();
 			return go;
 		}
 
@@ -74,7 +73,6 @@ namespace UnityHost
 		public static IReadOnlyList<string> Errors { get { return Runtime.errors; } }
 		public static IReadOnlyList<string> OpenedURLs { get { return Application.openedURLs; } }
 		public static bool QuitCalled { get { return Application.quit; } }
-		public static int FrameCount { get { return Runtime.frame; } }
 
 		// ---- input: each call takes effect in the next frame ----
 

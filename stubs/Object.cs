@@ -38,13 +38,12 @@ namespace UnityEngine
 			if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
 		}
 
-		/// <summary>Destroys at the end of the frame (or after t seconds).</summary>
-		public static void Destroy(Object obj, float t) { Runtime.Destroy(obj, t); }
-		public static void Destroy(Object obj) { Runtime.Destroy(obj, 0f); }
+		/// <summary>Destroys at the end of the frame.</summary>
+		public static void Destroy(Object obj) { Runtime.Destroy(obj); }
 		public static void DontDestroyOnLoad(Object target) { Runtime.DontDestroyOnLoad(target); }
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Runtime.Instantiate(original, position, rotation, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Runtime.Instantiate(original, position, rotation, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Runtime.Instantiate(original, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Runtime.Instantiate(original, position, rotation); }
 	}
 
 	internal sealed class MissingReferenceException : Exception
@@ -62,7 +61,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool rect)
 		{
@@ -251,7 +249,6 @@ namespace UnityEngine
 
 		/// <summary>Setting the parent keeps the world position, rotation and scale.</summary>
 		public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays) { Runtime.SetParent(this, p, worldPositionStays); }
 
 		public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }

@@ -148,8 +148,6 @@ namespace UnityEngine
 
 		public static void IgnoreCollision(Collider a, Collider b) { ignored.Add((a, b)); ignored.Add((b, a)); }
 
-		/// <summary>One physics step: bodies move and stop against solid colliders; then trigger pairs
-		/// get OnTriggerEnter, OnTriggerStay and OnTriggerExit.</summary>
 		/// <summary>A live collider as it stands in this step, with its body and its bounding sphere.</summary>
 		class Entry
 		{
@@ -256,9 +254,9 @@ namespace UnityEngine
 					Runtime.Call(mb, message, other);
 		}
 
-		internal static bool Overlap(Collider a, Collider b)
+		/// <summary>The exact overlap test, for pairs whose bounding spheres meet.</summary>
+		static bool Overlap(Collider a, Collider b)
 		{
-			if ((a.Center - b.Center).magnitude > a.Bound + b.Bound) return false;
 			if (a is SphereCollider sa && b is SphereCollider sb)
 				return (sa.Center - sb.Center).magnitude <= sa.Radius + sb.Radius;
 			if (a is SphereCollider s1 && b is BoxCollider b1) return SphereBox(s1, b1);

@@ -74,7 +74,7 @@ namespace UnityEngine
 			c.gameObjectValue = go;
 			go.components.Add(c);
 			Register(c);
-			if (building > 0) { FillDefaults(c); pendingAwake.Add(c); }
+			if (building > 0) pendingAwake.Add(c);
 			else Wake(c);
 			return c;
 		}
@@ -177,7 +177,7 @@ namespace UnityEngine
 
 		// ---- destroy ----
 
-		internal static void Destroy(Object obj, float t)
+		internal static void Destroy(Object obj)
 		{
 			if (obj == null || obj.destroyPending) return;
 			obj.destroyPending = true;
@@ -387,7 +387,7 @@ namespace UnityEngine
 			if (building > 0) return;
 			Component[] wake = pendingAwake.ToArray();
 			pendingAwake.Clear();
-			// again once the builder has set the fields, as inspector values hold no null strings
+			// once the builder has set the fields, as inspector values hold no null strings
 			foreach (Component c in wake) FillDefaults(c);
 			foreach (Component c in wake) if (!c.gameObjectValue.asset) Wake(c);
 		}
@@ -459,7 +459,7 @@ namespace UnityEngine
 				else if (!typeof(Object).IsAssignableFrom(f.FieldType))
 				{
 					object inner = Activator.CreateInstance(f.FieldType);
-					FillDefaults(inner);
+					FillDefaults(inner, depth + 1);
 					f.SetValue(o, inner);
 				}
 			}
@@ -467,7 +467,7 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? ((Component)original).gameObjectValue;
@@ -477,10 +477,8 @@ namespace UnityEngine
 			clone.name = source.name + "(Clone)";
 			foreach (var pair in map)
 				if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
-			clone.transformValue.Changed();
-			if (position.HasValue) clone.transformValue.localPositionValue = position.Value;
-			if (rotation.HasValue) clone.transformValue.localRotationValue = rotation.Value;
-			if (!position.HasValue) { clone.transformValue.localPositionValue = source.transformValue.position; clone.transformValue.localRotationValue = source.transformValue.rotation; }
+			clone.transformValue.localPositionValue = position;
+			clone.transformValue.localRotationValue = rotation;
 			clone.transformValue.Changed();
 			if (building > 0) pendingAwake.AddRange(made);
 			else Walk(clone, true, o => { foreach (Component c in o.components.ToArray()) Wake(c); });
