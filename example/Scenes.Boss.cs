@@ -20,8 +20,7 @@ public static partial class Scenes
 	{
 		Leaderboard();
 		GameObject canvas = Canvas();
-		GameObject light;
-		GameObject player = Player(canvas, out light);
+		GameObject player = Player(canvas);
 		// No maze starts the player here: it may start at once, facing +x (dir 1).
 		playerControls swipe = player.GetComponent<playerControls>();
 		dpadControls pad = player.GetComponent<dpadControls>();
@@ -322,14 +321,7 @@ public static partial class Scenes
 			plate.transform.localEulerAngles = new Vector3(-90, 0, 0);
 			plate.Box(new Vector3(1.6f, 1.6f, 0.3f), true);
 			plate.Sound();
-			GameObject spikes = Obj("spikes", plate, new Vector3(0, 0, -0.6f));
-			BoxCollider spikeBox = spikes.Box(new Vector3(1.4f, 1.4f, 1.2f), true);
-			spikes.Add<spikeHit>();
-			plate.Add<pressurePlate>(p =>
-			{
-				p.spikes = spikes.transform; p.spikesCollider = spikeBox; p.startPos = -0.6f; p.endPos = 0.4f;
-				p.spikeSound = Clip("spikes"); p.plateSound = Clip("plate");
-			});
+			Spikes(plate, plate, -0.6f, 0.4f, 1.4f);
 			plates[i] = plate;
 		}
 		Transform spawnPos = Obj("spawnPos", boss, new Vector3(-1, -1, 0)).transform;

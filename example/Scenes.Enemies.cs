@@ -82,15 +82,22 @@ public static partial class Scenes
 		// The model stands on the floor with its z axis up, the way the spikes rise.
 		GameObject model = Obj("plateModel", plate, new Vector3(0, -1, 0));
 		model.transform.localEulerAngles = new Vector3(-90, 0, 0);
-		GameObject spikes = Obj("spikes", model, new Vector3(0, 0, -0.8f));
-		BoxCollider hit = spikes.Box(new Vector3(1.2f, 1.2f, 1.2f), true);
+		Spikes(plate, model, -0.8f, 0, 1.2f);
+		return plate;
+	}
+
+	/// <summary>The pressurePlate on plate with its spikes under parent, rising along parent's z from
+	/// start to end; width is the spikes' square.</summary>
+	static void Spikes(GameObject plate, GameObject parent, float start, float end, float width)
+	{
+		GameObject spikes = Obj("spikes", parent, new Vector3(0, 0, start));
+		BoxCollider hit = spikes.Box(new Vector3(width, width, 1.2f), true);
 		spikes.Add<spikeHit>();
 		plate.Add<pressurePlate>(p =>
 		{
-			p.spikes = spikes.transform; p.spikesCollider = hit; p.startPos = -0.8f; p.endPos = 0;
+			p.spikes = spikes.transform; p.spikesCollider = hit; p.startPos = start; p.endPos = end;
 			p.spikeSound = Clip("spikes"); p.plateSound = Clip("plate");
 		});
-		return plate;
 	}
 
 	/// <summary>A saw blade spinning across the hall; it hurts on every touch.</summary>

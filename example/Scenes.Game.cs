@@ -24,8 +24,7 @@ public static partial class Scenes
 	{
 		Leaderboard();
 		GameObject canvas = Canvas();
-		GameObject light = null;
-		GameObject player = Player(canvas, out light);
+		Player(canvas);
 		BonusRooms(Maze(false), canvas);
 		Obj("mapCamera", null, new Vector3(12, 20, 12)).Add<Camera>().gameObject.Add<mapManager>();
 		Revive(canvas, false);

@@ -90,10 +90,7 @@ public static partial class Scenes
 		cat.Add<catManager>(c =>
 		{
 			c.cat = cat.transform; c.zParticle = z.Add<ParticleSystemRenderer>(); c.dollarSign = Texture("dollarSign");
-			c.zSign = Texture("zSign"); c.coin = CoinShower(); c.coinSound = Clip("coin"); c.dontTouch = Clip("dontTouch");
+			c.zSign = Texture("zSign"); c.coin = Coin(); c.coinSound = Clip("coin"); c.dontTouch = Clip("dontTouch");
 		});
 	}
-
-	/// <summary>The coin the cat and the shop throw: the game's coin pickup, with no HUD to reach.</summary>
-	static GameObject CoinShower() { return Coin(); }
 }

@@ -6,7 +6,7 @@ using static Kit;
 
 public static partial class Scenes
 {
-	public static GameObject Player(GameObject canvas, out GameObject light)
+	public static GameObject Player(GameObject canvas)
 	{
 		GameObject player = Obj("Player").Tagged("Player");
 		player.Box(new Vector3(0.8f, 2, 0.8f));
@@ -19,7 +19,7 @@ public static partial class Scenes
 		GameObject corner = Obj("cornerCheck", player, new Vector3(0, 0, 1));
 		corner.Add<cornerCheck>();
 		GameObject weaponsPos = Obj("weaponsPos", player, new Vector3(0.3f, -0.3f, 0.5f));
-		light = Obj("playerLight", player, new Vector3(0, 1, 0));
+		GameObject light = Obj("playerLight", player, new Vector3(0, 1, 0));
 		light.Add<Light>();
 		GameObject dirLight = Obj("directionalLight");
 		Light sun = dirLight.Add<Light>();

@@ -94,7 +94,7 @@ public static partial class Scenes
 
 		GameObject spawner = Obj("coinSpawner", null, new Vector3(0, 1, 0));
 		GameObject coinPos = Obj("coinPos", spawner);
-		coinSpawner coinSpawner = spawner.Add<coinSpawner>(c => { c.coinPrefab = CoinShower(); c.coinPos = coinPos.transform; });
+		coinSpawner coinSpawner = spawner.Add<coinSpawner>(c => { c.coinPrefab = Coin(); c.coinPos = coinPos.transform; });
 
 		Image fader = Fader(canvas);
 		GameObject billing = Obj("androidIAP");

@@ -19,8 +19,7 @@ public static partial class Scenes
 		Leaderboard();
 		GameObject canvas = Canvas();
 		canvas.transform.Find("fader").GetComponent<faderManager>().autoFadeIn = true;
-		GameObject light = null;
-		GameObject player = Player(canvas, out light);
+		GameObject player = Player(canvas);
 		player.GetComponent<playerControls>().canStart = true;
 		player.GetComponent<dpadControls>().canStart = true;
 		player.GetComponent<weaponsManager>().tutorial = true;
