@@ -12,6 +12,9 @@ public class experienceChest : MonoBehaviour {
 	public float showTime = 10;
 
 	public IEnumerator showChest(){
+		// A second level-up on the same screen finds the chest already shown.
+		if(gameObject.activeSelf)
+			yield break;
 		gameObject.SetActive(true);
 		yield return new WaitForSeconds(showTime);
 		manager.SendMessage("goToShop");

@@ -470,9 +470,7 @@ public class shopManager:MonoBehaviour
 						updateShoppingList(ii);
 					}
 					showItemInfo(shopItems[i].id);
-					// Returns straight after the first id match, so the leaderboard event below is
-					// only reached when the id matches no item.
-					return;
+					break;
 				}
 			}	
 			GameObject getLB=GameObject.Find("AndroidLeaderboard");

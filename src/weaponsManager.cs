@@ -242,6 +242,7 @@ public class weaponsManager : MonoBehaviour {
 				quantity = 1;
 			}
 			slot1.quantity = slot1.quantity + quantity;
+			PlayerPrefs.SetInt("slot1Quantity", slot1.quantity);
 			playEquipSound();
 			return true;
 		} else if (slot2.id == id && slot2.quantity > 0) {
@@ -249,6 +250,7 @@ public class weaponsManager : MonoBehaviour {
 				quantity = 1;
 			}
 			slot2.quantity = slot2.quantity + quantity;
+			PlayerPrefs.SetInt("slot2Quantity", slot2.quantity);
 			playEquipSound();
 			return true;
 		} else {

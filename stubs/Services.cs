@@ -2,7 +2,8 @@
 // objects that the game's scripts find by name or hold in a field:
 // - GameServices on "AndroidLeaderboard" (achievements, events, leaderboard): keeps what it is sent.
 // - Billing on shopManager.androidIAP: answers unpaid; only a test's own call makes it pay.
-// - Sharing on experienceManager.androidPost: posts nothing and calls the sender back.
+// - Sharing on experienceManager.androidPost: posts nothing, marks the service used and calls the
+//   sender back.
 // There is no ad service stand-in: the game's own code runs without one.
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,12 +48,14 @@ public class Sharing : MonoBehaviour
 	public void postToTwitter(GameObject sender)
 	{
 		Debug.Log("Sharing: nothing can be posted here (Twitter)");
+		PlayerPrefs.SetInt("usedTwitter", 1);
 		sender.SendMessage("twitterPostFinished");
 	}
 
 	public void postToFacebook(GameObject sender)
 	{
 		Debug.Log("Sharing: nothing can be posted here (Facebook)");
+		PlayerPrefs.SetInt("usedFacebook", 1);
 		sender.SendMessage("facebookPostFinished");
 	}
 }

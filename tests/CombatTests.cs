@@ -51,11 +51,15 @@ public class CombatTests
 		Assert.Equal("DaggerIcon", Icon("weaponIcon"));
 		Assert.Equal("BowIcon", Icon("Canvas/hud/slot1/slotIcon"));
 		Assert.Equal("Bow", PlayerPrefs.GetString("slot1Id"));
+		// A second bow adds its arrows to the stored one, saved for the next level.
+		OpenChest(1);
+		Assert.Equal("DaggerIcon", Icon("weaponIcon"));
+		Assert.Equal(6, PlayerPrefs.GetInt("slot1Quantity"));
 		player.SendMessage("switchWeapon", 1);
 		Assert.Equal("BowIcon", Icon("weaponIcon"));
 		Assert.Equal("DaggerIcon", Icon("Canvas/hud/slot1/slotIcon"));
 		Stand(player, Lane(2)[0]);
-		for (int i = 3; i > 0; i--)
+		for (int i = 6; i > 0; i--)
 		{
 			Tap();
 			Assert.Equal(i - 1, PlayerPrefs.GetInt("arrowQuantity"));

@@ -217,7 +217,6 @@ public class ResultsTests
 		PlayerPrefs.SetInt("isGameOver", 1);
 		PlayerPrefs.SetInt("experience", 250);
 		PlayerPrefs.SetInt("playerLevel", 3);
-		PlayerPrefs.SetInt("usedFacebook", 1);
 		Host.Load("experience");
 		Host.Run(2.5f);
 		experienceManager results = Results();
@@ -225,13 +224,15 @@ public class ResultsTests
 		Assert.Equal("得分250", results.scoreText.text);
 		Assert.Equal(new[] { "score:250" }, GameServices.sent);
 		Assert.True(results.activeTwitter[0].activeSelf);
-		Assert.False(results.activeFacebook[0].activeSelf);
+		Assert.True(results.activeFacebook[0].activeSelf);
 
-		// The panel closes for a post; the stand-in posts nothing and calls back, and it returns.
+		// The panel closes for a post; the stand-in finishes it and calls back, and it returns
+		// without the Facebook button.
 		results.gameObject.SendMessage("hidePost");
-		results.gameObject.SendMessage("postToTwitter");
+		results.gameObject.SendMessage("postToFacebook");
 		Assert.True(results.post.activeSelf);
 		Assert.True(results.activeTwitter[0].activeSelf);
+		Assert.False(results.activeFacebook[0].activeSelf);
 		Assert.Contains(Host.Log, l => l.Contains("Sharing: nothing can be posted here"));
 
 		results.gameObject.SendMessage("rateApp");
@@ -244,11 +245,11 @@ public class ResultsTests
 	}
 
 	[Fact]
-	public void Game_over_with_a_level_up_shows_the_chest_then_the_score_panel_then_the_shop()
+	public void Game_over_with_two_level_ups_shows_the_chest_then_the_score_panel_once_then_the_shop()
 	{
 		StartApp();
 		PlayerPrefs.SetInt("isGameOver", 1);
-		PlayerPrefs.SetInt("crystalsFound", 2);
+		PlayerPrefs.SetInt("crystalsFound", 16);
 		Host.Load("experience");
 		Host.Run(2.5f);
 		experienceManager results = Results();
@@ -256,9 +257,11 @@ public class ResultsTests
 		Assert.False(results.gameOverText.enabled);
 		Assert.False(results.sirHammerBomb.activeSelf);
 		Assert.False(results.post.activeSelf);
-		Assert.True(Host.RunUntil(() => results.post.activeSelf, 10));
+		Assert.True(Host.RunUntil(() => results.post.activeSelf, 12));
+		Assert.Equal(2, PlayerPrefs.GetInt("playerLevel"));
 		results.gameObject.SendMessage("cancelPost");
 		Assert.True(Host.RunUntil(() => Host.Scene == "shop", 2));
+		Assert.Single(GameServices.sent, e => e.StartsWith("score:"));
 		Assert.Equal("game", PlayerPrefs.GetString("shopLoadScene"));
 		Assert.Empty(Host.Errors);
 	}

@@ -75,6 +75,7 @@ public class ShopTests
 		Assert.True(GameObject.Find("keeperModel").GetComponent<Animator>().GetBool("happy"));
 		Assert.Equal(1, PlayerPrefs.GetInt("endure1"));
 		Assert.Equal(50, PlayerPrefs.GetInt("coins"));
+		Assert.Contains("event:buyPerk", GameServices.sent);
 		Host.Frame();
 		Assert.NotNull(GameObject.Find("coin(Clone)"));
 		Host.Run(1.5f);
