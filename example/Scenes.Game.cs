@@ -69,7 +69,9 @@ public static partial class Scenes
 			return box;
 		}
 		GameObject probe = Obj("checkConnection", cell, new Vector3(0, 1, 0)).Tagged("CellCheck");
-		probe.Box(new Vector3(0.4f, 0.4f, 0.4f), true);
+		// Wider than the Player, who stands in x0z0 while the maze is built, so that the neighbours'
+		// rays meet x0z0's probe before him.
+		probe.Box(new Vector3(1, 0.4f, 1), true);
 		checkConnection conn = probe.Add<checkConnection>(c => c.isForMenu = forMenu);
 
 		GameObject[] map = new GameObject[4];
@@ -87,6 +89,7 @@ public static partial class Scenes
 		GameObject saved = Prisoner(cell);
 		GameObject jail = Obj("jailCell", cell, new Vector3(0, 1, 0)).Inactive().Tagged("Door");
 		jail.Box(new Vector3(2, 2, 0.2f));
+		jail.Add<breakableWall>(b => b.breakParticle = Effect("jailBreak"));
 		GameObject[] broken = new GameObject[4];
 		Vector3[] brokenAt = { new Vector3(-1, 1, 0), new Vector3(1, 1, 0), new Vector3(0, 1, 1), new Vector3(0, 1, -1) };
 		for (int i = 0; i < 4; i++)

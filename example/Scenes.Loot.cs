@@ -75,13 +75,14 @@ public static partial class Scenes
 	/// <summary>A coin: a small body that falls to the floor, with a trigger for the player.</summary>
 	public static GameObject Coin() { return Pickup("coin"); }
 
-	/// <summary>A coin, key or heart that the player picks up by touching it.</summary>
+	/// <summary>A coin, key or heart that the player picks up by touching it; its trigger reaches a
+	/// player stopped before the chest that throws it, wherever in the dead end it lands.</summary>
 	static GameObject Pickup(string name)
 	{
 		GameObject p = Host.Prefab(name);
 		p.layer = 2;
 		p.Box(new Vector3(0.3f, 0.3f, 0.3f));
-		p.Add<SphereCollider>(s => { s.radius = 0.4f; s.isTrigger = true; });
+		p.Add<SphereCollider>(s => { s.radius = 1.5f; s.isTrigger = true; });
 		p.Body(false);
 		p.Add<MeshRenderer>();
 		p.Add<pickupItem>(i => i.type = name == "heart" ? "health" : name);

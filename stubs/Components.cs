@@ -106,7 +106,10 @@ namespace UnityEngine
 		/// <summary>The last state it was told to play.</summary>
 		public string state { get; private set; }
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public void Play(string stateName) { state = stateName; }
+		/// <summary>The pose its clips give its own object: the local rotation it held when a state was
+		/// first played. The engine writes it after Update, over what a script set.</summary>
+		internal Quaternion? pose;
+		public void Play(string stateName) { state = stateName; if (pose == null) pose = transform.localRotation; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
 	}

@@ -195,27 +195,29 @@ namespace UnityEngine
 			{
 				if (rb.isKinematic || rb.resting || rb.destroyed || rb.gameObject.asset || !rb.gameObject.activeInHierarchy) continue;
 				List<Entry> own = live.Where(e => !e.c.isTrigger && e.body == rb).ToList();
-				Func<HashSet<Collider>> touched = () =>
+				Func<float, HashSet<Collider>> touched = slack =>
 				{
 					HashSet<Collider> found = new HashSet<Collider>();
 					foreach (Entry a in own)
 					{
 						Entry now = Measure(a.c, rb);
 						foreach (Entry b in solids.Around(now))
-							if (now.Near(b) && !ignored.Contains((a.c, b.c)) && Overlap(a.c, b.c)) found.Add(b.c);
+							if (now.Near(b) && !ignored.Contains((a.c, b.c)) && Overlap(a.c, b.c, slack)) found.Add(b.c);
 					}
 					return found;
 				};
-				HashSet<Collider> inside = touched();
+				// What the body is already inside it may leave; a surface it only lies on still holds it.
+				HashSet<Collider> inside = touched(0.01f);
 				if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f, 0) * dt;
-				Vector3 before = rb.transform.position;
-				rb.transform.position = before + rb.velocity * dt;
-				if (!touched().IsSubsetOf(inside))
-				{
-					rb.transform.position = before;
-					rb.velocity = Vector3.zero;
-					rb.resting = true;
-				}
+				Vector3 before = rb.transform.position, step = rb.velocity * dt;
+				rb.transform.position = before + step;
+				if (touched(0).IsSubsetOf(inside)) continue;
+				// Blocked: it slides down (or up) what it met, or stops where it was.
+				rb.transform.position = before + new Vector3(0, step.y, 0);
+				if (step.y != 0 && touched(0).IsSubsetOf(inside)) { rb.velocity = new Vector3(0, rb.velocity.y, 0); continue; }
+				rb.transform.position = before;
+				rb.velocity = Vector3.zero;
+				rb.resting = true;
 			}
 
 			foreach (Entry e in live) if (e.body != null) { e.center = e.c.Center; }
@@ -255,26 +257,27 @@ namespace UnityEngine
 		}
 
 		/// <summary>The exact overlap test, for pairs whose bounding spheres meet.</summary>
-		static bool Overlap(Collider a, Collider b)
+		/// <summary>With a slack, only a penetration deeper than it counts.</summary>
+		static bool Overlap(Collider a, Collider b, float slack = 0)
 		{
 			if (a is SphereCollider sa && b is SphereCollider sb)
-				return (sa.Center - sb.Center).magnitude <= sa.Radius + sb.Radius;
-			if (a is SphereCollider s1 && b is BoxCollider b1) return SphereBox(s1, b1);
-			if (a is BoxCollider b2 && b is SphereCollider s2) return SphereBox(s2, b2);
-			if (a is BoxCollider x && b is BoxCollider y) return BoxBox(x, y);
+				return (sa.Center - sb.Center).magnitude <= sa.Radius + sb.Radius - slack;
+			if (a is SphereCollider s1 && b is BoxCollider b1) return SphereBox(s1, b1, slack);
+			if (a is BoxCollider b2 && b is SphereCollider s2) return SphereBox(s2, b2, slack);
+			if (a is BoxCollider x && b is BoxCollider y) return BoxBox(x, y, slack);
 			return false;
 		}
 
-		static bool SphereBox(SphereCollider s, BoxCollider b)
+		static bool SphereBox(SphereCollider s, BoxCollider b, float slack)
 		{
 			Vector3 d = s.Center - b.Center, h = b.Half, closest = b.Center;
 			Vector3[] axes = b.Axes;
 			for (int i = 0; i < 3; i++) closest += axes[i] * Mathf.Clamp(Vector3.Dot(d, axes[i]), -h[i], h[i]);
-			return (closest - s.Center).magnitude <= s.Radius;
+			return (closest - s.Center).magnitude <= s.Radius - slack;
 		}
 
 		/// <summary>Separating-axis test of two oriented boxes.</summary>
-		static bool BoxBox(BoxCollider a, BoxCollider b)
+		static bool BoxBox(BoxCollider a, BoxCollider b, float slack)
 		{
 			Vector3[] A = a.Axes, B = b.Axes;
 			Vector3 ha = a.Half, hb = b.Half, d = b.Center - a.Center;
@@ -284,7 +287,7 @@ namespace UnityEngine
 			{
 				float ra = 0, rb = 0;
 				for (int i = 0; i < 3; i++) { ra += ha[i] * Math.Abs(Vector3.Dot(A[i], axis)); rb += hb[i] * Math.Abs(Vector3.Dot(B[i], axis)); }
-				if (Math.Abs(Vector3.Dot(d, axis)) > ra + rb) return false;
+				if (Math.Abs(Vector3.Dot(d, axis)) > ra + rb - slack) return false;
 			}
 			return true;
 		}

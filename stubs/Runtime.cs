@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Collider> colliders = new List<Collider>();
 		internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+		static readonly List<Animator> animators = new List<Animator>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly List<Object> toDestroy = new List<Object>();
 		static readonly List<Component> pendingAwake = new List<Component>();
@@ -84,6 +85,7 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb) behaviours.Add(mb);
 			if (c is Collider col) colliders.Add(col);
 			if (c is Rigidbody rb) bodies.Add(rb);
+			if (c is Animator an) animators.Add(an);
 		}
 
 		/// <summary>Awake, then OnEnable when enabled, once the object is active in the scene.</summary>
@@ -224,6 +226,7 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb) { behaviours.Remove(mb); StopRoutines(mb); }
 			if (c is Collider col) colliders.Remove(col);
 			if (c is Rigidbody rb) bodies.Remove(rb);
+			if (c is Animator an) animators.Remove(an);
 		}
 
 		// ---- messages ----
@@ -360,6 +363,8 @@ namespace UnityEngine
 			Physics.Step(Time.deltaTime);
 			Each("Update");
 			RunRoutines(false);
+			foreach (Animator a in animators)
+				if (a.pose != null && a.enabledValue && a.gameObjectValue.activeInHierarchy) a.transform.localRotation = a.pose.Value;
 			Each("LateUpdate");
 			Each("OnGUI");
 			RunRoutines(true);
@@ -408,7 +413,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (GameObject r in roots.ToArray()) DestroyNow(r);
-			roots.Clear(); behaviours.Clear(); colliders.Clear(); bodies.Clear(); routines.Clear();
+			roots.Clear(); behaviours.Clear(); colliders.Clear(); bodies.Clear(); animators.Clear(); routines.Clear();
 			toDestroy.Clear(); pendingAwake.Clear(); pendingLoad = null;
 			time = 0;
 			log.Clear(); errors.Clear();

@@ -125,7 +125,7 @@ public class CombatTests
 	public void Ice_freezes_an_enemy_that_shatters_once_counted()
 	{
 		GameObject player = Level(1, true, ("iceQuantity", 2));
-		cellManager[] lane = Lane(2);
+		cellManager[] lane = Lane(3, l => l[2].upCollider.enabled);
 		enemyBehaviour goblin = Spawn(lane[1].enemies[0], lane[1]);
 		Stand(player, lane[0]);
 		Tap();
@@ -253,7 +253,7 @@ public class CombatTests
 		Rest(player);
 		string xp = Hud("xpQuantity");
 		int killed = PlayerPrefs.GetInt("enemiesKilled"), health = PlayerPrefs.GetInt("currentHealth");
-		cellManager[] lane = Lane(2);
+		cellManager[] lane = Lane(3, l => l[2].upCollider.enabled);
 		enemyBehaviour goblin = Spawn(lane[1].enemies[0], lane[1]);
 		Coins();
 		Stand(player, lane[0]);
