@@ -213,11 +213,11 @@ public class CombatTests
 	{
 		foreach (string weapon in new[] { "bomb", "mace", "dagger" })
 		{
-			GameObject player = Level(1, true, (weapon + "Quantity", 2));
-			cellManager[] lane = Lane(2);
-			lane[1].activateBreakableWall(3, lane[1].floor);
-			GameObject wall = lane[1].brokenWalls[3];
-			Stand(player, lane[0]);
+			// The wall that shuts a gold chest's dead end (x2z0): the player walks up to it, facing west.
+			LootTests.Saved(104, (weapon + "Quantity", 2));
+			GameObject wall = At(new Vector3(6, 0, 0)).brokenWalls.Single(w => w.activeSelf);
+			Tap();
+			Walk.To(At(new Vector3(4, 0, 0)));
 			Tap();
 			Assert.Equal(weapon == "bomb" ? "1" : "2", Hud("weaponQuantity"));
 			Host.Run(0.5f);

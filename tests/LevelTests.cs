@@ -70,7 +70,7 @@ public class LevelTests
 	public void J6_each_level_builds_a_connected_maze_with_its_exit_loot_banner_and_boss_flag()
 	{
 		Scenes.StartApp();
-		foreach (var (level, seed, size, fewest, most) in new[] { (0, 1000, 11, 0, 0), (3, 2000, 13, 3, 4), (12, 3000, 15, 8, 8) })
+		foreach (var (level, seed, size, fewest, most) in new[] { (0, 1000, 11, 0, 0), (1, 110, 11, 1, 1), (3, 2000, 13, 3, 4), (12, 3000, 15, 8, 8) })
 		{
 			int logStart = Host.Log.Count;
 			Play(level, seed);
@@ -105,6 +105,8 @@ public class LevelTests
 				}
 			}
 			Assert.Equal(cells.Count, reached.Count);
+			// The start cell's neighbours see it (the Player stands in it): neither is taken for a dead end.
+			Assert.DoesNotContain(log, l => l.EndsWith("shouldn't! x1z0") || l.EndsWith("shouldn't! x0z1"));
 
 			// One exit, at a dead end more than five cells from the start; loot at dead ends,
 			// coins elsewhere, enemies and traps in straight halls, traps on their grid.

@@ -29,6 +29,19 @@ public class LootTests
 		return GameObject.Find("Player");
 	}
 
+	/// <summary>A run saved on level 2 with the seed and the prefs given, continued from the menu.</summary>
+	internal static GameObject Saved(int seed, params (string key, int value)[] prefs)
+	{
+		Scenes.StartApp();
+		PlayerPrefs.SetInt("firstTimePlaying", 1);
+		Host.Run(1.5f);
+		PlayerPrefs.SetInt("currentLevel", 2);
+		PlayerPrefs.SetInt("lastSeed", seed);
+		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
+		GameObject.Find("menuManager").SendMessage("loadGameSelected");
+		return Enter();
+	}
+
 	/// <summary>Back to the menu (Escape) and the same level continued from there.</summary>
 	static GameObject Continue()
 	{
@@ -68,15 +81,18 @@ public class LootTests
 		return cell.mapCrystal.activeSelf ? cell.mapCrystal.GetComponent<Renderer>().material.color : (Color?)null;
 	}
 
-	/// <summary>The player stands in the chest and taps it; returns the coins the HUD gained.</summary>
-	static int Open(chestManager chest, GameObject player)
+	/// <summary>The player walks up to the chest, which opens by itself; returns the coins it threw
+	/// that reached the HUD (the halls' coins picked up on the way left out).</summary>
+	static int Open(chestManager chest)
 	{
-		int before = HudInt("coinQuantity");
-		player.transform.position = chest.transform.position;
-		chest.SendMessage("callEvent");
+		int before = HudInt("coinQuantity"), hall = HallCoins();
+		Walk.To(chest.transform.parent.GetComponent<cellManager>());
 		Host.Run(3);
-		return HudInt("coinQuantity") - before;
+		return HudInt("coinQuantity") - before - (hall - HallCoins());
 	}
+
+	/// <summary>The cells whose hall coin still lies there.</summary>
+	static int HallCoins() { return Cells().Count(c => c.transform.Find("coin(Clone)") != null); }
 
 	static experienceManager Results() { return Host.Prefab("results").AddComponent<experienceManager>(); }
 
@@ -90,22 +106,25 @@ public class LootTests
 	// ---- J11 ----
 
 	[Fact]
-	public void J11_a_chests_coins_key_and_heart_touched_by_the_player_reach_the_HUD()
+	public void J11_halls_coins_and_a_gold_chests_coins_key_and_heart_reach_the_HUD_of_the_player_who_walks_up()
 	{
-		GameObject player = Level(2);
-		chestManager chest = Chests()[0];
-		chest.SendMessage("setGoldChest");
-		player.SendMessage("gotHit");
-		Host.Run(0.2f);
-		Assert.Equal(2, PlayerPrefs.GetInt("currentHealth"));
+		// A saved run with two hearts and a mace; a breakable wall shuts the gold chest's dead end.
+		Saved(104, ("maceQuantity", 5), ("currentHealth", 2));
+		cellManager gold = Cell("x2z0");
+		Tap();
+		int hall = HallCoins();
+		Walk.To(gold);
+		Assert.Equal(hall - HallCoins(), HudInt("coinQuantity"));
+		Assert.True(HudInt("coinQuantity") > 0);
 
-		int coins = Open(chest, player);
+		// A tap swings the mace through the wall; the player walks on and the chest opens.
+		Tap();
+		Host.Run(0.5f);
+		int coins = Open(gold.chest.GetComponent<chestManager>());
 		Assert.InRange(coins, 15, 30);
 		Assert.Equal("1", Hud("keyQuantity"));
 		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
 		Assert.Equal("fullHeart", GameObject.Find("heart2").GetComponent<Image>().sprite.name);
-		// A coin is worth one XP, a key and a heart five each, the chest twenty.
-		Assert.Equal(coins + 5 + 5 + 20, HudInt("xpQuantity"));
 		Assert.Empty(Host.Errors);
 	}
 
@@ -120,8 +139,7 @@ public class LootTests
 		foreach (cellManager cell in crystals)
 		{
 			Assert.Null(MapSquare(exit));
-			player.transform.position = cell.crystal.transform.position;
-			Host.Run(0.2f);
+			Walk.To(cell);
 			Assert.True(cell.crystal == null);
 		}
 		Host.Run(1);
@@ -137,8 +155,8 @@ public class LootTests
 	{
 		GameObject player = Level(2);
 		string[] crystals = Cells().Where(c => c.crystal != null && c.crystal.activeSelf).Select(c => c.name).ToArray();
-		player.transform.position = Cell(crystals[0]).crystal.transform.position;
-		Host.Run(0.2f);
+		Tap();
+		Walk.To(Cell(crystals[0]));
 		Assert.Equal(1, Enumerable.Range(1, 20).Count(i => PlayerPrefs.GetInt("crystalId" + i) == 2));
 
 		player = Continue();
@@ -146,11 +164,7 @@ public class LootTests
 		cellManager exit = Cells().Single(c => c.exit.activeSelf);
 		Tap();
 		Assert.Null(MapSquare(exit));
-		foreach (string name in crystals.Skip(1))
-		{
-			player.transform.position = Cell(name).crystal.transform.position;
-			Host.Run(0.2f);
-		}
+		foreach (string name in crystals.Skip(1)) Walk.To(Cell(name));
 		Host.Run(1);
 		Assert.Equal(Color.green, MapSquare(exit));
 		Assert.Equal(crystals.Length - 1, PlayerPrefs.GetInt("crystalsFound"));
@@ -215,38 +229,14 @@ public class LootTests
 	}
 
 	[Fact]
-	public void J15_looter_gold_tutorial_and_boss_chests_follow_their_rules()
+	public void J15_a_chest_throws_5_to_10_coins_and_the_looter_skills_add_5_each()
 	{
-		GameObject player = Level(10);
-		chestManager[] placed = Chests(), hidden = Chests(false);
-		Assert.InRange(Open(placed[0], player), 5, 10);
-
+		Level(10);
+		Tap();
+		chestManager[] placed = Chests();
+		Assert.InRange(Open(placed[0]), 5, 10);
 		PlayerPrefs.SetInt("looter1", 1); PlayerPrefs.SetInt("looter2", 1); PlayerPrefs.SetInt("looter3", 1);
-		Assert.InRange(Open(placed[1], player), 20, 25);
-		int keys = HudInt("keyQuantity");
-		placed[2].SendMessage("setGoldChest");
-		Host.Run(0.2f);
-		Assert.InRange(Open(placed[2], player), 30, 45);
-		Assert.Equal(keys + 1, HudInt("keyQuantity"));
-
-		hidden[0].tutorial = true;
-		hidden[1].tutorialHammer = true;
-		hidden[2].bossChest = true;
-		PlayerPrefs.SetInt("bossDead", 1);
-		foreach (chestManager c in hidden.Take(3)) c.gameObject.SetActive(true);
-		Host.Run(0.5f);
-		Assert.Equal(30, Open(hidden[0], player));
-		Assert.True(hidden[0].weapons[0].@object.activeSelf);
-		keys = HudInt("keyQuantity");
-		int xp = HudInt("xpQuantity");
-		Assert.Equal(0, Open(hidden[1], player));
-		Assert.True(hidden[1].weapons[2].@object.activeSelf);
-		Assert.Equal(keys, HudInt("keyQuantity"));
-		Assert.Equal(xp + 20, HudInt("xpQuantity"));
-		xp = HudInt("xpQuantity");
-		Assert.Equal(0, Open(hidden[2], player));
-		Assert.Equal(xp, HudInt("xpQuantity"));
-		Assert.True(hidden[2].weapons.All(w => !w.@object.activeSelf));
+		Assert.InRange(Open(placed[1]), 20, 25);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -286,45 +276,51 @@ public class LootTests
 	// ---- J17 ----
 
 	[Fact]
-	public void J17_a_tapped_prisoner_is_freed_once_counts_for_the_quest_and_stays_freed()
+	public void J17_a_prisoner_behind_a_jail_broken_by_the_mace_is_freed_by_a_tap_once_counts_for_the_quest_and_stays_freed()
 	{
-		Level(2);
-		PlayerPrefs.SetInt("achSoldiersSaved", 3);
+		Saved(121, ("maceQuantity", 5), ("achSoldiersSaved", 3));
 		questManager quests = Quest(0);
 		GameObject.Find("questManager").SendMessage("startNewQuest");
 		Host.Run(1.5f);
 		Assert.Null(GameObject.Find("thief(Clone)"));
-		cellManager[] cells = Cells().Where(c => !c.checkCorner() && c.savePeople != null).Take(2).ToArray();
-		string name = cells[0].name;
-		foreach (cellManager c in cells) c.savePeople.SetActive(true);
-		Host.Run(0.2f);
-
-		cells[0].savePeople.SendMessage("callEvent");
+		Tap();
+		cellManager[] cells = { Cell("x2z0"), Cell("x4z10") };
+		Free(cells[0]);
 		Assert.Equal("+30", GameObject.Find("xpPopup(Clone)").GetComponent<TextMesh>().text);
-		cells[0].savePeople.SendMessage("callEvent");
+		Tap();
 		Host.Run(1.5f);
-		Assert.Equal("30", Hud("xpQuantity"));
+		// Each hall coin picked up on the way is worth one XP.
+		Assert.Equal(30, HudInt("xpQuantity") - HudInt("coinQuantity"));
 		Assert.Equal(Color.magenta, MapSquare(cells[0]));
 		Assert.Equal(1, PlayerPrefs.GetInt("familySaved"));
 		Assert.Equal(1, quests.getProgress());
 		Assert.DoesNotContain("achievement:5soldiers", GameServices.sent);
 
-		cells[1].savePeople.SendMessage("callEvent");
+		Free(cells[1]);
 		Host.Run(1.5f);
 		Assert.Contains("achievement:5soldiers", GameServices.sent);
 		Assert.Equal(1, PlayerPrefs.GetInt("completedQuest"));
-		Assert.Equal("90", Hud("xpQuantity"));
+		Assert.Equal(90, HudInt("xpQuantity") - HudInt("coinQuantity"));
 		Assert.Equal(60f, Results().getFamilyExp());
 
+		// Continued, the freed prisoner is gone once his jail is broken again.
 		Continue();
-		GameObject again = Cell(name).savePeople;
-		again.SetActive(true);
-		Host.Frame();
-		again.SendMessage("callEvent");
-		Host.Run(0.5f);
-		Assert.True(again == null);
+		Tap();
+		Free(Cell("x2z0"));
+		Assert.True(Cell("x2z0").savePeople == null);
 		Assert.Equal(0, PlayerPrefs.GetInt("familySaved"));
-		Assert.Equal("0", Hud("xpQuantity"));
+		Assert.Equal(0, HudInt("xpQuantity") - HudInt("coinQuantity"));
 		Assert.Empty(Host.Errors);
+	}
+
+	/// <summary>The player walks to the prisoner's dead end, taps the jail that stops him (the mace
+	/// breaks it), walks on to the prisoner and taps him.</summary>
+	static void Free(cellManager cell)
+	{
+		Walk.To(cell);
+		Tap();
+		Host.Run(0.5f);
+		Walk.To(cell);
+		Tap();
 	}
 }

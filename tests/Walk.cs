@@ -50,30 +50,35 @@ static class Walk
 		return path;
 	}
 
-	/// <summary>Walks the started player to the cell and on until he stands still there, or before
-	/// what stands in it (a chest, a door, a prisoner, the exit).</summary>
+	/// <summary>Walks the started player to the cell; he stops there, before what stands in it (a chest,
+	/// the exit, a prisoner) or before what stands in his way (a door, a chest).</summary>
 	internal static void To(cellManager target, float maxSeconds = 40)
 	{
 		var goal = Key(target);
 		GameObject player = Player;
 		(int, int)? pressedAt = null;
-		Vector3 last = Vector3.one * -999;
+		Vector3 last = Vector3.one * -999, lastAngles = last;
 		int still = 0;
 		for (float t = 0; t < maxSeconds; t += 1 / 60f)
 		{
-			Vector3 p = player.transform.position;
-			float yaw = (float)System.Math.Round(player.transform.eulerAngles.y / 90) * 90 % 360;
+			Vector3 p = player.transform.position, angles = player.transform.eulerAngles;
+			float yaw = (float)System.Math.Round(angles.y / 90) * 90 % 360;
 			Vector3 f = Quaternion.Euler(0, yaw, 0) * new Vector3(0, 0, 1);
 			int fx = R(f.x), fz = R(f.z);
-			// The next cell centre the player reaches (or stands on) along his facing.
+			// The next cell centre he reaches (or stands on) along his facing.
 			float u = p.x * fx + p.z * fz, ahead = 2 * (float)System.Math.Ceiling(u / 2 - 1e-3f) - u;
 			var centre = (R((p.x + fx * ahead) / 2), R((p.z + fz * ahead) / 2));
-			still = p == last ? still + 1 : 0;
-			last = p;
+			still = p == last && angles == lastAngles ? still + 1 : 0;
+			last = p; lastAngles = angles;
 			if (still == 10) pressedAt = null;
-			// Stopped before something in a cell that is not the goal: he turns round.
-			if (still == 5 && ahead > 0.5f) Host.Press(KeyCode.S);
-			if (centre == goal && still > 3 || still > 20) break;
+			if (still > 3 && centre == goal) return;
+			if (still > 3)
+			{
+				// Stopped before something on his way: there he is; or he turns round.
+				var at = ahead > 0.5f ? (centre.Item1 - fx, centre.Item2 - fz) : centre;
+				if (Path(at, goal)[1] == (at.Item1 + fx, at.Item2 + fz)) return;
+				if (still == 5 && ahead > 0.5f) Host.Press(KeyCode.S);
+			}
 			if (ahead < 1 - 1e-3f && pressedAt != centre && centre != goal)
 			{
 				List<(int, int)> path = Path(centre, goal);
@@ -87,7 +92,6 @@ static class Walk
 			}
 			Host.Frame();
 		}
-		var at = (R(player.transform.position.x / 2), R(player.transform.position.z / 2));
-		Assert.True(Path(at, goal).Count <= 2, "the player stopped at " + player.transform.position + " on the way to " + target.name);
+		Assert.Fail("the player, at " + player.transform.position + ", did not reach " + target.name);
 	}
 }
