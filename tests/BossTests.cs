@@ -110,8 +110,12 @@ public class BossTests
 		Vector3 at = chest.transform.position;
 		Tap();
 		Host.Run(0.5f);
+		string xp = Text("xpQuantity");
 		chest.SendMessage("callEvent");
 		Assert.True(Host.RunUntil(() => GameObject.Find("chest") != chest, 12));
+		// A boss chest gives no XP and throws no coins.
+		Assert.Equal(xp, Text("xpQuantity"));
+		Assert.Null(GameObject.Find("coin(Clone)"));
 		GameObject fresh = GameObject.Find("chest");
 		Assert.Equal(at, fresh.transform.position);
 
