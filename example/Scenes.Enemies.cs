@@ -68,6 +68,7 @@ public static partial class Scenes
 		enemyBehaviour b = t.GetComponent<enemyBehaviour>();
 		b.toad = true;
 		b.questItem = true;
+		b.bounceHeight = 3;
 		return t;
 	}
 

@@ -67,18 +67,15 @@ public static partial class Scenes
 		RoomBlock(room, "leftWall", new Vector3(-3, 0, 2), new Vector3(0.1f, 2, 6));
 		RoomBlock(room, "rightWall", new Vector3(3, 0, 2), new Vector3(0.1f, 2, 6));
 		ExitPipe(room, new Vector3(0, -1, 4), true);
-		GameObject toad = (GameObject)Object.Instantiate(Enemy("toad"), Vector3.zero, Quaternion.Euler(0, 0, 0));
+		GameObject toad = (GameObject)Object.Instantiate(Toad(), Vector3.zero, Quaternion.Euler(0, 0, 0));
 		toad.name = "toad";
 		toad.transform.SetParent(room.transform, false);
 		toad.transform.localPosition = new Vector3(2, 0, 2);
-		toad.GetComponent<enemyBehaviour>().toad = true;
-		toad.GetComponent<enemyBehaviour>().health = 3;
-		toad.GetComponent<enemyBehaviour>().bounceHeight = 3;
 		return room;
 	}
 
-	/// <summary>The survival room: an arena with the trigger ahead of the landing spot, two spawners,
-	/// and the exit pipe in an alcove behind the two-leaf jail door.</summary>
+	/// <summary>The survival room: an arena with a dart plate and the trigger ahead of the landing spot,
+	/// two spawners, and the exit pipe in an alcove behind the two-leaf jail door.</summary>
 	static GameObject SurvivalRoom()
 	{
 		GameObject room = Obj("survivalRoom", null, new Vector3(-200, 0, 0)).Inactive();
@@ -118,6 +115,14 @@ public static partial class Scenes
 		GameObject trigger = Obj("survivalTrigger", room, new Vector3(0, 0, 2));
 		trigger.Box(new Vector3(6, 2, 1), true);
 		trigger.Add<survivalTrigger>(t => t.manager = manager);
+
+		// The plate on the floor between the landing spot and the trigger; its two dart shooters in
+		// the back wall shoot along the room, over the plate, at the player who walked on.
+		GameObject plate = Obj("survivalPressurePlate", room, new Vector3(0, -1, 1));
+		plate.Box(new Vector3(1, 0.4f, 1), true);
+		plate.Sound();
+		GameObject[] darts = { DartSpawner(room, new Vector3(-0.2f, 0, -1), 0), DartSpawner(room, new Vector3(0.2f, 0, -1), 0) };
+		plate.Add<survivalPressurePlate>(p => { p.plateSound = Clip("plate"); p.dartSpawners = darts; });
 		return room;
 	}
 

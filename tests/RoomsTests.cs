@@ -8,13 +8,14 @@ public class RoomsTests
 {
 	/// <summary>Level 2 replayed from a saved seed whose maze places the wanted bonus pipe: the given
 	/// seed does in this scene, and the ones after it are tried should the scene change.</summary>
-	static GameObject LevelWithPipe(string pipe, int seed, int coins = 0)
+	static GameObject LevelWithPipe(string pipe, int seed, int coins = 0, int daggers = 0)
 	{
 		for (int tries = 0; tries < 100; tries++, seed++)
 		{
 			Scenes.StartApp();
 			Host.Frame();
 			PlayerPrefs.SetInt("coins", coins);
+			PlayerPrefs.SetInt("daggerQuantity", daggers);
 			PlayerPrefs.SetInt("currentLevel", 1);
 			PlayerPrefs.SetInt("lastSeed", seed);
 			GameObject.Find("seedManager").SendMessage("setSavedSeed");
@@ -32,7 +33,7 @@ public class RoomsTests
 	[Fact]
 	public void J22_the_toad_pipe_takes_the_player_to_the_toad_room_and_its_pipe_back()
 	{
-		GameObject pipe = LevelWithPipe("portalPipe", 15);
+		GameObject pipe = LevelWithPipe("portalPipe", 15, 0, 3);
 		Vector3 at = pipe.transform.position;
 		Assert.Equal("toad", GameObject.Find("mazeManager").GetComponent<mazeManager>().getPortalType());
 		GameObject player = GameObject.Find("Player");
@@ -41,13 +42,35 @@ public class RoomsTests
 		pipe.SendMessage("callEvent");
 		Host.Run(2.5f);
 		Assert.Equal(new Vector3(200, 0, 0), Flat(player));
-		Assert.NotNull(GameObject.Find("toadRoom/toad"));
 		Assert.Null(GameObject.Find("portalPipe(Clone)"));
 		Assert.True(square.activeSelf);
 		Assert.Equal(new Color(0, 0.6f, 0.4f, 1), square.GetComponent<Renderer>().material.color);
 
+		// J13: the first tap walks the player up to the exit pipe; he turns and walks to and fro
+		// before it, and taps when the roaming toad stands a step ahead. The dagger's hit and each
+		// bump take one of the toad's 5 lives and throw 25 coins that he picks up; none costs a heart.
+		GameObject toad = GameObject.Find("toadRoom/toad");
+		enemyBehaviour thrower = toad.GetComponent<enemyBehaviour>();
+		Host.Press(KeyCode.Space);
+		Host.Run(1.5f);
+		Host.Press(KeyCode.D);
+		Vector3 last = Vector3.zero;
+		for (int t = 0, still = 0; t < 1200 && thrower.health > 2; t++, Host.Frame())
+		{
+			still = Flat(player) == last ? still + 1 : 0;
+			last = Flat(player);
+			if (still == 5) Host.Press(KeyCode.S);
+			if (Vector3.Distance(Flat(toad), last + player.transform.forward) < 0.5f) Host.Press(KeyCode.Space);
+		}
+		Host.Run(1.5f);
+		Assert.Equal("2", Text("weaponQuantity"));
+		Assert.Equal(2, thrower.health);
+		Assert.Equal("75", Text("coinQuantity"));
+		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
+
+		// Back at the pipe's cell he stands facing +z till the fade ends, then walks on.
 		GameObject.Find("toadRoom/exitPipe").SendMessage("callEvent");
-		Host.Run(2.5f);
+		Host.Run(1.5f);
 		Assert.Equal(new Vector3(at.x, 0, at.z), Flat(player));
 		Assert.Equal(0, player.transform.eulerAngles.y, 2);
 		Assert.Empty(Host.Errors);
@@ -83,8 +106,9 @@ public class RoomsTests
 		Assert.Equal("0", Text("coinQuantity"));
 		Assert.Equal(new Vector3(-200, 0, 0), Flat(player));
 
-		// The first tap walks the player into the trigger. Each wave's enemies die soon after they
-		// come: the first by the weapon, the second by ice, the third bumped into.
+		// The first tap walks the player over the plate, whose darts hit him from behind (a heart
+		// gone before the first enemy comes), and into the trigger. Each wave's enemies die soon
+		// after they come: the first by the weapon, the second by ice, the third bumped into.
 		Text waveText = GameObject.Find("survivalRoom/roomCanvas/waveText").GetComponent<Text>();
 		Collider[] doors = { GameObject.Find("survivalRoom/jailDoorLeft").GetComponent<Collider>(), GameObject.Find("survivalRoom/jailDoorRight").GetComponent<Collider>() };
 		string[] waves = { "survivalGoblin(Clone)", "survivalSkeleton(Clone)", "survivalOgre(Clone)" };
@@ -95,6 +119,7 @@ public class RoomsTests
 		for (float t = 0; t < 60 && (doors[0].enabled || doors[1].enabled); t += 0.25f)
 		{
 			Host.Run(0.25f);
+			if (t == 3) Assert.Equal(2, PlayerPrefs.GetInt("currentHealth"));
 			if (waveText.enabled && (shown.Count == 0 || shown[shown.Count - 1] != waveText.text)) shown.Add(waveText.text);
 			for (int w = 0; w < waves.Length; w++)
 			{
