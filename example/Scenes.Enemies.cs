@@ -62,7 +62,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>The toad of the toad room: it never hurts, and every hit throws coins.</summary>
-	public static GameObject Toad()
+	static GameObject Toad()
 	{
 		GameObject t = Enemy("toad", "", 5);
 		enemyBehaviour b = t.GetComponent<enemyBehaviour>();
@@ -143,7 +143,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>A wall dart shooter of the survival room; its plate sends it shootDart.</summary>
-	public static GameObject DartSpawner(GameObject parent, Vector3 at, float yaw)
+	static GameObject DartSpawner(GameObject parent, Vector3 at, float yaw)
 	{
 		GameObject d = Obj("dartSpawner", parent, at);
 		d.transform.localEulerAngles = new Vector3(0, yaw, 0);

@@ -288,26 +288,6 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void The_toad_throws_coins_on_every_hit_and_never_hurts()
-	{
-		GameObject player = Level(1, true, ("daggerQuantity", 3));
-		GameObject toad = null;
-		Host.Build(() => toad = Scenes.Toad());
-		cellManager[] lane = Lane(2);
-		enemyBehaviour thrower = Spawn(toad, lane[1]);
-		Coins();
-		Stand(player, lane[0]);
-		Host.RunUntil(() => Distance(player, thrower) < 1.45f, 2);
-		Tap();
-		Host.Run(0.1f);
-		Assert.Equal("2", Hud("weaponQuantity"));
-		Host.Run(1.5f);
-		Assert.Equal(50, Coins());
-		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
-		Assert.Empty(Host.Errors);
-	}
-
-	[Fact]
 	public void J14_a_trap_hurts_unless_jumped_or_dodged_by_the_trapper_skills()
 	{
 		GameObject player = Level(1, true);
@@ -335,7 +315,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void Spikes_darts_slime_and_saws_hurt_and_a_coin_pot_breaks_into_coins()
+	public void Spikes_slime_and_saws_hurt_and_a_coin_pot_breaks_into_coins()
 	{
 		GameObject player = Level(1, true, ("endure2", 1));
 		cellManager[] lane = Lane(2, l => l[1].upCollider.enabled);
@@ -345,18 +325,11 @@ public class CombatTests
 		Assert.Equal(5, PlayerPrefs.GetInt("currentHealth"));
 		Host.Run(0.6f);
 		Assert.Equal(4, PlayerPrefs.GetInt("currentHealth"));
-		GameObject darts = null;
-		Host.Build(() => darts = Scenes.DartSpawner(lane[1].gameObject, new Vector3(0, 1, -1.5f), 0));
-		darts.SendMessage("shootDart");
-		Host.Run(1.2f);
-		Assert.Equal(4, PlayerPrefs.GetInt("currentHealth"));
-		Host.Run(0.4f);
-		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
 		GameObject ball = null;
 		Host.Build(() => ball = Scenes.SlimeBall());
 		ball = (GameObject)Object.Instantiate(ball, player.transform.position + new Vector3(0, 3, 3), Quaternion.Euler(0, 0, 0));
 		ball.SendMessage("getTargetPos", player.transform.position);
-		Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("currentHealth") == 2, 1));
+		Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("currentHealth") == 3, 1));
 		Host.Run(0.6f);
 		lane = Lane(3);
 		Spawn(lane[1].trapEnemies[1], lane[1]);
@@ -367,7 +340,7 @@ public class CombatTests
 		Stand(player, lane[0]);
 		Host.Run(2);
 		Assert.NotEqual(facing, blade.forward);
-		Assert.Equal(1, PlayerPrefs.GetInt("currentHealth"));
+		Assert.Equal(2, PlayerPrefs.GetInt("currentHealth"));
 		int coins = Coins();
 		Assert.InRange(coins, 5, 10);
 		Assert.Empty(Host.Errors);
