@@ -1,6 +1,6 @@
 // Stand-in for the engine's physics: box and sphere colliders in world space, raycasts, trigger
-// messages (enter, stay, exit) and rigidbodies that move by their velocity under gravity and stop
-// against solid colliders. Written for this project from what src/ calls.
+// messages (enter, stay, exit) and rigidbodies that move by their velocity under gravity, slide down
+// the solid colliders they meet and rest on them. Written for this project from what src/ calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -256,8 +256,8 @@ namespace UnityEngine
 					Runtime.Call(mb, message, other);
 		}
 
-		/// <summary>The exact overlap test, for pairs whose bounding spheres meet.</summary>
-		/// <summary>With a slack, only a penetration deeper than it counts.</summary>
+		/// <summary>The exact overlap test, for pairs whose bounding spheres meet; with a slack, only a
+		/// penetration deeper than it counts.</summary>
 		static bool Overlap(Collider a, Collider b, float slack = 0)
 		{
 			if (a is SphereCollider sa && b is SphereCollider sb)
