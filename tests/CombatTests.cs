@@ -435,11 +435,7 @@ public class CombatTests
 	static bool Open(Vector3 a, Vector3 b)
 	{
 		cellManager from = At(a), to = At(b);
-		if (from == null || to == null) return false;
-		if (b.z > a.z) return !from.upCollider.enabled && !to.downCollider.enabled;
-		if (b.z < a.z) return !from.downCollider.enabled && !to.upCollider.enabled;
-		if (b.x > a.x) return !from.rightCollider.enabled && !to.leftCollider.enabled;
-		return !from.leftCollider.enabled && !to.rightCollider.enabled;
+		return from != null && to != null && Walk.Open(from, to, System.Math.Sign(b.x - a.x), System.Math.Sign(b.z - a.z));
 	}
 
 	static int hudCoins;

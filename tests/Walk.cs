@@ -13,7 +13,7 @@ static class Walk
 	static Dictionary<(int, int), cellManager> Maze()
 	{
 		return GameObject.Find("mazeManager").GetComponentsInChildren<cellManager>().Where(c => c.gameObject.activeInHierarchy)
-			.ToDictionary(c => (R(c.transform.position.x / 2), R(c.transform.position.z / 2)));
+			.ToDictionary(Key);
 	}
 
 	static int R(float v) { return (int)System.Math.Round(v); }
@@ -21,7 +21,7 @@ static class Walk
 	static (int, int) Key(cellManager c) { return (R(c.transform.position.x / 2), R(c.transform.position.z / 2)); }
 
 	/// <summary>Whether the player can pass from a cell to its neighbour one step (dx, dz) away.</summary>
-	static bool Open(cellManager a, cellManager b, int dx, int dz)
+	internal static bool Open(cellManager a, cellManager b, int dx, int dz)
 	{
 		if (dx == 1) return !a.rightCollider.enabled && !b.leftCollider.enabled;
 		if (dx == -1) return !a.leftCollider.enabled && !b.rightCollider.enabled;
@@ -56,7 +56,7 @@ static class Walk
 	{
 		var goal = Key(target);
 		GameObject player = Player;
-		(int, int)? pressedAt = null;
+		(int, int)? decidedAt = null;
 		Vector3 last = Vector3.one * -999, lastAngles = last;
 		int still = 0;
 		for (float t = 0; t < maxSeconds; t += 1 / 60f)
@@ -70,7 +70,7 @@ static class Walk
 			var centre = (R((p.x + fx * ahead) / 2), R((p.z + fz * ahead) / 2));
 			still = p == last && angles == lastAngles ? still + 1 : 0;
 			last = p; lastAngles = angles;
-			if (still == 10) pressedAt = null;
+			if (still == 10) decidedAt = null;
 			if (still > 3 && centre == goal) return;
 			if (still > 3)
 			{
@@ -79,13 +79,14 @@ static class Walk
 				if (Path(at, goal)[1] == (at.Item1 + fx, at.Item2 + fz)) return;
 				if (still == 5 && ahead > 0.5f) Host.Press(KeyCode.S);
 			}
-			if (ahead < 1 - 1e-3f && pressedAt != centre && centre != goal)
+			if (ahead < 1 - 1e-3f && decidedAt != centre && centre != goal)
 			{
+				// Once a cell: the way on from the next centre, and the key for a turn there.
+				decidedAt = centre;
 				List<(int, int)> path = Path(centre, goal);
 				int dx = path[1].Item1 - centre.Item1, dz = path[1].Item2 - centre.Item2;
 				if (dx != fx || dz != fz)
 				{
-					pressedAt = centre;
 					if (dx == -fx && dz == -fz) Host.Press(KeyCode.S);
 					else Host.Press(dx == fz && dz == -fx ? KeyCode.D : KeyCode.A);
 				}
