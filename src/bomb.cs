@@ -106,7 +106,7 @@ public class bomb : MonoBehaviour
         }
         else
         {
-            if(other.tag == "Enemy")
+            if(other.tag == "Enemy" && !localExploded)
             {
                 StartCoroutine(doLocalExplosion());
                 enemyBehaviour enemy = other.transform.GetComponent<enemyBehaviour>();

@@ -125,9 +125,7 @@ public class bossManager : MonoBehaviour {
 		PlayerPrefs.SetInt("depth", PlayerPrefs.GetInt("currentLevel")+1);
 		}
 		GameObject getAch = GameObject.Find("AndroidLeaderboard");
-		// Needs an object named AndroidLeaderboard here; only the second lookup is checked for
-		// null.
-		getAch.SendMessage("submitAchievement", "beataboss");
+		if(getAch)getAch.SendMessage("submitAchievement", "beataboss");
 		GameObject getBoard = GameObject.Find("AndroidLeaderboard");
 		if(getBoard){
 			getBoard.SendMessage("submitEvent", "beatBoss", SendMessageOptions.DontRequireReceiver);

@@ -403,7 +403,7 @@ public class cellManager : MonoBehaviour {
 					grillObj.transform.parent = transform;
 				}
 			}
-			else{
+			else if(!isExit){
 				chest.SetActive(true);
 			}
 			savePeople.SetActive(false);

@@ -84,6 +84,7 @@ public class characterAnimator : MonoBehaviour
     {
         // start animation
         animating = true;
+        goTime = 0;
 
         // change string
         inUse = "running";

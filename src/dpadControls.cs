@@ -155,7 +155,7 @@ public class dpadControls : MonoBehaviour {
 		
 		weaponsScript = GetComponent<weaponsManager>();
 		
-		origWeaponPos = weaponsPos.transform.position.y;
+		origWeaponPos = weaponsPos.transform.localPosition.y;
 		
 		
 		//setup health

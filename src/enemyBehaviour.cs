@@ -632,9 +632,8 @@ public class enemyBehaviour : MonoBehaviour {
 	}
 	
 	public virtual void gotHit(int amount){
-		if (!questItem && !frozen){
-		// This block skips quest items and frozen enemies. Toads are handled again in the second
-		// block, so a toad that is not a quest item and not frozen takes the damage twice.
+		if (!questItem && !frozen && !toad){
+		// This block skips quest items, frozen enemies and toads, which the second block handles.
 		health -= amount;
 		if (health <= 0){
 			addExperience();
@@ -813,7 +812,7 @@ public class enemyBehaviour : MonoBehaviour {
 		destroyExtraObjects();
 		addExperience();
 		Instantiate(frozenParticle, transform.position, Quaternion.Euler(270,0,0));
-		if (deathSound){
+		if (frozenSound){
 			audioSrc.PlayOneShot(frozenSound);
 		}
 		for (int i = 0; i < models.Length; i++){

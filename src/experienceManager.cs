@@ -79,6 +79,7 @@ public class experienceManager : MonoBehaviour
 	private string[] languageText;
 	private bool setMenu;
 	private string getLocalLanguage;
+	private bool tallied;
 	
 	public void  Start (){
 		androidLeaderboard = GameObject.Find("AndroidLeaderboard");
@@ -398,6 +399,7 @@ public class experienceManager : MonoBehaviour
 		// truncates, so any fraction of a point is dropped.
 		float leftoverXp = newBarPos/xpScale;
 		PlayerPrefs.SetInt("leftoverXp",(int)leftoverXp);
+		tallied = true;
 		
 		// A level-up has already opened the chest, so the ad or score panel is not shown here.
 		if(!setMenu) {
@@ -433,6 +435,8 @@ public class experienceManager : MonoBehaviour
 		PlayerPrefs.SetInt("playerLevel",playerLevel);
 		xpScale = getExpScale();
 		newBarPos = leftoverXp * xpScale;
+		// A level-up after the tally saved its leftover (all waits skipped) saves it again.
+		PlayerPrefs.SetInt("leftoverXp",(int)leftoverXp);
 		currentLevel.text = "等级" + (playerLevel + 1);
 		targetLevel.text = "等级" + (playerLevel + 2);
 		StartCoroutine(chest.showChest());
@@ -580,11 +584,12 @@ public class experienceManager : MonoBehaviour
 	
 	/// <summary>
 	/// The flag makes addExperience skip its waits and end in loadToMenu instead of the ad or score
-	/// panel.
+	/// panel; once the tally has ended, loadToMenu starts here.
 	/// </summary>
 	public void  doMenu (){
 		fader.SendMessage("doFadeOut");
 		setMenu = true;
+		if(tallied)StartCoroutine(loadToMenu());
 	}
 	
 	public IEnumerator goToShop (){

@@ -16,6 +16,7 @@ public class flameSound : MonoBehaviour
     private bool fadeOut;
     private float goTime;
     private AudioSource audioSrc;
+    private int calls;
 
     public virtual void Start()
     {
@@ -48,17 +49,20 @@ public class flameSound : MonoBehaviour
 
     /// <summary>
     /// Run through SendMessage, which also starts it as a coroutine; a new call resets goTime and
-    /// cuts into a fade that is still running.
+    /// cuts into a fade that is still running, and only the newest call fades out and stops.
     /// </summary>
     public virtual IEnumerator doFlameSound(float amount)
     {
+        int call = ++calls;
         audioSrc.Play();
         fadeIn = true;
         goTime = 0;
         yield return new WaitForSeconds(amount);
+        if (call != calls) yield break;
         fadeOut = true;
         goTime = 0;
         yield return new WaitForSeconds(1f);
+        if (call != calls) yield break;
         audioSrc.Stop();
     }
 }

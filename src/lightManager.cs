@@ -106,6 +106,11 @@ public class lightManager : MonoBehaviour
         usingTorch = false;
         GetComponent<Light>().color = biomeColors[lastType].color;
         GetComponent<Light>().intensity = biomeColors[lastType].intensity;
+        if(cam)
+        {
+            cam.backgroundColor = biomeColors[lastType].cameraColor;
+        }
+        RenderSettings.fogColor = biomeColors[lastType].fogColor;
     }
 
     public virtual void startHammerTime()

@@ -595,17 +595,15 @@ public void setRandomEnemies() {
 					bool canSpawn = checkCellCell.spawnEnemy();
 					if (canSpawn == true) {
 						spawned++;
-					}
-					else {
-						// Only refused spawns count toward the bail-out; draws that are too close
-						// or inactive do not.
-						bailOut++;
-						if (bailOut > 20) {
-							Debug.LogWarning("Had trouble spawning the required amount of enemies.");
-							break;
-						}
+						continue;
 					}
 				}
+			}
+			// Every draw that spawns nothing counts toward the bail-out: refused, too close or inactive.
+			bailOut++;
+			if (bailOut > 20) {
+				Debug.LogWarning("Had trouble spawning the required amount of enemies.");
+				break;
 			}
 		}
 	}
@@ -632,15 +630,15 @@ public void setRandomTraps() {
 					bool canSpawn = checkCellCell.setTrap();
 					if (canSpawn == true) {
 						spawned++;
-					}
-					else {
-						bailOut++;
-						if (bailOut > 20) {
-							Debug.LogWarning("Had trouble spawning the required amount of traps.");
-							break;
-						}
+						continue;
 					}
 				}
+			}
+			// Every draw that spawns nothing counts toward the bail-out: refused, too close or inactive.
+			bailOut++;
+			if (bailOut > 20) {
+				Debug.LogWarning("Had trouble spawning the required amount of traps.");
+				break;
 			}
 		}
 	}
@@ -667,15 +665,15 @@ public void setRandomTrapEnemies() {
 					bool canSpawn = checkCellCell.spawnTrapEnemy();
 					if (canSpawn == true) {
 						spawned++;
-					}
-					else {
-						bailOut++;
-						if (bailOut > 20) {
-							Debug.LogWarning("Had trouble spawning the required amount of trap enemies.");
-							break;
-						}
+						continue;
 					}
 				}
+			}
+			// Every draw that spawns nothing counts toward the bail-out: refused, too close or inactive.
+			bailOut++;
+			if (bailOut > 20) {
+				Debug.LogWarning("Had trouble spawning the required amount of trap enemies.");
+				break;
 			}
 		}
 	}

@@ -164,6 +164,7 @@ public class medusaBehaviour : MonoBehaviour
             if (!enemyLimit[i])
             {
                 yield return new WaitForSeconds(0.5f);
+                if (!canControl) yield break;
                 GetComponent<AudioSource>().PlayOneShot(spitSound);
                 Instantiate(spitParticle, particlePos.position, particlePos.rotation);
                 // spawnTargets is indexed by dir, so there must be at least four of them, one for
@@ -182,6 +183,7 @@ public class medusaBehaviour : MonoBehaviour
     public virtual IEnumerator spawnProjectile()
     {
         yield return new WaitForSeconds(0.5f);
+        if (!canControl) yield break;
         GetComponent<AudioSource>().PlayOneShot(stoneSound);
         var getProjectile = (GameObject) Instantiate(this.projectile, spawnPos.position, Quaternion.Euler(0, 0, 0));
         // Thrown along the boss's -right axis, the same side the dragon treats as facing the

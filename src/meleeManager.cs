@@ -21,10 +21,12 @@ public class meleeManager : MonoBehaviour
 
     public virtual void OnEnable()
     {
-        // Clears the attack flag and returns to idle, so a weapon re-enabled mid-swing does not
-        // resume it.
+        // Clears the attack flag, the hit window and the swing, and returns to idle, so a weapon
+        // re-enabled mid-swing does not resume it.
         GetComponent<Animator>().SetBool(animationName,false);
         GetComponent<Animator>().Play("idle");
+        GetComponent<BoxCollider>().enabled = false;
+        doingAnimation = false;
     }
 
     public virtual void Update()

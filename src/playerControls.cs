@@ -129,7 +129,7 @@ public class playerControls : MonoBehaviour
         endAngle = transform.eulerAngles;
 
         weaponsScript = GetComponent<weaponsManager>();
-        origWeaponPos = weaponsPos.transform.position.y;
+        origWeaponPos = weaponsPos.transform.localPosition.y;
 
         int currentHealth = PlayerPrefs.GetInt("currentHealth");
         int endureOne = PlayerPrefs.GetInt("endure1");

@@ -71,6 +71,7 @@ public class pressurePlate : MonoBehaviour
             activated = true;
             GetComponent<AudioSource>().PlayOneShot(plateSound);
             yield return new WaitForSeconds(2f);
+            if (canUse == false) yield break;
             spikesCollider.enabled = true;
             spikesUp = true;
             goTime = 0;

@@ -66,7 +66,7 @@ public class seedManager : MonoBehaviour
             {
                 // The saved seed is used for one level only, then the flag drops back to normal
                 // per-level seeding.
-                Random.seed = PlayerPrefs.GetInt("lastSeed");
+                Random.seed = seed = PlayerPrefs.GetInt("lastSeed");
                 Debug.Log("Using Saved Seed: " + seed);
                 usingSavedSeed = false;
             }
@@ -92,7 +92,8 @@ public class seedManager : MonoBehaviour
         if (canSave)
         {
             // get next seed
-            if (seedStep < savedSeeds.length)
+            // The step goes up before the read, so the last step reads the last entry.
+            if (seedStep < savedSeeds.length - 1)
             {
                 seedStep++;
                 seed = System.Convert.ToInt32(savedSeeds[seedStep]);

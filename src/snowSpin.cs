@@ -8,6 +8,6 @@ public class snowSpin : MonoBehaviour
 	// Update is called once per frame
 	public virtual void Update ()
 	{
-		transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, transform.localEulerAngles.z + 180 * Time.deltaTime);
+		transform.localEulerAngles = transform.localEulerAngles + spin * Time.deltaTime;
 	}
 }

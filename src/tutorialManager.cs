@@ -343,19 +343,19 @@ public class tutorialManager : MonoBehaviour
 			}
 			if (langSet == 1)
 			{
-				txt.text = "点击打开宝箱";
+				txt.text = "Taper pour ouvrir\nle coffre.";
 			}
 			if (langSet == 2)
 			{
-				txt.text = "点击打开宝箱";
+				txt.text = "Tippe um die\nTruhe zu öffnen.";
 			}
 			if (langSet == 3)
 			{
-				txt.text = "点击打开宝箱.";
+				txt.text = "Toca para abrir el cofre.";
 			}
 			if (langSet == 4)
 			{
-				txt.text = "点击打开宝箱";
+				txt.text = "Tocca per aprire\nil forziere.";
 			}
 			delay = 0.25f;
 			direction2.SetActive(true);
@@ -486,6 +486,8 @@ public class tutorialManager : MonoBehaviour
 	/// </summary>
 	public virtual void  stopTutorial()
 	{
+		// A hint closed by a tap also ends the map hint's timer.
+		showingMap = false;
 		resetTutorial();
 		if (newTutorial != string.Empty)
 		{

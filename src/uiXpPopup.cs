@@ -13,6 +13,7 @@ public class uiXpPopup : MonoBehaviour
 	private Text txt;
 	private RectTransform rect;
 	private float counter;
+	private float growth;
 	private bool canUse;
 	
 	public virtual void  Start()
@@ -33,9 +34,11 @@ public class uiXpPopup : MonoBehaviour
 		Vector3 _localPosition1749 = rect.localPosition;
 		_localPosition1749.y = desiredPos;
 		rect.localPosition = _localPosition1749;
-		// The cast drops fractions each frame, so at high frame rates the per-frame growth can
-		// round to zero.
-		txt.fontSize = (int)(txt.fontSize + Time.deltaTime * sizeSpeed);
+		// The font size is whole, so the fraction of each frame's growth is carried to the next;
+		// at high frame rates the text still grows.
+		growth += Time.deltaTime * sizeSpeed;
+		txt.fontSize = (int)(txt.fontSize + growth);
+		growth -= (int)growth;
 		float desiredFade;
 		desiredFade = txt.color.a - Time.deltaTime * fadeSpeed;
 		Color _color1750 = txt.color;

@@ -212,6 +212,8 @@ public class yetiBehaviour : MonoBehaviour
 	public void  startBoss ()
 	{
 		canControl = true;
+		// The first turn lerps from the facing Start set, not from yaw 0.
+		setNewPos();
 	}
 
 	public IEnumerator doAttack ()

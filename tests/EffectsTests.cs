@@ -299,7 +299,7 @@ public class EffectsTests
 			scroll = Obj("scroll").Add<MeshRenderer>();
 			scroll.gameObject.Add<MaterialAnimation2>(m => m.u = true);
 			spin = Obj("spin").Add<RegularSpinner>().transform;
-			snow = Obj("snow").Add<snowSpin>().transform;
+			snow = Obj("snow").Add<snowSpin>(s => s.spin = new Vector3(0, 0, 180)).transform;
 			icon = Obj("icon").Add<modelIcon>().transform;
 			frames = Image("frames", UI("animCanvas"));
 			frames.gameObject.Add<textureAnimation>(t => t.anim = new[] { Sprite("a"), Sprite("b"), Sprite("c") });
