@@ -103,6 +103,22 @@ public class BossTests
 	}
 
 	[Fact]
+	public void Medusa_beaten_as_her_attack_starts_spits_and_throws_nothing_after()
+	{
+		Arena("templeCell");
+		Tap();
+		GameObject medusa = GameObject.Find("medusa");
+		Animator model = medusa.GetComponent<medusaBehaviour>().bossAnimator;
+		Assert.True(Host.RunUntil(() => model.GetBool("attacking"), 12));
+		medusa.SendMessage("gotHit", 1000);
+		Host.Run(1);
+		// No minion spat and no stone thrown: neither sound, nor a lost heart.
+		Assert.DoesNotContain(medusa.GetComponent<AudioSource>().played, c => c.name == "spit" || c.name == "stoneThrow");
+		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void J23_the_arena_chest_comes_back_after_each_opening_until_the_boss_is_beaten()
 	{
 		Arena("cellarCell");

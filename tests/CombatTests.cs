@@ -83,6 +83,22 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void A_dagger_switched_away_mid_swing_comes_back_with_its_hit_window_shut()
+	{
+		GameObject player = Level(1, true, ("daggerQuantity", 3), ("traveler1", 1), ("slot1Id", "Mace"), ("slot1Quantity", 2));
+		GameObject dagger = player.transform.Find("weaponsPos/Dagger").gameObject;
+		Tap();
+		Assert.True(dagger.GetComponent<BoxCollider>().enabled);
+		player.SendMessage("switchWeapon", 1);
+		Assert.Equal("MaceIcon", Icon("weaponIcon"));
+		player.SendMessage("switchWeapon", 1);
+		Host.Run(1);
+		Assert.Equal("DaggerIcon", Icon("weaponIcon"));
+		Assert.False(dagger.GetComponent<BoxCollider>().enabled);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void Arrows_fly_and_hit_and_a_stuck_one_is_picked_back_up_only_with_archer3()
 	{
 		foreach (int archer3 in new[] { 1, 0 })

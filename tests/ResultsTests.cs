@@ -245,6 +245,18 @@ public class ResultsTests
 	}
 
 	[Fact]
+	public void Escape_on_the_score_panel_after_the_tally_goes_to_the_menu()
+	{
+		StartApp();
+		PlayerPrefs.SetInt("isGameOver", 1);
+		Host.Load("experience");
+		Assert.True(Host.RunUntil(() => Results().post.activeSelf, 3));
+		Host.Press(KeyCode.Escape);
+		Assert.True(Host.RunUntil(() => Host.Scene == "menu", 2));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void Game_over_with_two_level_ups_shows_the_chest_then_the_score_panel_once_then_the_shop()
 	{
 		StartApp();

@@ -8,14 +8,14 @@ public class RoomsTests
 {
 	/// <summary>Level 2 replayed from a saved seed whose maze places the wanted bonus pipe: the given
 	/// seed does in this scene, and the ones after it are tried should the scene change.</summary>
-	static GameObject LevelWithPipe(string pipe, int seed, int coins = 0, int daggers = 0)
+	static GameObject LevelWithPipe(string pipe, int seed, int coins = 0, string weapon = "dagger", int uses = 0)
 	{
 		for (int tries = 0; tries < 100; tries++, seed++)
 		{
 			Scenes.StartApp();
 			Host.Frame();
 			PlayerPrefs.SetInt("coins", coins);
-			PlayerPrefs.SetInt("daggerQuantity", daggers);
+			PlayerPrefs.SetInt(weapon + "Quantity", uses);
 			PlayerPrefs.SetInt("currentLevel", 1);
 			PlayerPrefs.SetInt("lastSeed", seed);
 			GameObject.Find("seedManager").SendMessage("setSavedSeed");
@@ -33,7 +33,7 @@ public class RoomsTests
 	[Fact]
 	public void J22_the_toad_pipe_takes_the_player_to_the_toad_room_and_its_pipe_back()
 	{
-		GameObject pipe = LevelWithPipe("portalPipe", 15, 0, 3);
+		GameObject pipe = LevelWithPipe("portalPipe", 15, 0, "dagger", 3);
 		Vector3 at = pipe.transform.position;
 		Assert.Equal("toad", GameObject.Find("mazeManager").GetComponent<mazeManager>().getPortalType());
 		GameObject player = GameObject.Find("Player");
@@ -46,23 +46,10 @@ public class RoomsTests
 		Assert.True(square.activeSelf);
 		Assert.Equal(new Color(0, 0.6f, 0.4f, 1), square.GetComponent<Renderer>().material.color);
 
-		// J13: the first tap walks the player up to the exit pipe; he turns and walks to and fro
-		// before it, and taps when the roaming toad stands a step ahead. The dagger's hit and each
-		// bump take one of the toad's 5 lives and throw 25 coins that he picks up; none costs a heart.
-		GameObject toad = GameObject.Find("toadRoom/toad");
-		enemyBehaviour thrower = toad.GetComponent<enemyBehaviour>();
-		Host.Press(KeyCode.Space);
-		Host.Run(1.5f);
-		Host.Press(KeyCode.D);
-		Vector3 last = Vector3.zero;
-		for (int t = 0, still = 0; t < 1200 && thrower.health > 2; t++, Host.Frame())
-		{
-			still = Flat(player) == last ? still + 1 : 0;
-			last = Flat(player);
-			if (still == 5) Host.Press(KeyCode.S);
-			if (Vector3.Distance(Flat(toad), last + player.transform.forward) < 0.5f) Host.Press(KeyCode.Space);
-		}
-		Host.Run(1.5f);
+		// J13: the dagger's hit and each bump take one of the toad's 5 lives and throw 25 coins that
+		// he picks up; none costs a heart.
+		enemyBehaviour thrower = GameObject.Find("toadRoom/toad").GetComponent<enemyBehaviour>();
+		TapTheToad(() => thrower.health <= 2);
 		Assert.Equal("2", Text("weaponQuantity"));
 		Assert.Equal(2, thrower.health);
 		Assert.Equal("75", Text("coinQuantity"));
@@ -77,6 +64,38 @@ public class RoomsTests
 	}
 
 	static Vector3 Flat(GameObject o) { return new Vector3(o.transform.position.x, 0, o.transform.position.z); }
+
+	/// <summary>In the toad room, until done: the first tap walks the player up to the exit pipe; he
+	/// turns and walks to and fro before it, and taps when the roaming toad stands a step ahead.</summary>
+	static void TapTheToad(System.Func<bool> done)
+	{
+		GameObject player = GameObject.Find("Player"), toad = GameObject.Find("toadRoom/toad");
+		Host.Press(KeyCode.Space);
+		Host.Run(1.5f);
+		Host.Press(KeyCode.D);
+		Vector3 last = Vector3.zero;
+		for (int t = 0, still = 0; t < 1200 && !done(); t++, Host.Frame())
+		{
+			still = Flat(player) == last ? still + 1 : 0;
+			last = Flat(player);
+			if (still == 5) Host.Press(KeyCode.S);
+			if (Vector3.Distance(Flat(toad), last + player.transform.forward) < 0.5f) Host.Press(KeyCode.Space);
+		}
+		Host.Run(1.5f);
+	}
+
+	[Fact]
+	public void A_bomb_that_meets_the_toad_before_its_fuse_hits_it_once()
+	{
+		LevelWithPipe("portalPipe", 15, 0, "bomb", 3).SendMessage("callEvent");
+		Host.Run(2.5f);
+		enemyBehaviour toad = GameObject.Find("toadRoom/toad").GetComponent<enemyBehaviour>();
+		TapTheToad(() => Text("weaponQuantity") == "2");
+		// The bomb goes off on the toad: its 3 damage take 3 of the 5 lives, once, for 25 coins.
+		Assert.Equal(2, toad.health);
+		Assert.Equal("25", Text("coinQuantity"));
+		Assert.Empty(Host.Errors);
+	}
 
 	[Fact]
 	public void J22_the_survival_pipe_charges_50_coins_and_the_room_ends_after_three_waves_killed_in_any_way()

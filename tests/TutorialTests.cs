@@ -9,9 +9,10 @@ public class TutorialTests
 	static readonly string[] hints = { "tap", "leftArrow", "rightArrow", "upArrow", "downArrow", "mapArrow" };
 
 	/// <summary>The menu's first-session path into the tutorial.</summary>
-	internal static void StartTutorial(int dpad = 0)
+	internal static void StartTutorial(int dpad = 0, SystemLanguage language = SystemLanguage.English)
 	{
 		Scenes.StartApp();
+		Application.systemLanguage = language;
 		PlayerPrefs.SetInt("dpadOption", dpad);
 		Host.Run(1);
 		GameObject.Find("menuManager").SendMessage("startTutorial");
@@ -67,6 +68,24 @@ public class TutorialTests
 		// The map hint closes itself after 3.75 s and queues the turn-round hint.
 		Shows("downArrow", "向下滑动转身.", 5);
 		Assert.Equal("关 1 - 地牢", PlayerPrefs.GetString("lastLevelName"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void In_French_the_chest_hint_is_French_and_a_map_hint_tapped_away_leaves_the_turn_hint_up()
+	{
+		StartTutorial(0, SystemLanguage.French);
+		Tap();
+		Shows("leftArrow", "Glisser vers la\ngauche pour tourner.");
+		Swipe(-500, 0);
+		Shows("tap", "Taper pour ouvrir\nle coffre.");
+		// The map hint, as its zone starts it, closed by the remote's touchpad before its timer ends.
+		GameObject.Find("tutorialManager").SendMessage("startTutorial", "map");
+		Shows("mapArrow", "Trouver tous les cristaux\npour découvrir la sortie!");
+		Host.Button("Touchpad");
+		Shows("downArrow", "Glisser vers le bas\npour faire demi-tour.", 1);
+		Host.Run(4);
+		Assert.Equal("downArrow", Hint());
 		Assert.Empty(Host.Errors);
 	}
 
