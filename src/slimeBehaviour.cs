@@ -87,7 +87,7 @@ public class slimeBehaviour : MonoBehaviour
 		target.BroadcastMessage("doCameraShake", 0.5f, SendMessageOptions.DontRequireReceiver);
 		StartCoroutine(spewAnimation());
 		yield return new WaitForSeconds(0.1f);	
-		for (var i = 0; i < trapTargets.Length; i++)
+		for (var i = 0; i < trapTargets.Length && canControl; i++)
 		{
 			// Each target gets a ball with a one in two chance, because the upper bound is
 			// exclusive; it is possible that none spawn.

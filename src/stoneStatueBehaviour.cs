@@ -206,6 +206,7 @@ public class stoneStatueBehaviour : MonoBehaviour {
 	
 	public IEnumerator spawnParticle (){
 		yield return new WaitForSeconds(0.5f); 
+		if (!canControl) yield break;
 		
 		target.BroadcastMessage("doCameraShake", 1.0f, SendMessageOptions.DontRequireReceiver);
 		

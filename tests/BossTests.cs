@@ -102,19 +102,18 @@ public class BossTests
 		Assert.Empty(Host.Errors);
 	}
 
-	[Fact]
-	public void Medusa_beaten_as_her_attack_starts_spits_and_throws_nothing_after()
+	[Theory]
+	[InlineData("templeCell", "medusa", "stone(Clone)", "snakeMinion(Clone)")]
+	[InlineData("ruinsCell", "stoneStatue", "shockwave(Clone)", "shockwave(Clone)")]
+	public void A_boss_beaten_as_its_attack_starts_throws_and_spits_nothing_after(string lastBiomeType, string name, string shot, string minion)
 	{
-		Arena("templeCell");
+		Arena(lastBiomeType);
 		Tap();
-		GameObject medusa = GameObject.Find("medusa");
-		Animator model = medusa.GetComponent<medusaBehaviour>().bossAnimator;
+		GameObject boss = GameObject.Find(name);
+		Animator model = boss.transform.Find("model").GetComponent<Animator>();
 		Assert.True(Host.RunUntil(() => model.GetBool("attacking"), 12));
-		medusa.SendMessage("gotHit", 1000);
-		Host.Run(1);
-		// No minion spat and no stone thrown: neither sound, nor a lost heart.
-		Assert.DoesNotContain(medusa.GetComponent<AudioSource>().played, c => c.name == "spit" || c.name == "stoneThrow");
-		Assert.Equal(3, PlayerPrefs.GetInt("currentHealth"));
+		boss.SendMessage("gotHit", 1000);
+		Assert.False(Host.RunUntil(() => GameObject.Find(shot) != null || GameObject.Find(minion) != null, 1));
 		Assert.Empty(Host.Errors);
 	}
 
