@@ -104,8 +104,8 @@ public class BossTests
 
 	[Theory]
 	[InlineData("templeCell", "medusa", "stone(Clone)", "snakeMinion(Clone)")]
-	[InlineData("ruinsCell", "stoneStatue", "shockwave(Clone)", "shockwave(Clone)")]
-	public void A_boss_beaten_as_its_attack_starts_throws_and_spits_nothing_after(string lastBiomeType, string name, string shot, string minion)
+	[InlineData("ruinsCell", "stoneStatue", "shockwave(Clone)")]
+	public void A_boss_beaten_as_its_attack_starts_throws_and_spits_nothing_after(string lastBiomeType, string name, params string[] spawned)
 	{
 		Arena(lastBiomeType);
 		Tap();
@@ -113,7 +113,7 @@ public class BossTests
 		Animator model = boss.transform.Find("model").GetComponent<Animator>();
 		Assert.True(Host.RunUntil(() => model.GetBool("attacking"), 12));
 		boss.SendMessage("gotHit", 1000);
-		Assert.False(Host.RunUntil(() => GameObject.Find(shot) != null || GameObject.Find(minion) != null, 1));
+		Assert.False(Host.RunUntil(() => spawned.Any(n => GameObject.Find(n) != null), 1));
 		Assert.Empty(Host.Errors);
 	}
 
