@@ -61,9 +61,9 @@ public class catManager : MonoBehaviour {
 		// Switching back to the Z texture shows the reward as used until the next day.
 		zParticle.material.mainTexture = zSign;
 		for (var i = 0; i < 25; i++) {
-			var boom = (GameObject)Instantiate(coin, cat.position, transform.rotation);
-			boom.GetComponent<Rigidbody>().AddForce(UnityEngine.Random.Range(-50, 50), UnityEngine.Random.Range(100, 200), UnityEngine.Random.Range(-50, 50));
-			boom.GetComponent<Rigidbody>().angularVelocity = new Vector3(UnityEngine.Random.Range(-50, 50), 0, UnityEngine.Random.Range(-100, 100));
+			var newCoin = (GameObject)Instantiate(coin, cat.position, transform.rotation);
+			newCoin.GetComponent<Rigidbody>().AddForce(UnityEngine.Random.Range(-50, 50), UnityEngine.Random.Range(100, 200), UnityEngine.Random.Range(-50, 50));
+			newCoin.GetComponent<Rigidbody>().angularVelocity = new Vector3(UnityEngine.Random.Range(-50, 50), 0, UnityEngine.Random.Range(-100, 100));
 		}
 	}
 }

@@ -139,10 +139,10 @@ public class cellManager : MonoBehaviour {
 		else{
 			mapDown = true;
 		}
-		// val counts the open sides: 1 is a dead-end corner, 2 is an elbow or straight hallway, 3
+		// openSides counts the open sides: 1 is a dead-end corner, 2 is an elbow or straight hallway, 3
 		// is a three-way and 4 is a four-way.
-		float val = check.x+check.y+check.z+check.w;
-		if(val == 1){
+		float openSides = check.x+check.y+check.z+check.w;
+		if(openSides == 1){
 			corner = true;
 			// isExit is normally still false here. Only tutorialExit sets it before Start runs, so
 			// a later setAsExit does not undo canFill.
@@ -156,13 +156,13 @@ public class cellManager : MonoBehaviour {
 			// shape disables them.
 			canSpecial = false;
 		}
-		if(val == 3){
+		if(openSides == 3){
 			if(!startCell){
 				spawnCoin();
 			}
 			threeWay = true;
 		}
-		if(val == 4){
+		if(openSides == 4){
 			fourWay = true;
 			if(!startCell){
 				spawnCoin();
@@ -179,7 +179,7 @@ public class cellManager : MonoBehaviour {
 		}
 		// Both open sides sit on one axis, so the square is a straight hallway. Unlike the other
 		// shapes, the starting cell is not excluded here.
-		if((check.x == 0 && check.y == 0 && val == 2) || (check.z == 0 && check.w == 0 && val == 2)){
+		if((check.x == 0 && check.y == 0 && openSides == 2) || (check.z == 0 && check.w == 0 && openSides == 2)){
 			hallway = true;
 			spawnCoin();
 		}
@@ -228,43 +228,35 @@ public class cellManager : MonoBehaviour {
 			jailCell.SetActive(true);
 			cellManager checkCell;
 			if(pos == 0){
-				var j = -90;
 				var rot = jailCell.transform.eulerAngles;
-				rot.y=j;
+				rot.y=-90;
 				jailCell.transform.eulerAngles = rot;
-				var xMove = -0.8f;
 				var posj = jailCell.transform.localPosition;
-				posj.x=xMove;
+				posj.x=-0.8f;
 				jailCell.transform.localPosition = posj;
 			}
 			if(pos == 1){
-				var i = 90;
 				var roti = jailCell.transform.eulerAngles;
-				roti.y=i;
+				roti.y=90;
 				jailCell.transform.eulerAngles = roti;
-				var xMovei = 0.8f;
 				var posi = jailCell.transform.localPosition;
-				posi.x=xMovei;
+				posi.x=0.8f;
 				jailCell.transform.localPosition = posi;
 			}
 			if(pos == 2){
-				var p = 0;
 				var rotp = jailCell.transform.eulerAngles;
-				rotp.y=p;
+				rotp.y=0;
 				jailCell.transform.eulerAngles = rotp;
-				var zMove = 0.8f;
 				var posp = jailCell.transform.localPosition;
-				posp.z=zMove;
+				posp.z=0.8f;
 				jailCell.transform.localPosition = posp;
 			}
 			if(pos == 3){
-				var z = 180;
 				var rotz = jailCell.transform.eulerAngles;
-				rotz.y=z;
+				rotz.y=180;
 				jailCell.transform.eulerAngles = rotz;
-				var zMovez = -0.8f;
 				var posz = jailCell.transform.localPosition;
-				posz.z=zMovez;
+				posz.z=-0.8f;
 				jailCell.transform.localPosition = posz;
 			}
 			// orig must have a parent carrying a cellManager; otherwise this throws.
@@ -290,69 +282,57 @@ public class cellManager : MonoBehaviour {
 	public void cornerOrientation(Vector4 check){
 		if(check.x == 1){
 			cornerAngle = 0;
-			var j = 90; 
 			var rot = exit.transform.eulerAngles;
-			rot.y=j;
+			rot.y=90;
 			exit.transform.eulerAngles = rot;
-			var i = 90;
 			var roti = chest.transform.eulerAngles;
-			roti.y=i;
+			roti.y=90;
 			chest.transform.eulerAngles = roti;
 			if(savePeople){
-				var z = -90;
 				var rotz = savePeople.transform.eulerAngles;
-				rotz.y=z;
+				rotz.y=-90;
 				savePeople.transform.eulerAngles = rotz;
 			}
 		}
 		if(check.y == 1){
 			cornerAngle = 2;
-			var j2 = -90; 
 			var rot2 = exit.transform.eulerAngles;
-			rot2.y=j2;
+			rot2.y=-90;
 			exit.transform.eulerAngles = rot2;
-			var i2 = -90;
 			var roti2 = chest.transform.eulerAngles;
-			roti2.y=i2;
+			roti2.y=-90;
 			chest.transform.eulerAngles = roti2;
 			if(savePeople){
-				var z2 = 90;
 				var rotz2 = savePeople.transform.eulerAngles;
-				rotz2.y=z2;
+				rotz2.y=90;
 				savePeople.transform.eulerAngles = rotz2;
 			}
 		}
 		if(check.z == 1){
 			cornerAngle = 1;
-			var j3 = 180; 
 			var rot3 = exit.transform.eulerAngles;
-			rot3.y=j3;
+			rot3.y=180;
 			exit.transform.eulerAngles = rot3;
-			var i3 = 180;
 			var roti3 = chest.transform.eulerAngles;
-			roti3.y=i3;
+			roti3.y=180;
 			chest.transform.eulerAngles = roti3;
 			if(savePeople){
-				var z3 = 0;
 				var rotz3 = savePeople.transform.eulerAngles;
-				rotz3.y=z3;
+				rotz3.y=0;
 				savePeople.transform.eulerAngles = rotz3;
 			}
 		}
 		if(check.w == 1){
 			cornerAngle = 3;
-			var j4 = 0; 
 			var rot4 = exit.transform.eulerAngles;
-			rot4.y=j4;
+			rot4.y=0;
 			exit.transform.eulerAngles = rot4;
-			var i4 = 0;
 			var roti4 = chest.transform.eulerAngles;
-			roti4.y=i4;
+			roti4.y=0;
 			chest.transform.eulerAngles = roti4;
 			if(savePeople){
-				var z4 = 180;
 				var rotz4 = savePeople.transform.eulerAngles;
-				rotz4.y=z4;
+				rotz4.y=180;
 				savePeople.transform.eulerAngles = rotz4;
 			}
 		}
@@ -513,10 +493,10 @@ public class cellManager : MonoBehaviour {
 		if(managerObj){
 			questManager questManager;
 			questManager = managerObj.GetComponent<questManager>();
-			string phrase;
-			phrase = questManager.getQuestId();
+			string questId;
+			questId = questManager.getQuestId();
 			for(var i=0; i < questItems.Length; i++){
-				if(phrase == questItems[i].id){
+				if(questId == questItems[i].id){
 					GameObject questItem;
 					questItem = Instantiate (questItems[i].@object, new Vector3 (transform.position.x, 0, transform.position.z), Quaternion.Euler (0, 0, 0)) as GameObject;
 					questItem.transform.parent = transform;
@@ -661,9 +641,8 @@ public class cellManager : MonoBehaviour {
 						// With both left and right closed the passage runs up-down, so the trap is
 						// turned 90 degrees to lie across it.
 						if(!mapLeft && !mapRight){
-							var j = 90;
 							var rot = trap.transform.eulerAngles;
-							rot.y=j;
+							rot.y=90;
 							trap.transform.eulerAngles = rot;
 						}
 						floor.GetComponent<Renderer>().enabled = false;

@@ -106,10 +106,10 @@ public class chestManager : MonoBehaviour
 
 	public virtual void setupChestId()
 	{
-		GameObject val = GameObject.Find("mazeManager");
-		if ((bool)val)
+		GameObject mazeManagerObject = GameObject.Find("mazeManager");
+		if (mazeManagerObject)
 		{
-			chestNum = val.GetComponent<mazeManager>().getChestId();
+			chestNum = mazeManagerObject.GetComponent<mazeManager>().getChestId();
 			// A stored value of 2 marks this chest as opened in an earlier session. The lid swings
 			// shut-to-open again, but no loot spawns.
 			if (PlayerPrefs.GetInt("chestId" + chestNum.ToString()) == 2)
@@ -172,42 +172,33 @@ public class chestManager : MonoBehaviour
 			// 80 degrees.
 			goTime += Time.deltaTime * 1.25f;
 			Vector3 eulerAngles = chestHinge.eulerAngles;
-			float num = Mathf.LerpAngle(eulerAngles.x, 80f, goTime);
-			Vector3 eulerAngles2 = chestHinge.eulerAngles;
-			float num2 = (eulerAngles2.x = num);
-			Vector3 vector3 = (chestHinge.eulerAngles = eulerAngles2);
+			eulerAngles.x = Mathf.LerpAngle(eulerAngles.x, 80f, goTime);
+			chestHinge.eulerAngles = eulerAngles;
 		}
 		if (showReward)
 		{
 			// dropTime is shared with the book animation, so setReward and setQuest reset it to 0.
 			dropTime += Time.deltaTime * 0.5f;
 			Vector3 localPosition = weapons[dropChoice].@object.transform.localPosition;
-			float num3 = Mathf.Lerp(localPosition.y, 1.4f, dropTime);
-			Vector3 localPosition2 = weapons[dropChoice].@object.transform.localPosition;
-			float num4 = (localPosition2.y = num3);
-			Vector3 vector3 = (weapons[dropChoice].@object.transform.localPosition = localPosition2);
+			localPosition.y = Mathf.Lerp(localPosition.y, 1.4f, dropTime);
+			weapons[dropChoice].@object.transform.localPosition = localPosition;
 			Vector3 eulerAngles = weapons[dropChoice].@object.transform.eulerAngles;
-			float num5 = eulerAngles.y + Time.deltaTime * 90f;
-			Vector3 eulerAngles2 = weapons[dropChoice].@object.transform.eulerAngles;
-			float num6 = (eulerAngles2.y = num5);
-			Vector3 vector4 = (weapons[dropChoice].@object.transform.eulerAngles = eulerAngles2);
+			eulerAngles.y = eulerAngles.y + Time.deltaTime * 90f;
+			weapons[dropChoice].@object.transform.eulerAngles = eulerAngles;
 		}
 		if (showBook)
 		{
 			dropTime += Time.deltaTime * 0.5f;
-			Vector3 localPosition3 = questBook.transform.localPosition;
-			float num7 = Mathf.Lerp(localPosition3.y, 1.4f, dropTime);
-			Vector3 localPosition4 = questBook.transform.localPosition;
-			float num8 = (localPosition4.y = num7);
-			Vector3 vector5 = (questBook.transform.localPosition = localPosition4);
+			Vector3 localPosition = questBook.transform.localPosition;
+			localPosition.y = Mathf.Lerp(localPosition.y, 1.4f, dropTime);
+			questBook.transform.localPosition = localPosition;
 		}
-		else if ((bool)questBook)
+		else if (questBook)
 		{
 			dropTime += Time.deltaTime * 0.5f;
-			float num9 = Mathf.Lerp(questBook.transform.localPosition.y, -0.2f, dropTime);
-			Vector3 localPosition5 = questBook.transform.localPosition;
-			float num10 = (localPosition5.y = num9);
-			Vector3 vector6 = (questBook.transform.localPosition = localPosition5);
+			Vector3 localPosition = questBook.transform.localPosition;
+			localPosition.y = Mathf.Lerp(localPosition.y, -0.2f, dropTime);
+			questBook.transform.localPosition = localPosition;
 		}
 	}
 
@@ -237,16 +228,16 @@ public class chestManager : MonoBehaviour
 			// weapon and disables this component, which stops Update.
 			if (!showBook)
 			{
-				int num = 0;
+				int quantity = 0;
 				if (isGoldChest)
 				{
-					num = 6;
+					quantity = 6;
 				}
 				else
 				{
-					num = 3;
+					quantity = 3;
 				}
-				GameObject.Find("Player").GetComponent<weaponsManager>().updateWeaponChoice(dropChoice, num);
+				GameObject.Find("Player").GetComponent<weaponsManager>().updateWeaponChoice(dropChoice, quantity);
 				canGrabReward = false;
 				for (int i = 0; i < weapons.Length; i++)
 				{
@@ -274,7 +265,7 @@ public class chestManager : MonoBehaviour
 		if (bossChest)
 		{
 			StartCoroutine_Auto(setReward(randItem));
-			if ((bool)bossSpawner)
+			if (bossSpawner)
 			{
 				bossSpawner.SendMessage("chestOpened", SendMessageOptions.DontRequireReceiver);
 			}
@@ -282,7 +273,7 @@ public class chestManager : MonoBehaviour
 		}
 
 		GameObject uiManager = GameObject.Find("uiManager");
-		if ((bool)uiManager)
+		if (uiManager)
 		{
 			uiManager.SendMessage("addExperience", 20, SendMessageOptions.DontRequireReceiver);
 		}
@@ -378,7 +369,7 @@ public class chestManager : MonoBehaviour
 		}
 
 		GameObject questManagerObject = GameObject.Find("questManager");
-		if ((bool)questManagerObject && !questManagerObject.GetComponent<questManager>().checkQuestActive())
+		if (questManagerObject && !questManagerObject.GetComponent<questManager>().checkQuestActive())
 		{
 			// Gives a 1 in 4 chance of a quest book, but only when no quest is already active.
 			int questRoll = UnityEngine.Random.Range(0, 4);

@@ -17,9 +17,9 @@ public class coinSpawner : MonoBehaviour
 	/// </summary>
 	public virtual void spawnCoin()
 	{
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(coinPrefab, coinPos.position, transform.rotation);
-		obj.GetComponent<Rigidbody>().AddForce(UnityEngine.Random.Range(-50, 50), UnityEngine.Random.Range(100, 200), UnityEngine.Random.Range(-50, 50));
-		obj.GetComponent<Rigidbody>().angularVelocity = new Vector3(UnityEngine.Random.Range(-50, 50), 0f, UnityEngine.Random.Range(-100, 100));
+		GameObject coin = (GameObject)UnityEngine.Object.Instantiate(coinPrefab, coinPos.position, transform.rotation);
+		coin.GetComponent<Rigidbody>().AddForce(UnityEngine.Random.Range(-50, 50), UnityEngine.Random.Range(100, 200), UnityEngine.Random.Range(-50, 50));
+		coin.GetComponent<Rigidbody>().angularVelocity = new Vector3(UnityEngine.Random.Range(-50, 50), 0f, UnityEngine.Random.Range(-100, 100));
 	}
 
 	public virtual void Main()

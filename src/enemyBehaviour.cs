@@ -849,12 +849,12 @@ public class enemyBehaviour : MonoBehaviour {
 		}
 		
 		if (heartDrop){
-			int coinRand = Random.Range(0, 100);
-			if (coinRand <= 20){
+			int heartRand = Random.Range(0, 100);
+			if (heartRand <= 20){
 					// The heart takes coinDrop's rotation, so coinDrop must be set whenever
 					// heartDrop is. Values 0 to 20 give about a 21% chance.
-					GameObject coin = (GameObject)Instantiate(heartDrop,transform.position,coinDrop.transform.rotation);
-					coin.GetComponent<Rigidbody>().AddForce(Random.Range(-50,50),Random.Range(100,200),Random.Range(-50,50));
+					GameObject heart = (GameObject)Instantiate(heartDrop,transform.position,coinDrop.transform.rotation);
+					heart.GetComponent<Rigidbody>().AddForce(Random.Range(-50,50),Random.Range(100,200),Random.Range(-50,50));
 			}
 		}
 		}

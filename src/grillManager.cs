@@ -48,18 +48,16 @@ public class grillManager : MonoBehaviour
 
 	public void Update()
 	{
-		if (!!open)
+		if (open)
 		{
 			// goTime restarts at 0 on each flip, so both lerps ease toward their targets again;
 			// 1.25 per second speeds up the hinge blend.
 			goTime += Time.deltaTime * 1.25f;
 			Quaternion q;
 			float x = Mathf.LerpAngle(chestHinge.eulerAngles.x, 80f, goTime);
-			Vector3 vector = chestHinge.eulerAngles;
-			float num;
-			vector.x = num = x;
-			Vector3 eulerAngles;
-			chestHinge.eulerAngles = eulerAngles = vector;
+			Vector3 hingeEuler = chestHinge.eulerAngles;
+			hingeEuler.x = x;
+			chestHinge.eulerAngles = hingeEuler;
 			q = Quaternion.Lerp(fish.transform.rotation, Quaternion.Euler(fishAngle, curEuler.y, curEuler.z), goTime * 3);
 			fish.transform.rotation = q;
 		}
@@ -75,9 +73,9 @@ public class grillManager : MonoBehaviour
 
 	public void callEvent()
 	{
-		if (!!canCall)
+		if (canCall)
 		{
-			if (!!(!open))
+			if (!open)
 			{
 				open = true;
 				grillFire.Play();
@@ -86,12 +84,12 @@ public class grillManager : MonoBehaviour
 			{
 				// Flips one to five run the sizzle, each then blocked for one second by
 				// resetCanCall.
-				if (!!(!!open && fishFlips < 5))
+				if (open && fishFlips < 5)
 				{
 					updateFishAnimation();
 					StartCoroutine(resetCanCall());
 				}
-				else if (!!(open && fishFlips >= 5))
+				else if (open && fishFlips >= 5)
 				{
 					// After the fifth flip the next use takes the fish, and canCall stays false,
 					// so the grill never responds again.
@@ -105,7 +103,7 @@ public class grillManager : MonoBehaviour
 	{
 		fishFlips++;
 		// fishAngle alternates between 0 and 180, so every use turns the fish a half turn.
-		if (!(!!(fishAngle >= 90)))
+		if (!(fishAngle >= 90))
 		{
 			fishAngle += 180;
 		}
@@ -128,9 +126,9 @@ public class grillManager : MonoBehaviour
 	{
 		canCall = false;
 		fish.SetActive(false);
-		int num = 20;
+		int quantity = 20;
 		int id = 11;
-		GameObject.Find("Player").GetComponent<weaponsManager>().updateWeaponChoice(id, num);
+		GameObject.Find("Player").GetComponent<weaponsManager>().updateWeaponChoice(id, quantity);
 	}
 
 	public void Main()

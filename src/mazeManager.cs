@@ -62,9 +62,9 @@ public void Start () {
 		currentLevel = PlayerPrefs.GetInt("currentLevel")+1;
 		
 		if (currentLevel == 10) {
-			GameObject aGen = GameObject.Find("AndroidLeaderboard");
-			if (aGen) {
-    			aGen.SendMessage("submitAchievement", "stage10");
+			GameObject leaderboard = GameObject.Find("AndroidLeaderboard");
+			if (leaderboard) {
+    			leaderboard.SendMessage("submitAchievement", "stage10");
     		}
 		}
 		
@@ -89,18 +89,17 @@ public void Start () {
 			allCells = new Array();
 			newCells = new Array();
 			
-			int index = 1;
+			int excludedTypes = 1;
 			if (PlayerPrefs.GetInt("scifi1") > 0) {
 				int scfiRoll = Random.Range(0, 2);
 				if (scfiRoll == 0) {
-					index = 0;
+					excludedTypes = 0;
 				}
 			}
 			
 			// The integer Range excludes its max, so the last cell type can only be picked when
 			// scifi1 is set and the coin flip gives 0.
-			int rand = Random.Range(0, cellTypes.Length-index);
-			biomeType = rand;
+			biomeType = Random.Range(0, cellTypes.Length-excludedTypes);
 			
 			// Must run after biomeType is chosen; showLevel and activatePlayer also read
 			// biomeType.
@@ -541,8 +540,8 @@ public void setRandomQuestCell() {
 	bool found = false;
 	int bailOut = 0;
 	while(found == false) {
-		int rando = Random.Range(0, allHalls.length);
-		GameObject cell = allHalls[rando] as GameObject;
+		int hallIndex = Random.Range(0, allHalls.length);
+		GameObject cell = allHalls[hallIndex] as GameObject;
 		
 		GameObject player = GameObject.Find("Player");
 		if (player) {
@@ -584,15 +583,15 @@ public void setRandomEnemies() {
 		amount = Mathf.Clamp(amount, enemyRange.min, enemyRange.max);
 		
 		while(spawned < amount) {
-			int vrando = Random.Range(0, allHalls.length);
-			GameObject checkCell = allHalls[vrando] as GameObject;
+			int hallIndex = Random.Range(0, allHalls.length);
+			GameObject checkCell = allHalls[hallIndex] as GameObject;
 			
 			GameObject player = GameObject.Find("Player");
 			if (player) {
 				float distance = Vector3.Distance(player.transform.position, checkCell.transform.position);
 				if (distance > 8 && checkCell.activeInHierarchy) {
-					cellManager checkCellCell = checkCell.GetComponent<cellManager>();
-					bool canSpawn = checkCellCell.spawnEnemy();
+					cellManager checkManager = checkCell.GetComponent<cellManager>();
+					bool canSpawn = checkManager.spawnEnemy();
 					if (canSpawn == true) {
 						spawned++;
 						continue;
@@ -619,15 +618,15 @@ public void setRandomTraps() {
 		int amount = (currentLevel-trapRange.startLevel)+trapRange.min;
 		amount = Mathf.Clamp(amount, trapRange.min, trapRange.max);
 		while(spawned < amount) {
-			int vrando = Random.Range(0, allHalls.length);
-			GameObject checkCell = allHalls[vrando] as GameObject;
+			int hallIndex = Random.Range(0, allHalls.length);
+			GameObject checkCell = allHalls[hallIndex] as GameObject;
 			
 			GameObject player = GameObject.Find("Player");
 			if (player) {
 				float distance = Vector3.Distance(player.transform.position, checkCell.transform.position);
 				if (distance > 8 && checkCell.activeInHierarchy) {
-					cellManager checkCellCell = checkCell.GetComponent<cellManager>();
-					bool canSpawn = checkCellCell.setTrap();
+					cellManager checkManager = checkCell.GetComponent<cellManager>();
+					bool canSpawn = checkManager.setTrap();
 					if (canSpawn == true) {
 						spawned++;
 						continue;
@@ -652,8 +651,8 @@ public void setRandomTrapEnemies() {
 		int amount = (currentLevel-enemyTrapRange.startLevel)+enemyTrapRange.min;
 		amount = Mathf.Clamp(amount, enemyTrapRange.min, enemyTrapRange.max);
 		while(spawned < amount) {
-			int vrando = Random.Range(0, allHalls.length);
-			GameObject checkCell = allHalls[vrando] as GameObject;
+			int hallIndex = Random.Range(0, allHalls.length);
+			GameObject checkCell = allHalls[hallIndex] as GameObject;
 			
 			GameObject player = GameObject.Find("Player");
 			if (player) {
@@ -661,8 +660,8 @@ public void setRandomTrapEnemies() {
 				// Trap enemies may spawn as close as 2 units, unlike the 8 used for enemies and
 				// traps.
 				if (distance > 2 && checkCell.activeInHierarchy) {
-					cellManager checkCellCell = checkCell.GetComponent<cellManager>();
-					bool canSpawn = checkCellCell.spawnTrapEnemy();
+					cellManager checkManager = checkCell.GetComponent<cellManager>();
+					bool canSpawn = checkManager.spawnTrapEnemy();
 					if (canSpawn == true) {
 						spawned++;
 						continue;

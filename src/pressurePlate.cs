@@ -36,18 +36,16 @@ public class pressurePlate : MonoBehaviour
             {
                 // Rising takes about 0.2 seconds, five times faster than sinking.
                 goTime += Time.deltaTime * 5;
-                var val = Mathf.Lerp(startPos, endPos, goTime);
                 var pos = spikes.localPosition;
-                pos.z = val;
+                pos.z = Mathf.Lerp(startPos, endPos, goTime);
                 spikes.localPosition = pos;
             }
 
             if (spikesDown == true)
             {
                 goTime += Time.deltaTime;
-                var val = Mathf.Lerp(endPos, startPos, goTime);
                 var pos = spikes.localPosition;
-                pos.z = val;
+                pos.z = Mathf.Lerp(endPos, startPos, goTime);
                 spikes.localPosition = pos;
             }
         }
@@ -97,9 +95,8 @@ public class pressurePlate : MonoBehaviour
         Debug.Log("spikes should have stopped");
         // Sets the world Z, not the local Z the lerps use, and canUse false freezes Update so the
         // spikes stay there.
-        var val = -30;
         var pos = spikes.position;
-        pos.z = val;
+        pos.z = -30;
         spikes.position = pos;
         spikesCollider.enabled = false;
         canUse = false;

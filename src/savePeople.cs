@@ -105,8 +105,8 @@ public class savePeople : MonoBehaviour
             // Submitted on every rescue from the fifth on, not only on reaching five.
             if (ach >= 5)
             {
-                GameObject iosAch = GameObject.Find("AndroidLeaderboard");
-                iosAch.SendMessage("submitAchievement", "5soldiers");
+                GameObject getBoard = GameObject.Find("AndroidLeaderboard");
+                getBoard.SendMessage("submitAchievement", "5soldiers");
             }
             doQuest();
         }

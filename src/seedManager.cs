@@ -39,8 +39,8 @@ public class seedManager : MonoBehaviour
             savedSeeds = new UnityScript.Lang.Array();
             for(int i = 0; i < 1000; i++)
             {
-                int j = Random.Range(0, 1000000000);
-                savedSeeds.Add(j);
+                int nextSeed = Random.Range(0, 1000000000);
+                savedSeeds.Add(nextSeed);
             }
         }
     }

@@ -54,8 +54,8 @@ public class survivalBanner : MonoBehaviour {
 		getPlayer.SendMessage("stopPlayer");
 	}
 
-	public void closePanel ( bool use  ){
-		if(use){
+	public void closePanel ( bool playSound  ){
+		if(playSound){
 			doBlipSound();
 		}
 		for(int i = 0; i < images.Length; i++){

@@ -30,7 +30,7 @@ public class survivalPressurePlate : MonoBehaviour
 
 	public virtual void OnTriggerEnter( Collider other)
 	{
-		if (other.tag == "Player" && !!canUse)
+		if (other.tag == "Player" && canUse)
 		{
 			setOffTrap();
 		}

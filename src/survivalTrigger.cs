@@ -11,12 +11,12 @@ public class survivalTrigger : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		if (Convert.ToBoolean(other.tag == "Player")) {;
+		if (other.tag == "Player") {
 			// SendMessage requires a startWave method on a manager component.
 			manager.SendMessage("startWave");
 			// Destroying the whole object after starting the wave makes the trigger fire only once
 			// per placement.
-			UnityEngine.Object.Destroy(((Component)(this)).gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
 	}
 
