@@ -54,7 +54,7 @@ public class dpadControls : MonoBehaviour {
 	private Vector2 endTouchPos;
 	
 	private RaycastHit hit;
-	private RaycastHit hit2;
+	private RaycastHit hitBack;
 	
 	private RaycastHit hitLeft;
 	private RaycastHit hitRight;
@@ -278,11 +278,11 @@ public class dpadControls : MonoBehaviour {
 			}
 			
 			
-			if(Physics.Raycast(transform.position,transform.forward * -1,out hit2))
+			if(Physics.Raycast(transform.position,transform.forward * -1,out hitBack))
 			{
-				if(hit2.collider.tag == "Terrain" || hit2.collider.tag == "Door" || hit2.collider.tag == "InvisibleWall" || (hit2.collider.tag == "Event" && hit2.collider.isTrigger == false))
+				if(hitBack.collider.tag == "Terrain" || hitBack.collider.tag == "Door" || hitBack.collider.tag == "InvisibleWall" || (hitBack.collider.tag == "Event" && hitBack.collider.isTrigger == false))
 				{
-					backDist = hit2.distance;
+					backDist = hitBack.distance;
 				}
 				else
 				{

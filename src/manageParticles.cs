@@ -23,8 +23,8 @@ public class manageParticles : MonoBehaviour
     {
         // Each activation nudges the position by up to offset in x and y, and the nudge
         // accumulates over reuses.
-        Vector3 offset2 = new Vector3(UnityEngine.Random.Range(-offset, offset), UnityEngine.Random.Range(-offset, offset), 0);
-        transform.position = transform.position + offset2;
+        Vector3 nudge = new Vector3(UnityEngine.Random.Range(-offset, offset), UnityEngine.Random.Range(-offset, offset), 0);
+        transform.position = transform.position + nudge;
         for (int i = 0; i < particles.Length; i++)
         {
             particles[i].Play();

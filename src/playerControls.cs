@@ -44,7 +44,7 @@ public class playerControls : MonoBehaviour
     private Vector2 endTouchPos;
 
     private RaycastHit hit;
-    private RaycastHit hit2;
+    private RaycastHit hitBack;
     private RaycastHit hitLeft;
     private RaycastHit hitRight;
 
@@ -245,9 +245,9 @@ public class playerControls : MonoBehaviour
                     autoCall = false;
                 }
             }
-            if(Physics.Raycast(transform.position, transform.forward * -1, out hit2)){
-                if(hit2.collider.tag == "Terrain" || hit2.collider.tag == "Door" || hit2.collider.tag == "InvisibleWall" || hit2.collider.tag == "Event" && !hit2.collider.isTrigger){
-                    backDist = hit2.distance;
+            if(Physics.Raycast(transform.position, transform.forward * -1, out hitBack)){
+                if(hitBack.collider.tag == "Terrain" || hitBack.collider.tag == "Door" || hitBack.collider.tag == "InvisibleWall" || hitBack.collider.tag == "Event" && !hitBack.collider.isTrigger){
+                    backDist = hitBack.distance;
                 }else{
                     backDist = 2;
                 }

@@ -198,7 +198,7 @@ public class weaponsManager : MonoBehaviour {
 				// is unequipped, or it is gone.
 				weapons[i].quantity = 0;
 				if (weapons[i].name == "Hammer") {
-					bool isHammer = false;
+					bool anyEquipped = false;
 					BroadcastMessage("endInvincible");
 					BroadcastMessage("endHammerTime");
 					usingHammer = false;
@@ -206,11 +206,11 @@ public class weaponsManager : MonoBehaviour {
 					weapons[i].@object.SetActive(false);
 					for (int j = 0; j < weapons.Length; j++) {
 						if (weapons[j].equipped) {
-							isHammer = true;
+							anyEquipped = true;
 						}
 					}
 					// The weapon HUD is cleared only when nothing at all is still equipped.
-					if (!isHammer) {
+					if (!anyEquipped) {
 						setUI.updateWeapon(-1, 0);
 					}
 				}
