@@ -32,9 +32,9 @@ public class bossBar : MonoBehaviour {
 	public virtual void  Update (){
 		if(canUpdate){
 			goTime+=Time.deltaTime*fillSpeed;
-			float nHealth = Mathf.Lerp(oldPos, newPos, goTime);
+			float width = Mathf.Lerp(oldPos, newPos, goTime);
 			// Position and visibility are reapplied every frame while updating.
-			bar.sizeDelta = new Vector2(nHealth, bar.sizeDelta.y);
+			bar.sizeDelta = new Vector2(width, bar.sizeDelta.y);
 			GetComponent<RectTransform>().localPosition = new Vector2(0, yPos);
 			GetComponent<Image>().enabled = true;
 			// Once the bar has fully emptied, the destroy coroutine runs; canUpdate stops it

@@ -26,12 +26,12 @@ public class bossDoor : MonoBehaviour {
 			goTime+=Time.deltaTime;
 			// Lerps from the current angle with a growing t, so motion eases out and settles fully
 			// after about 1 second.
-			float done = Mathf.LerpAngle(doorHinge.transform.eulerAngles.y, openPos, goTime);
-			doorHinge.transform.eulerAngles = new Vector3(doorHinge.transform.eulerAngles.x, done, doorHinge.transform.eulerAngles.z);
+			float yaw = Mathf.LerpAngle(doorHinge.transform.eulerAngles.y, openPos, goTime);
+			doorHinge.transform.eulerAngles = new Vector3(doorHinge.transform.eulerAngles.x, yaw, doorHinge.transform.eulerAngles.z);
 		}else{
 			goTime+=Time.deltaTime;
-			float done = Mathf.LerpAngle(doorHinge.transform.eulerAngles.y, closePos, goTime);
-			doorHinge.transform.eulerAngles = new Vector3(doorHinge.transform.eulerAngles.x, done, doorHinge.transform.eulerAngles.z);
+			float yaw = Mathf.LerpAngle(doorHinge.transform.eulerAngles.y, closePos, goTime);
+			doorHinge.transform.eulerAngles = new Vector3(doorHinge.transform.eulerAngles.x, yaw, doorHinge.transform.eulerAngles.z);
 		}
 	}
 

@@ -38,8 +38,8 @@ public class bossManager : MonoBehaviour {
 		pLvl-=10;
 		// Player level above 10 adds up to 40 health: level 25 adds 15.
 		pLvl = Mathf.FloorToInt(Mathf.Clamp(pLvl, 0, 40));
-		float newMath = health*1*buffBy + pLvl;
-		health = Mathf.FloorToInt(newMath);
+		float newHealth = health*1*buffBy + pLvl;
+		health = Mathf.FloorToInt(newHealth);
 		Debug.Log("Boss Total Health: "+health);
 		origScale = transform.localScale;
 	}
@@ -107,8 +107,8 @@ public class bossManager : MonoBehaviour {
 		GameObject getObjs = GameObject.Find("Objects");
 		// Rewards come after a 2 second animation: 0.75 s, 0.25 s scale-down, then 1 s.
 		getObjs.BroadcastMessage("beatBoss",  SendMessageOptions.DontRequireReceiver);
-		GameObject target = GameObject.Find("uiManager");
-		target.SendMessage("addExperience", 50, SendMessageOptions.DontRequireReceiver);
+		GameObject getUI = GameObject.Find("uiManager");
+		getUI.SendMessage("addExperience", 50, SendMessageOptions.DontRequireReceiver);
 		PlayerPrefs.SetInt("defeatedBoss", 1);
 
 

@@ -38,11 +38,8 @@ public class bossText : MonoBehaviour
         // With the dpad option on, the text is moved to y = 425.
         if (checkDpad > 0)
         {
-            int[] posY;
-            posY = new[] { 425 };
-            Vector3 cache;
-            cache = this.GetComponent<RectTransform>().localPosition;
-            cache.y = posY[0];
+            Vector3 cache = this.GetComponent<RectTransform>().localPosition;
+            cache.y = 425;
             this.GetComponent<RectTransform>().localPosition = cache;
         }
         yield return new WaitForSeconds(startDelay);

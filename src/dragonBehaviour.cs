@@ -41,34 +41,30 @@ public class dragonBehaviour : MonoBehaviour
         target = GameObject.Find("Player");
         if (dir == 0)
         {
-            var euler1 = transform.eulerAngles;
-            var val1 = 0;
-            euler1.y = val1;
-            transform.eulerAngles = euler1;
+            var euler = transform.eulerAngles;
+            euler.y = 0;
+            transform.eulerAngles = euler;
         }
 
         if (dir == 1)
         {
-            var val2 = 90;
-            var euler2 = transform.eulerAngles;
-            euler2.y = val2;
-            transform.eulerAngles = euler2;
+            var euler = transform.eulerAngles;
+            euler.y = 90;
+            transform.eulerAngles = euler;
         }
 
         if (dir == 2)
         {
-            var val3 = 180;
-            var euler3 = transform.eulerAngles;
-            euler3.y = val3;
-            transform.eulerAngles = euler3;
+            var euler = transform.eulerAngles;
+            euler.y = 180;
+            transform.eulerAngles = euler;
         }
 
         if (dir == 3)
         {
-            var val4 = 270;
-            var euler4 = transform.eulerAngles;
-            euler4.y = val4;
-            transform.eulerAngles = euler4;
+            var euler = transform.eulerAngles;
+            euler.y = 270;
+            transform.eulerAngles = euler;
         }
     }
 
@@ -83,9 +79,8 @@ public class dragonBehaviour : MonoBehaviour
                     // Dividing by 4 makes a full quarter turn take about 4 seconds before goTime
                     // passes 1.
                     goTime += Time.deltaTime / 4;
-                    var val = Mathf.LerpAngle(oldPos, newPos, goTime);
                     var euler = transform.eulerAngles;
-                    euler.y = val;
+                    euler.y = Mathf.LerpAngle(oldPos, newPos, goTime);
                     transform.eulerAngles = euler;
                     // Once the turn ends, an attack comes first, unless fire is still going, in
                     // which case the next turn is chosen.
@@ -112,27 +107,27 @@ public class dragonBehaviour : MonoBehaviour
 
             // When more than one ray hits the player, the later check wins and overwrites the
             // flags, so the ray along -right has the final say.
-            RaycastHit info;
-            if (Physics.Raycast(transform.position - new Vector3(0, 0, 0f), -transform.forward, out info) &&
-                info.transform.tag == "Player")
+            RaycastHit hitLeft;
+            if (Physics.Raycast(transform.position - new Vector3(0, 0, 0f), -transform.forward, out hitLeft) &&
+                hitLeft.transform.tag == "Player")
             {
                 lastLeft = true;
                 lastRight = false;
                 lastForward = false;
             }
 
-            RaycastHit info2;
-            if (Physics.Raycast(transform.position - new Vector3(0, 0, 0f), transform.forward, out info2) &&
-                info2.transform.tag == "Player")
+            RaycastHit hitRight;
+            if (Physics.Raycast(transform.position - new Vector3(0, 0, 0f), transform.forward, out hitRight) &&
+                hitRight.transform.tag == "Player")
             {
                 lastLeft = false;
                 lastRight = true;
                 lastForward = false;
             }
 
-            RaycastHit info3;
-            if (Physics.Raycast(transform.position - new Vector3(0, 0, 0), -transform.right, out info3) &&
-                info3.transform.tag == "Player")
+            RaycastHit hitForward;
+            if (Physics.Raycast(transform.position - new Vector3(0, 0, 0), -transform.right, out hitForward) &&
+                hitForward.transform.tag == "Player")
             {
                 Debug.Log("got last forward");
                 lastLeft = false;

@@ -11,9 +11,9 @@ public class eyeLaser : MonoBehaviour
     public virtual void Update()
     {
         // 540 degrees a second, one and a half turns; the angle keeps growing and Unity wraps it.
-        var val = transform.localEulerAngles.y + 540 * Time.deltaTime;
+        var yaw = transform.localEulerAngles.y + 540 * Time.deltaTime;
         var euler = transform.localEulerAngles;
-        euler.y = val;
+        euler.y = yaw;
         transform.localEulerAngles = euler;
     }
 

@@ -26,40 +26,35 @@ public class eyeballBehaviour : MonoBehaviour
     {
         if (dir == 0)
         {
-            var val = 0;
             var euler = transform.eulerAngles;
-            euler.y = val;
+            euler.y = 0;
             transform.eulerAngles = euler;
         }
 
         if (dir == 1)
         {
-            var val2 = 90;
             var euler2 = transform.eulerAngles;
-            euler2.y = val2;
+            euler2.y = 90;
             transform.eulerAngles = euler2;
         }
 
         if (dir == 2)
         {
-            var val3 = 180;
             var euler3 = transform.eulerAngles;
-            euler3.y = val3;
+            euler3.y = 180;
             transform.eulerAngles = euler3;
         }
 
         if (dir == 3)
         {
-            var val4 = 270;
             var euler4 = transform.eulerAngles;
-            euler4.y = val4;
+            euler4.y = 270;
             transform.eulerAngles = euler4;
         }
 
         // Waits at height 5 until startBoss sets goingDown, which lowers it to 1 over 2 seconds.
-        var val5 = 5f;
         var pos = transform.position;
-        pos.y = val5;
+        pos.y = 5f;
         transform.position = pos;
     }
 
@@ -82,9 +77,8 @@ public class eyeballBehaviour : MonoBehaviour
             {
                 // A quarter turn takes 4.5 seconds.
                 goTime += Time.deltaTime / 4.5f;
-                var val = Mathf.LerpAngle(oldPos, newPos, goTime);
                 var euler = transform.eulerAngles;
-                euler.y = val;
+                euler.y = Mathf.LerpAngle(oldPos, newPos, goTime);
                 transform.eulerAngles = euler;
                 if (goTime > 1f)
                 {
@@ -103,9 +97,8 @@ public class eyeballBehaviour : MonoBehaviour
             if (goingDown == true)
             {
                 downTime += Time.deltaTime / 2;
-                var val = Mathf.Lerp(5f, 1f, downTime);
                 var pos = transform.position;
-                pos.y = val;
+                pos.y = Mathf.Lerp(5f, 1f, downTime);
                 transform.position = pos;
                 if (downTime >= 1f)
                 {

@@ -41,33 +41,29 @@ public class medusaBehaviour : MonoBehaviour
 
         if (dir == 0)
         {
-            var val = 0;
             var euler = transform.eulerAngles;
-            euler.y = val;
+            euler.y = 0;
             transform.eulerAngles = euler;
         }
 
         if (dir == 1)
         {
-            var val2 = 90;
             var euler2 = transform.eulerAngles;
-            euler2.y = val2;
+            euler2.y = 90;
             transform.eulerAngles = euler2;
         }
 
         if (dir == 2)
         {
-            var val3 = 180;
             var euler3 = transform.eulerAngles;
-            euler3.y = val3;
+            euler3.y = 180;
             transform.eulerAngles = euler3;
         }
 
         if (dir == 3)
         {
-            var val4 = 270;
             var euler4 = transform.eulerAngles;
-            euler4.y = val4;
+            euler4.y = 270;
             transform.eulerAngles = euler4;
         }
     }
@@ -86,9 +82,8 @@ public class medusaBehaviour : MonoBehaviour
             {
                 // The turn is paused during the one second that doAttack keeps attacking true.
                 goTime += Time.deltaTime / 3f;
-                var val = Mathf.LerpAngle(oldPos, newPos, goTime);
                 var euler = transform.eulerAngles;
-                euler.y = val;
+                euler.y = Mathf.LerpAngle(oldPos, newPos, goTime);
                 transform.eulerAngles = euler;
                 if (goTime > 1f)
                 {

@@ -34,23 +34,19 @@ public class skeletonBehaviour : MonoBehaviour
 		target = GameObject.Find("Player");
 		if (dir == 0)
 		{
-			var angle = 0;
-			transform.eulerAngles = new Vector3(transform.eulerAngles.x, angle, transform.eulerAngles.z);
+			transform.eulerAngles = new Vector3(transform.eulerAngles.x, 0, transform.eulerAngles.z);
 		}
 		if (dir == 1)
 		{
-			var angle = 90;
-			transform.eulerAngles = new Vector3(transform.eulerAngles.x, angle, transform.eulerAngles.z);
+			transform.eulerAngles = new Vector3(transform.eulerAngles.x, 90, transform.eulerAngles.z);
 		}
 		if (dir == 2)
 		{
-			var angle = 180;
-			transform.eulerAngles = new Vector3(transform.eulerAngles.x, angle, transform.eulerAngles.z);
+			transform.eulerAngles = new Vector3(transform.eulerAngles.x, 180, transform.eulerAngles.z);
 		}
 		if (dir == 3)
 		{
-			var angle = 270;
-			transform.eulerAngles = new Vector3(transform.eulerAngles.x, angle, transform.eulerAngles.z);
+			transform.eulerAngles = new Vector3(transform.eulerAngles.x, 270, transform.eulerAngles.z);
 		}
 		lastDir = dir;
 	}

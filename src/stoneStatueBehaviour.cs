@@ -88,22 +88,22 @@ public class stoneStatueBehaviour : MonoBehaviour {
 					}
 				}
 			
-			RaycastHit hit;
+			RaycastHit hitLeft;
 			
 			// The three rays are checked in order, so if several hit the player the last one wins
 			// and -right (forward) takes priority.
-			if (Physics.Raycast (transform.position - new Vector3(0, 1, 0), -transform.forward, out hit)){
-				if (hit.transform.tag == "Player"){
+			if (Physics.Raycast (transform.position - new Vector3(0, 1, 0), -transform.forward, out hitLeft)){
+				if (hitLeft.transform.tag == "Player"){
 					lastLeft = true;
 					lastRight = false;
 					lastForward = false;
 				}
 			}
 			
-			RaycastHit hit1;
+			RaycastHit hitRight;
 			
-			if (Physics.Raycast (transform.position - new Vector3(0, 1, 0), transform.forward, out hit1)){
-				if (hit1.transform.tag == "Player"){
+			if (Physics.Raycast (transform.position - new Vector3(0, 1, 0), transform.forward, out hitRight)){
+				if (hitRight.transform.tag == "Player"){
 					lastLeft = false;
 					lastRight = true;
 					lastForward = false;
@@ -111,10 +111,10 @@ public class stoneStatueBehaviour : MonoBehaviour {
 			}
 			
 			
-			RaycastHit hit2;
+			RaycastHit hitForward;
 			
-			if (Physics.Raycast (transform.position - new Vector3(0, 1, 0), -transform.right, out hit2)){
-				if (hit2.transform.tag == "Player"){
+			if (Physics.Raycast (transform.position - new Vector3(0, 1, 0), -transform.right, out hitForward)){
+				if (hitForward.transform.tag == "Player"){
 					lastLeft = false;
 					lastRight = false;
 					lastForward = true;
