@@ -24,9 +24,8 @@ public class animateRect : MonoBehaviour
     public virtual void Start()
     {
         rect = this.GetComponent<RectTransform>();
-        var posY = new[] { start };
         var cache = rect.localPosition;
-        cache.y = posY[0];
+        cache.y = start;
         rect.localPosition = cache;
     }
 
@@ -38,9 +37,8 @@ public class animateRect : MonoBehaviour
         // of the gap and the rect sits exactly on end once goTime reaches 1, about one second in;
         // speed has no effect on this.
         float gotoY = Mathf.Lerp(rect.localPosition.y, end, goTime);
-        var posY = new[] { gotoY };
         var cache = rect.localPosition;
-        cache.y = posY[0];
+        cache.y = gotoY;
         rect.localPosition = cache;
     }
 

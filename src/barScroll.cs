@@ -39,16 +39,14 @@ public class barScroll : MonoBehaviour
             {
                 float diff = (max - min);
                 var checkRect = rect.localPosition;
-                float grandTotal = (checkRect.x - diff);
+                float wrappedX = (checkRect.x - diff);
                 var cacheRect = rect.localPosition;
-                var posX = new[] { grandTotal };
-                cacheRect.x = posX[0];
+                cacheRect.x = wrappedX;
                 rect.localPosition = cacheRect;
             }
             float total = (rect.localPosition.x + (speed * Time.deltaTime));
-            var posXt = new[] { total };
             var cache = rect.localPosition;
-            cache.x = posXt[0];
+            cache.x = total;
             rect.localPosition = cache;
         }
         else
@@ -57,17 +55,15 @@ public class barScroll : MonoBehaviour
             {
                 float diff = (max - min);
                 var checkRect = rect.localPosition;
-                float grandTotal = (checkRect.x + diff);
+                float wrappedX = (checkRect.x + diff);
                 var cacheRect = rect.localPosition;
-                var posX = new[] { grandTotal };
-                cacheRect.x = posX[0];
+                cacheRect.x = wrappedX;
                 rect.localPosition = cacheRect;
             }
             float total = (rect.localPosition.x + (speed * Time.deltaTime));
-            var cache = new[] { total };
-            var posXt = rect.localPosition;
-            posXt.x = cache[0];
-            rect.localPosition = posXt;
+            var cache = rect.localPosition;
+            cache.x = total;
+            rect.localPosition = cache;
         }
 
     }

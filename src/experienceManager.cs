@@ -507,16 +507,16 @@ public class experienceManager : MonoBehaviour
 	}
 	
 	public float getQuestExp() {
-		float timeExp = 0;
+		float questExp = 0;
 		// The counter is cleared only when quests were completed, at 75 xp each.
 		int questCount = PlayerPrefs.GetInt("completedQuest");
 		if(questCount > 0) {
-			timeExp = 75 * questCount;
+			questExp = 75 * questCount;
 			PlayerPrefs.SetInt("completedQuest", 0);	
-			PlayerPrefs.SetFloat("totalExperience",PlayerPrefs.GetFloat("totalExperience") + timeExp);
-			questTotal = timeExp;
+			PlayerPrefs.SetFloat("totalExperience",PlayerPrefs.GetFloat("totalExperience") + questExp);
+			questTotal = questExp;
 		}
-		return timeExp;
+		return questExp;
 	}
 
 	

@@ -19,8 +19,8 @@ public class gameServicesButton : MonoBehaviour
 	/// </summary>
 	public virtual void  pressedButton()
 	{
-		GameObject anrdActivity;
-		anrdActivity = GameObject.Find("AndroidLeaderboard");
-		anrdActivity.SendMessage("loadAchievements", SendMessageOptions.DontRequireReceiver);
+		GameObject leaderboard;
+		leaderboard = GameObject.Find("AndroidLeaderboard");
+		leaderboard.SendMessage("loadAchievements", SendMessageOptions.DontRequireReceiver);
 	}
 }

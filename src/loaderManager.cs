@@ -11,8 +11,7 @@ public class loaderManager : MonoBehaviour
     public void Start()
     {
         // The frame rate is capped at 60 before the menu scene loads.
-        float targetRate = 60f;
-        Application.targetFrameRate = (int) targetRate;
+        Application.targetFrameRate = 60;
         Debug.Log("System Language: " + Application.systemLanguage);
         loadGame();
     }

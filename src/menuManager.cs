@@ -165,10 +165,10 @@ public class menuManager : MonoBehaviour
     /// 0 starts at the first level; any other value starts at the saved "depth" and makes startGame
     /// skip the save reset.
     /// </summary>
-    public void setDepth(int num)
+    public void setDepth(int depthChoice)
     {
         playButtonSound();
-        if (num == 0)
+        if (depthChoice == 0)
         {
             PlayerPrefs.SetInt("currentLevel", 0);
         }

@@ -74,14 +74,12 @@ public class reviveManager : MonoBehaviour
 			coinIcon.enabled = false;
 			buyIcon.enabled = false;
 
-			int x = 0;
 			Vector3 textPos = adTextRect.localPosition;
-			textPos.x = x;
+			textPos.x = 0;
 			adTextRect.localPosition = textPos;
 			
-			int y = 0;
 			Vector3 iconPos = adIconRect.localPosition;
-			iconPos.x = y;
+			iconPos.x = 0;
 			adIconRect.localPosition = iconPos;
 
 			if (dsrmenu > 0)
@@ -239,14 +237,12 @@ public class reviveManager : MonoBehaviour
 				coinIcon.enabled = false;
 				buyIcon.enabled = false;
 				
-				int x = 0;
 				Vector3 textPos = adTextRect.localPosition;
-				textPos.x = x;
+				textPos.x = 0;
 				adTextRect.localPosition = textPos;
 				
-				int y = 0;
 				Vector3 iconPos = adIconRect.localPosition;
-				iconPos.x = y;
+				iconPos.x = 0;
 				adIconRect.localPosition = iconPos;
 			}
 			else
@@ -299,14 +295,12 @@ public class reviveManager : MonoBehaviour
 			coinIcon.enabled = false;
 			buyIcon.enabled = false;
 			
-			int x = 0;
 			Vector3 textPos = adTextRect.localPosition;
-			textPos.x = x;
+			textPos.x = 0;
 			adTextRect.localPosition = textPos;
 			
-			int y = 0;
 			Vector3 iconPos = adIconRect.localPosition;
-			iconPos.x = y;
+			iconPos.x = 0;
 			adIconRect.localPosition = iconPos;
 		}
 	}

@@ -134,14 +134,12 @@ public class shopManager:MonoBehaviour
 		GameObject getAds=GameObject.Find("adManager");
 		if(!getAds)
 		{
-			float setAlphaAds=0.25f;
 			Color newAlphaAdsText=adText.color;
-			newAlphaAdsText.a=setAlphaAds;
+			newAlphaAdsText.a=0.25f;
 			adText.color=newAlphaAdsText;
 			
-			float setAlphaAdsIcon=0.25f;
 			Color newAlphaAdsIcon=adIcon.color;
-			newAlphaAdsIcon.a=setAlphaAdsIcon;
+			newAlphaAdsIcon.a=0.25f;
 			adIcon.color=newAlphaAdsIcon;
 			
 			adButton.SetActive(false); 				 
@@ -159,10 +157,9 @@ public class shopManager:MonoBehaviour
 		// and the container snaps to newPos. updateScroll sets it to 1 so the first frame jumps
 		// straight there.
 		goTime+=(Time.deltaTime*2);
-		float get=Mathf.Lerp(shopContainer.localPosition.x,newPos,goTime);
-		Vector3 set=shopContainer.localPosition;
-		set.x=get;
-		shopContainer.localPosition=set;	
+		Vector3 containerPos=shopContainer.localPosition;
+		containerPos.x=Mathf.Lerp(containerPos.x,newPos,goTime);
+		shopContainer.localPosition=containerPos;	
 		
 		if(scaledShopCard)
 		{
@@ -206,20 +203,20 @@ public class shopManager:MonoBehaviour
 	
 	public void endTouch()
 	{
-		// endPos keeps the sign for direction, and endPos2 is the absolute horizontal distance. A
+		// deltaX keeps the sign for direction, and distX is the absolute horizontal distance. A
 		// swipe needs more than 25 pixels in under 0.33 seconds. Dragging left, so that start x is
 		// greater than end x, pages right.
-		float endPos=startTouchPos.x-endTouchPos.x;
-		float endPos2=Vector2.Distance(new Vector2(startTouchPos.x,0),new Vector2(endTouchPos.x,0));
-		if(endPos2>25)
+		float deltaX=startTouchPos.x-endTouchPos.x;
+		float distX=Vector2.Distance(new Vector2(startTouchPos.x,0),new Vector2(endTouchPos.x,0));
+		if(distX>25)
 		{
 			if(touchCount<0.33f)
 			{
-				if(endPos>0)
+				if(deltaX>0)
 				{
 					scrollRight();
 				}
-				if(endPos<0)
+				if(deltaX<0)
 				{
 					scrollLeft();
 				}
@@ -239,10 +236,9 @@ public class shopManager:MonoBehaviour
 			newCard.SetParent(shopContainer,false);
 			// startChange is never assigned here, so it stays 0 unless set elsewhere, and cards go
 			// at 0, 200, 400 and so on.
-			float getXpos=i*scrollScale-startChange;
-			Vector3 setXpos=newCard.localPosition;
-			setXpos.x=getXpos;
-			newCard.localPosition=setXpos;
+			Vector3 cardPos=newCard.localPosition;
+			cardPos.x=i*scrollScale-startChange;
+			newCard.localPosition=cardPos;
 			newCard.name=shopItems[i].id;
 			updateShoppingList(i);
 		}
@@ -257,11 +253,10 @@ public class shopManager:MonoBehaviour
 		Transform getSign=getCard.transform.Find("sign");
 		Transform getPurchased=getCard.transform.Find("purchased");
 		
-		int setBack=0;
 		// The icon is made transparent by default, and only locked cards show it, with the lock
 		// sprite at full alpha.
 		Color alpha=getIcon.GetComponent<Image>().color;
-		alpha.a=setBack;
+		alpha.a=0;
 		getIcon.GetComponent<Image>().color=alpha;
 		getName.GetComponent<Text>().text=shopItems[i].name;
 		getPrice.GetComponent<Text>().text=shopItems[i].price.ToString();	
@@ -290,22 +285,19 @@ public class shopManager:MonoBehaviour
 		}
 		else
 		{
-			float setAlpha=0.5f;
 			Color newAlpha=getName.GetComponent<Text>().color;
-			newAlpha.a=setAlpha;
+			newAlpha.a=0.5f;
 			getName.GetComponent<Text>().color=newAlpha;
 			getName.GetComponent<Text>().text=shopItems[i].name;
 			
-			float setAlpha2=0.5f;
 			Color newAlpha2=getPrice.GetComponent<Text>().color;
-			newAlpha2.a=setAlpha2;
+			newAlpha2.a=0.5f;
 			getPrice.GetComponent<Text>().color=newAlpha2;		
 			
 			getIcon.GetComponent<Image>().sprite=lockImage;
 			
-			int setLockAlpha=1;
 			Color newLockAlpha=getIcon.GetComponent<Image>().color;
-			newLockAlpha.a=setLockAlpha;
+			newLockAlpha.a=1;
 			getIcon.GetComponent<Image>().color=newLockAlpha;
 			
 			getSign.GetComponent<Image>().color=new Vector4(0.5f,0,0,1);
@@ -739,14 +731,12 @@ public class shopManager:MonoBehaviour
 		StartCoroutine(textAnimation(adText));
 		if(ad)
 		{	
-			float setAlphaAds=0.25f;
 			Color newAlphaAdsText=adText.color;
-			newAlphaAdsText.a=setAlphaAds;
+			newAlphaAdsText.a=0.25f;
 			adText.color=newAlphaAdsText;
 			
-			float setAlphaAdsIcon=0.25f;
 			Color newAlphaAdsIcon=adIcon.color;
-			newAlphaAdsIcon.a=setAlphaAdsIcon;
+			newAlphaAdsIcon.a=0.25f;
 			adIcon.color=newAlphaAdsIcon;
 			
 			adButton.SetActive(false); 	
@@ -762,14 +752,12 @@ public class shopManager:MonoBehaviour
 		}
 		else
 		{		
-			float setAlphaAds=0.25f;
 			Color newAlphaAdsText=adText.color;
-			newAlphaAdsText.a=setAlphaAds;
+			newAlphaAdsText.a=0.25f;
 			adText.color=newAlphaAdsText;
 			
-			float setAlphaAdsIcon=0.25f;
 			Color newAlphaAdsIcon=adIcon.color;
-			newAlphaAdsIcon.a=setAlphaAdsIcon;
+			newAlphaAdsIcon.a=0.25f;
 			adIcon.color=newAlphaAdsIcon;
 			
 			adButton.SetActive(false);
@@ -834,14 +822,12 @@ public class shopManager:MonoBehaviour
 	{
 		if(!state)
 		{
-			float setAlphaAds=0.25f;
 			Color newAlphaAdsText=adText.color;
-			newAlphaAdsText.a=setAlphaAds;
+			newAlphaAdsText.a=0.25f;
 			adText.color=newAlphaAdsText;
 			
-			float setAlphaAdsIcon=0.25f;
 			Color newAlphaAdsIcon=adIcon.color;
-			newAlphaAdsIcon.a=setAlphaAdsIcon;
+			newAlphaAdsIcon.a=0.25f;
 			adIcon.color=newAlphaAdsIcon;
 			
 			adButton.SetActive(false);			
@@ -865,15 +851,13 @@ public class shopManager:MonoBehaviour
 	public IEnumerator textAnimation(Text txt)
 	{
 		// Only alpha is restored, so a colour change made during the 0.1 second blink is kept.
-		float origColor=txt.color.a;
-		float setAlpha=0.25f;
+		float origAlpha=txt.color.a;
 		Color newAlpha=txt.color;
-		newAlpha.a=setAlpha;
+		newAlpha.a=0.25f;
 		txt.color=newAlpha;
 		yield return new WaitForSeconds(0.1f);
-		float setAlpha2=origColor;
 		Color newAlpha2=txt.color;
-		newAlpha2.a=setAlpha2;
+		newAlpha2.a=origAlpha;
 		txt.color=newAlpha2;
 	}	
 	#endregion

@@ -22,7 +22,7 @@ public class textColor : MonoBehaviour
 		goTime += Time.deltaTime * speed;
 		// goTime grows to 1 within 1/speed seconds, about 0.125 s at speed 8, so each color is
 		// reached before moving on.
-		GetComponent<Text>().color = Vector4.Lerp(GetComponent<Text>().color, (Vector4) textColors[curColor], goTime);
+		GetComponent<Text>().color = Vector4.Lerp(GetComponent<Text>().color, textColors[curColor], goTime);
 
 		// go to next color when lerped up
 		if (goTime >= 1f)

@@ -19,9 +19,9 @@ public class textureAnimation : MonoBehaviour
 	public virtual void Start ()
 	{
 		// Random start frame so several copies do not animate in step.
-		int tempInt = Random.Range(0, anim.Length);
-		i = tempInt;
-		counter = tempInt;
+		int startFrame = Random.Range(0, anim.Length);
+		i = startFrame;
+		counter = startFrame;
 	}
 	
 	// update sprite

@@ -22,9 +22,9 @@ public class uiBounce : MonoBehaviour
 		float desiredPos;
 		// Lerp clamps goTime at 1, so the element rests at origPos between bounces.
 		desiredPos = Mathf.Lerp(origPos - bounceLength, origPos, goTime);
-		Vector3 _localPosition1747 = this.GetComponent<RectTransform>().localPosition;
-		_localPosition1747.y = desiredPos;
-		this.GetComponent<RectTransform>().localPosition = _localPosition1747;
+		Vector3 pos = this.GetComponent<RectTransform>().localPosition;
+		pos.y = desiredPos;
+		this.GetComponent<RectTransform>().localPosition = pos;
 	}
 	
 	public virtual void  doBounce()

@@ -294,9 +294,7 @@ public class uiManager : MonoBehaviour {
 		int curLev = PlayerPrefs.GetInt("currentLevel");
 		curLev +=1;
 		
-		string introUI = null;
-		
-		introUI = "关卡"+curLev+" - "+type;
+		string introUI = "关卡"+curLev+" - "+type;
 		
 		
 		var getLocalLanguage = Application.systemLanguage.ToString();
@@ -324,7 +322,7 @@ public class uiManager : MonoBehaviour {
 		
 		PlayerPrefs.SetInt("currentLevel",curLev);
 		
-		PlayerPrefs.SetString("lastLevelName", introUI.ToString());
+		PlayerPrefs.SetString("lastLevelName", introUI);
 		
 		
 	}
@@ -489,9 +487,9 @@ public class uiManager : MonoBehaviour {
 			if (manager){
 				manager.BroadcastMessage("showExit",SendMessageOptions.DontRequireReceiver);
 			}
-			GameObject leaderboard2 = GameObject.Find("AndroidLeaderboard");
-			if (leaderboard2){
-				leaderboard2.SendMessage("submitAchievement","findallcrystals");
+			GameObject leaderboard = GameObject.Find("AndroidLeaderboard");
+			if (leaderboard){
+				leaderboard.SendMessage("submitAchievement","findallcrystals");
 			}
 		}
 		
@@ -524,8 +522,7 @@ public class uiManager : MonoBehaviour {
 	public IEnumerator showCrystalCount (){
 		if (crystalText){
 			
-			string tempText = null;
-			tempText = " 水晶发现";
+			string tempText = " 水晶发现";
 			
 			var getLocalLanguage = Application.systemLanguage.ToString();
 			

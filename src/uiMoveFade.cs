@@ -18,7 +18,7 @@ public class uiMoveFade : MonoBehaviour
 	private RectTransform rect;
 	private float startScaleX;
 	private float startScaleY;
-	private bool _using;
+	private bool inUse;
 	
 	public virtual void  Start()
 	{
@@ -32,13 +32,12 @@ public class uiMoveFade : MonoBehaviour
 	public virtual void  Update()
 	{
 		goTime += Time.deltaTime * speed;
-		float desiredFade;
 		// goTime starts at 1, so the image begins fully transparent until turnOn or doMove resets
 		// it.
-		desiredFade = Mathf.Lerp(1, 0, goTime);
-		Color _color1748 = img.color;
-		_color1748.a = desiredFade;
-		img.color = _color1748;
+		float desiredFade = Mathf.Lerp(1, 0, goTime);
+		Color color = img.color;
+		color.a = desiredFade;
+		img.color = color;
 		if (!lockX)
 		{
 			rect.localPosition = Vector2.Lerp(startPos, endPos, goTime);
@@ -46,7 +45,7 @@ public class uiMoveFade : MonoBehaviour
 		rect.sizeDelta = Vector2.Lerp(new Vector2(startScaleX, startScaleY), new Vector2(startScaleX * endScale, startScaleY * endScale), goTime);
 		// Restarts the cycle each time it completes while in use; after turnOff the current cycle
 		// finishes and then stops.
-		if (goTime >= 1f && _using)
+		if (goTime >= 1f && inUse)
 		{
 			doMove();
 		}
@@ -59,12 +58,12 @@ public class uiMoveFade : MonoBehaviour
 	
 	public virtual void  turnOn()
 	{
-		_using = true;
+		inUse = true;
 		goTime = 0;
 	}
 	
 	public virtual void  turnOff()
 	{
-		_using = false;
+		inUse = false;
 	}
 }

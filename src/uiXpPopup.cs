@@ -31,9 +31,9 @@ public class uiXpPopup : MonoBehaviour
 		}
 		float desiredPos;
 		desiredPos = rect.localPosition.y + Time.deltaTime * travelSpeed;
-		Vector3 _localPosition1749 = rect.localPosition;
-		_localPosition1749.y = desiredPos;
-		rect.localPosition = _localPosition1749;
+		Vector3 pos = rect.localPosition;
+		pos.y = desiredPos;
+		rect.localPosition = pos;
 		// The font size is whole, so the fraction of each frame's growth is carried to the next;
 		// at high frame rates the text still grows.
 		growth += Time.deltaTime * sizeSpeed;
@@ -41,9 +41,9 @@ public class uiXpPopup : MonoBehaviour
 		growth -= (int)growth;
 		float desiredFade;
 		desiredFade = txt.color.a - Time.deltaTime * fadeSpeed;
-		Color _color1750 = txt.color;
-		_color1750.a = desiredFade;
-		txt.color = _color1750;
+		Color color = txt.color;
+		color.a = desiredFade;
+		txt.color = color;
 		counter += Time.deltaTime;
 		// At fadeSpeed 1.5 from full alpha this takes about two thirds of a second.
 		if (txt.color.a <= 0)
