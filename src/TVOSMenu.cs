@@ -38,21 +38,21 @@ public class TVOSMenu : MonoBehaviour
         {
             // Only one start and end pair is kept. With several touches, the last one to report
             // overwrites the others.
-            foreach (Touch touches in Input.touches)
+            foreach (Touch touch in Input.touches)
             {
-                if (touches.phase == TouchPhase.Began)
+                if (touch.phase == TouchPhase.Began)
                 {
                     usingPad = true;
-                    startTouchPos = touches.position;
+                    startTouchPos = touch.position;
                     startTouch();
                 }
 
                 if (usingPad)
                 {
-                    endTouchPos = touches.position;
+                    endTouchPos = touch.position;
                 }
 
-                if (touches.phase == TouchPhase.Ended)
+                if (touch.phase == TouchPhase.Ended)
                 {
                     usingPad = false;
                     endTouch();
@@ -88,45 +88,45 @@ public class TVOSMenu : MonoBehaviour
         float Vertical;
         // A positive delta means the finger moved left or down, since the start minus the end is
         // taken.
-        float directionDelta = startTouchPos.x - endTouchPos.x;
-        float directionDelta2 = startTouchPos.y - endTouchPos.y;
-        if (directionDelta < 0)
+        float deltaX = startTouchPos.x - endTouchPos.x;
+        float deltaY = startTouchPos.y - endTouchPos.y;
+        if (deltaX < 0)
         {
-            Horizontal = directionDelta * -1;
+            Horizontal = deltaX * -1;
         }
         else
         {
-            Horizontal = directionDelta;
+            Horizontal = deltaX;
         }
-        if (directionDelta2 < 0)
+        if (deltaY < 0)
         {
-            Vertical = directionDelta2 * -1;
+            Vertical = deltaY * -1;
         }
         else
         {
-            Vertical = directionDelta2;
+            Vertical = deltaY;
         }
         // Swipes of 25 pixels or less are ignored. The larger axis decides the direction, and an
         // exact tie does nothing.
         var dist = Vector2.Distance(startTouchPos, endTouchPos);
         if (dist > 25)
         {
-            if (directionDelta > 0 && (Horizontal > Vertical))
+            if (deltaX > 0 && (Horizontal > Vertical))
             {
                 doLeft();
             }
 
-            if (directionDelta < 0 && (Horizontal > Vertical))
+            if (deltaX < 0 && (Horizontal > Vertical))
             {
                 doRight();
             }
 
-            if (directionDelta2 > 0 && (Vertical > Horizontal))
+            if (deltaY > 0 && (Vertical > Horizontal))
             {
                 doDown();
             }
 
-            if (directionDelta2 < 0 && (Vertical > Horizontal))
+            if (deltaY < 0 && (Vertical > Horizontal))
             {
                 doUp();
             }

@@ -75,43 +75,43 @@ public class TVOSOptions : MonoBehaviour
         float Vertical;
         // A positive delta means left or down. Moves over 25 pixels count, judged by the dominant
         // axis.
-        float directionDelta = startTouchPos.x - endTouchPos.x;
-        float directionDelta2 = startTouchPos.y - endTouchPos.y;
-        if (directionDelta < 0)
+        float deltaX = startTouchPos.x - endTouchPos.x;
+        float deltaY = startTouchPos.y - endTouchPos.y;
+        if (deltaX < 0)
         {
-            Horizontal = directionDelta * -1;
+            Horizontal = deltaX * -1;
         }
         else
         {
-            Horizontal = directionDelta;
+            Horizontal = deltaX;
         }
-        if (directionDelta2 < 0)
+        if (deltaY < 0)
         {
-            Vertical = directionDelta2 * -1;
+            Vertical = deltaY * -1;
         }
         else
         {
-            Vertical = directionDelta2;
+            Vertical = deltaY;
         }
         var dist = Vector2.Distance(startTouchPos, endTouchPos);
         if (dist > 25)
         {
-            if (directionDelta > 0 && (Horizontal > Vertical))
+            if (deltaX > 0 && (Horizontal > Vertical))
             {
                 doLeft();
             }
 
-            if (directionDelta < 0 && (Horizontal > Vertical))
+            if (deltaX < 0 && (Horizontal > Vertical))
             {
                 doRight();
             }
 
-            if (directionDelta2 > 0 && (Vertical > Horizontal))
+            if (deltaY > 0 && (Vertical > Horizontal))
             {
                 doDown();
             }
 
-            if (directionDelta2 < 0 && (Vertical > Horizontal))
+            if (deltaY < 0 && (Vertical > Horizontal))
             {
                 doUp();
             }

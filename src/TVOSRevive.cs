@@ -33,21 +33,21 @@ public class TVOSRevive : MonoBehaviour
 
         if (Input.touchCount > 0)
         {
-            foreach (Touch touches in Input.touches)
+            foreach (Touch touch in Input.touches)
             {
-                if (touches.phase == TouchPhase.Began)
+                if (touch.phase == TouchPhase.Began)
                 {
                     usingPad = true;
-                    startTouchPos = touches.position;
+                    startTouchPos = touch.position;
                     startTouch();
                 }
 
                 if (usingPad)
                 {
-                    endTouchPos = touches.position;
+                    endTouchPos = touch.position;
                 }
 
-                if (touches.phase == TouchPhase.Ended)
+                if (touch.phase == TouchPhase.Ended)
                 {
                     usingPad = false;
                     endTouch();
@@ -67,36 +67,36 @@ public class TVOSRevive : MonoBehaviour
 
     public virtual void endTouch()
     {
-        float Horizontal;
-        float Vertical;
-        float directionDelta = startTouchPos.x - endTouchPos.x;
-        float directionDelta2 = startTouchPos.y - endTouchPos.y;
-        if (directionDelta < 0)
+        float distX;
+        float distY;
+        float deltaX = startTouchPos.x - endTouchPos.x;
+        float deltaY = startTouchPos.y - endTouchPos.y;
+        if (deltaX < 0)
         {
-            Horizontal = directionDelta * -1;
+            distX = deltaX * -1;
         }
         else
         {
-            Horizontal = directionDelta;
+            distX = deltaX;
         }
-        if (directionDelta2 < 0)
+        if (deltaY < 0)
         {
-            Vertical = directionDelta2 * -1;
+            distY = deltaY * -1;
         }
         else
         {
-            Vertical = directionDelta2;
+            distY = deltaY;
         }
         var dist = Vector2.Distance(startTouchPos, endTouchPos);
         // Only horizontal swipes over 25 pixels count. Vertical ones are ignored.
         if (dist > 25)
         {
-            if (directionDelta > 0 && (Horizontal > Vertical))
+            if (deltaX > 0 && (distX > distY))
             {
                 doLeft();
             }
 
-            if (directionDelta < 0 && (Horizontal > Vertical))
+            if (deltaX < 0 && (distX > distY))
             {
                 doRight();
             }

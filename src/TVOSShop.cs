@@ -112,57 +112,55 @@ public class TVOSShop : MonoBehaviour
 
         // Positive X means the finger moved left, since the end is subtracted from the start;
         // positive Y means it moved down.
-        float actualEndX = startTouchPos.x - endTouchPos.x;
-        float actualEndY = startTouchPos.y - endTouchPos.y;
+        float deltaX = startTouchPos.x - endTouchPos.x;
+        float deltaY = startTouchPos.y - endTouchPos.y;
 
-        float aControler1;
-        aControler1 = new float();
-        float aControler2;
-        aControler2 = new float();
+        float absX;
+        float absY;
 
         // Swipes of 25 units or less are ignored so a tap on the touchpad does not also move the
         // highlight.
         float distanceSwiped = Vector2.Distance(startTouchPos, endTouchPos);
 
-        if (!(actualEndX >= 0))
+        if (!(deltaX >= 0))
         {
-            aControler1 = actualEndX * -1;
+            absX = deltaX * -1;
         }
         else
         {
-            aControler1 = actualEndX;
+            absX = deltaX;
         }
-        if (!(actualEndY >= 0))
+        if (!(deltaY >= 0))
         {
-            aControler2 = actualEndY * -1;
+            absY = deltaY * -1;
         }
         else
         {
-            aControler2 = actualEndY;
+            absY = deltaY;
         }
         if (!(distanceSwiped <= 25))
         {
             // A horizontal move needs the X travel to exceed the Y travel strictly; a perfect
             // diagonal moves neither left nor right.
-            if ((!(actualEndX <= 0) && (!(aControler1 <= aControler2))))
+            if ((!(deltaX <= 0) && (!(absX <= absY))))
             {
                 //left
                 this.doLeft();
             }
 
-            if ((!(actualEndX >= 0) && (!(aControler1 <= aControler2))))
+            if ((!(deltaX >= 0) && (!(absX <= absY))))
             {
                 //right
                 this.doRight();
             }
 
-            if ((!(actualEndY <= 0) && (!(actualEndY <= aControler1))))
+            if ((!(deltaY <= 0) && (!(deltaY <= absX))))
             {
                 //down
                 this.doDown();
             }
 
-            if ((!(actualEndY >= 0) && (!(aControler2 <= aControler1))))
+            if ((!(deltaY >= 0) && (!(absY <= absX))))
             {
                 //up
                 this.doUp();
@@ -297,49 +295,43 @@ public class TVOSShop : MonoBehaviour
                 shopSelector.enabled = true;
                 // Item slots sit 200 units apart; column 2 maps to x = -500 and column 7 to x =
                 // 500.
-                var posX = new[] { -500 };
                 var cacheX = selectorRect.localPosition;
-                cacheX.x = (float)posX[0];
+                cacheX.x = -500;
                 selectorRect.localPosition = cacheX;
             }
             if (column == 3)
             {
                 shopSelector.enabled = true;
-                var posX = new[] { -300 };
                 var cacheX = selectorRect.localPosition;
-                cacheX.x = (float)posX[0];
+                cacheX.x = -300;
                 selectorRect.localPosition = cacheX;
             }
             if (column == 4)
             {
                 shopSelector.enabled = true;
-                var posX = new[] { -100 };
                 var cacheX = selectorRect.localPosition;
-                cacheX.x = (float)posX[0];
+                cacheX.x = -100;
                 selectorRect.localPosition = cacheX;
             }
             if (column == 5)
             {
                 shopSelector.enabled = true;
-                var posX = new[] { 100 };
                 var cacheX = selectorRect.localPosition;
-                cacheX.x = (float)posX[0];
+                cacheX.x = 100;
                 selectorRect.localPosition = cacheX;
             }
             if (column == 6)
             {
                 shopSelector.enabled = true;
-                var posX = new[] { 300 };
                 var cacheX = selectorRect.localPosition;
-                cacheX.x = (float)posX[0];
+                cacheX.x = 300;
                 selectorRect.localPosition = cacheX;
             }
             if (column == 7)
             {
                 shopSelector.enabled = true;
-                var posX = new[] { 500 };
                 var cacheX = selectorRect.localPosition;
-                cacheX.x = (float)posX[0];
+                cacheX.x = 500;
                 selectorRect.localPosition = cacheX;
             }
 
@@ -404,9 +396,9 @@ public class TVOSShop : MonoBehaviour
     /// A value of 8 marks the end of the scroll range; the current column is clamped at once so it
     /// never rests past column 3.
     /// </summary>
-    public virtual void scrollStatus(int num)
+    public virtual void scrollStatus(int scrollPos)
     {
-        if (num == 8)
+        if (scrollPos == 8)
         {
             atEnd = true;
             if (row == 1 && column > 3)
